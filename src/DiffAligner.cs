@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+
+internal static class DiffAligner
+{
+
+    private static object[][] GetSequences<T>(System.Collections.Generic.IList<T> oldList, System.Collections.Generic.IList<T> newList)
+    {
+
+        dynamic[] original = null;
+        dynamic[] revised = null;
+        int i = 0;
+        int row = 0;
+        original = new dynamic[oldList.Count];
+        revised = new dynamic[newList.Count];
+        {
+            var withBlock = new
+            {
+                LeftOccurrences = new Dictionary<T, PositionBucket>(),
+                RightOccurrences = new Dictionary<T, PositionBucket>()
+            };
+
+            // this is all creating the sequences.
+            for (i = 0; i < newList.Count; i++)
+            {
+                T item = newList[i];
+                // Dictionary rejects null keys, so a null item throws here.
+                if (!withBlock.RightOccurrences.ContainsKey(item))
+                {
+                    withBlock.RightOccurrences.Add(item, new PositionBucket());
+                }
+                withBlock.RightOccurrences[item].Row.Add(i);
+                revised[i] = item;
+            }
+
+            for (row = 0; row < oldList.Count; row++)
+            {
+                T item = oldList[row];
+                if (!withBlock.LeftOccurrences.ContainsKey(item))
+                {
+                    withBlock.LeftOccurrences.Add(item, new PositionBucket());
+                }
+                withBlock.LeftOccurrences[item].Row.Add(row);
+                original[row] = item;
+            }
+
+            // Only items occurring exactly once on each side are paired. Repeated items stay
+            // unaligned until a neighbour extends into them.
+            foreach (KeyValuePair<T, PositionBucket> match in withBlock.RightOccurrences.Where(p => p.Value.Row.Count == 1 && withBlock.LeftOccurrences.ContainsKey(p.Key) && withBlock.LeftOccurrences[p.Key].Row.Count == 1))
+            {
+                // Row holds the partner's index in the other array.
+                revised[withBlock.RightOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = revised[withBlock.RightOccurrences[match.Key].Row[0]], Row = withBlock.LeftOccurrences[match.Key].Row[0] };
+                original[withBlock.LeftOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = original[withBlock.LeftOccurrences[match.Key].Row[0]], Row = withBlock.RightOccurrences[match.Key].Row[0] };
+            }
+
+            for (i = 0; i < revised.Length - 1; i++)
+            {
+                bool BelowUnchanged = revised[i] is AlignedCell<T> && !(revised[i + 1] is AlignedCell<T>);
+                // Because == is bound at runtime on the items' actual types, it uses an overload
+                // such as string's where one exists and reference equality otherwise. Running
+                // forward lets each new cell anchor the next test, so one unique pair grows into a
+                // run: 2↔5, then 3↔6, then 4↔7 while the items match.
+                if (BelowUnchanged && revised[i].Row + 1 < original.Length && !(original[revised[i].Row + 1] is AlignedCell<T>) && revised[i + 1] == original[revised[i].Row + 1])
+                {
+                    revised[i + 1] = new AlignedCell<T> { Value = revised[i + 1], Row = revised[i].Row + 1 };
+                    original[revised[i].Row + 1] = new AlignedCell<T> { Value = original[revised[i].Row + 1], Row = i + 1 };
+                }
+            }
+
+            for (i = revised.Length - 1; i > 0; i--)
+            {
+                bool AboveUnchanged = revised[i] is AlignedCell<T> && !(revised[i - 1] is AlignedCell<T>);
+                // The same growth runs upward, after the downward pass has finished.
+                if (AboveUnchanged && revised[i].Row > 0 && !(original[revised[i].Row - 1] is AlignedCell<T>) && revised[i - 1] == original[revised[i].Row - 1])
+                {
+                    revised[i - 1] = new AlignedCell<T> { Value = revised[i - 1], Row = revised[i].Row - 1 };
+                    original[revised[i].Row - 1] = new AlignedCell<T> { Value = original[revised[i].Row - 1], Row = i - 1 };
+                }
+            }
+
+            // Index 0 is the old side. Unaligned entries stay as raw items.
+            return new object[][]
+            {
+                original,
+                revised
+            };
+        }
+    }
+
+    private sealed class PositionBucket
+    {
+        public PositionBucket()
+        {
+            Row = new List<int>();
+        }
+
+        public List<int> Row { get; set; }
+    }
+
+    private sealed class AlignedCell<TValue>
+    {
+        public TValue Value { get; set; }
+
+        public int Row { get; set; }
+    }
+}

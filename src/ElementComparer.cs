@@ -1,0 +1,40 @@
+/// <summary>
+/// Compares element settings.
+/// </summary>
+internal sealed class ElementComparer
+{
+    /// <summary>
+    /// Scores two element settings by their separators.
+    /// </summary>
+    /// <param name="a">
+    /// First settings.
+    /// </param>
+    /// <param name="b">
+    /// Second settings.
+    /// </param>
+    /// <returns>
+    /// Score.
+    /// </returns>
+    private static int SettingsScore(ElementSettings a, ElementSettings b)
+    {
+        if (a == null && b == null)
+        {
+            return 1;
+        }
+        if (a == null)
+        {
+            return -1;
+        }
+        if (b == null)
+        {
+            return -1;
+        }
+        // Settings align only by separator; a differing separator scores -10, between the weak -1
+        // and the strong -20 used for nodes.
+        if (a.GetSeparator() == b.GetSeparator())
+        {
+            return 1;
+        }
+        return -10;
+    }
+}
