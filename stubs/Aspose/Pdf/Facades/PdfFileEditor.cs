@@ -1,0 +1,27 @@
+// Stand-in for Aspose.Pdf.Facades (not used: paid licence): inserts pages of one PDF into another.
+using System;
+using System.IO;
+
+namespace Aspose.Pdf.Facades
+{
+    /// <summary>
+    /// Edits PDF files as a whole.
+    /// </summary>
+    public sealed class PdfFileEditor
+    {
+        /// <summary>
+        /// Writes to the output the input document with pages of the port document inserted.
+        /// </summary>
+        /// <param name="inputStream">The document to insert into.</param>
+        /// <param name="insertLocation">The page number the insertion is placed at.</param>
+        /// <param name="portStream">The document the pages come from.</param>
+        /// <param name="startPage">The first page taken, from 1.</param>
+        /// <param name="endPage">The last page taken, inclusive.</param>
+        /// <param name="outputStream">The output.</param>
+        /// <returns>Whether the pages were inserted.</returns>
+        public bool Insert(Stream inputStream, int insertLocation, Stream portStream, int startPage, int endPage, Stream outputStream)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+    }
+}
