@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Compares element settings.
 /// </summary>
@@ -36,5 +38,22 @@ internal sealed class ElementComparer
             return 1;
         }
         return -10;
+    }
+
+    /// <summary>
+    /// Aligns two sequences of element settings by their separators.
+    /// </summary>
+    /// <param name="source">
+    /// Source elements.
+    /// </param>
+    /// <param name="target">
+    /// Target elements.
+    /// </param>
+    /// <returns>
+    /// The source and the target aligned to one length, with nulls for gaps.
+    /// </returns>
+    public static List<T>[] Compare<T>(IList<T> source, IList<T> target) where T : ElementSettings
+    {
+        return new Groupdocs.Comparison.Common.SequenceAligner<T>(SettingsScore).Align(source, target);
     }
 }
