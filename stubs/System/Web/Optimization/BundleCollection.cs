@@ -1,0 +1,22 @@
+// Stand-in for System.Web.Optimization (not served here): the list of bundles.
+using System.Collections.Generic;
+
+namespace System.Web.Optimization
+{
+    /// <summary>
+    /// The bundles of an application, in the order they were added, with the ignore list
+    /// applied to their files.
+    /// </summary>
+    public sealed class BundleCollection : List<Bundle>
+    {
+        private readonly IgnoreList ignoreList = new IgnoreList();
+
+        /// <summary>
+        /// Gets the patterns of files left out of every bundle.
+        /// </summary>
+        public IgnoreList IgnoreList
+        {
+            get { return ignoreList; }
+        }
+    }
+}

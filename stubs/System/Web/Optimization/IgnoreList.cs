@@ -1,0 +1,42 @@
+// Stand-in for System.Web.Optimization (not served here): patterns of files left out of bundles.
+using System.Collections.Generic;
+
+namespace System.Web.Optimization
+{
+    /// <summary>
+    /// When an ignore pattern applies.
+    /// </summary>
+    public enum OptimizationMode
+    {
+        /// <summary>
+        /// Whether or not optimizations are enabled.
+        /// </summary>
+        Always
+    }
+
+    /// <summary>
+    /// Wildcard patterns ("*" for any run of characters) of file names left out of bundles.
+    /// </summary>
+    public sealed class IgnoreList
+    {
+        private readonly List<KeyValuePair<string, OptimizationMode>> patterns = new List<KeyValuePair<string, OptimizationMode>>();
+
+        /// <summary>
+        /// Removes all patterns.
+        /// </summary>
+        public void Clear()
+        {
+            patterns.Clear();
+        }
+
+        /// <summary>
+        /// Adds a pattern.
+        /// </summary>
+        /// <param name="item">The wildcard pattern of a file name.</param>
+        /// <param name="mode">When the pattern applies.</param>
+        public void Ignore(string item, OptimizationMode mode)
+        {
+            patterns.Add(new KeyValuePair<string, OptimizationMode>(item, mode));
+        }
+    }
+}
