@@ -1,0 +1,40 @@
+using System;
+using System.Web;
+using Groupdocs.Engine.Viewing;
+
+namespace Groupdocs.Web.UI.Handlers
+{
+    /// <summary>
+    /// Page work shared by the viewer's request handlers.
+    /// </summary>
+    public class BaseHandler
+    {
+        private readonly HttpContextBase _context;
+
+        /// <summary>
+        /// Initializes a handler.
+        /// </summary>
+        /// <param name="context">The request; null outside a handler.</param>
+        public BaseHandler(HttpContextBase context)
+        {
+            _context = context;
+        }
+
+        /// <summary>
+        /// Renders one page of a document as a PNG image.
+        /// </summary>
+        public byte[] GetDocumentPageImage(IEditingService editingService, string path, int pageIndex, int width, int? quality, bool usePdf,
+            string watermarkText, int? watermarkColor, WatermarkPosition watermarkPosition, float watermarkFontSize, bool useHtmlBasedEngine, bool rotate)
+        {
+            throw new NotImplementedException("issue 10");
+        }
+
+        /// <summary>
+        /// Rotates a page of a document and returns its new rotation in degrees.
+        /// </summary>
+        public int RotatePage(IEditingService editingService, string path, int pageNumber, int rotationAmount, object customStorageProvider)
+        {
+            throw new NotImplementedException("issue 10");
+        }
+    }
+}
