@@ -149,7 +149,7 @@ abstract partial class ComparisonBase : IComparison, IProgressNotifier
             List<ChangeInfo> changes = OperationExtensions.RunOperation<CustomXmlChangeVisitor>(visitor).GetChanges();
 
             WordToPdfTask task = new WordToPdfTask();
-            task.DocumentStream = stream;
+            task.DocumentStream(stream);
             task.SetCritical(true);
 
             OperationExtensions.RunOperation<WordToPdfTask>(task);

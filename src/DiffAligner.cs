@@ -3,6 +3,52 @@ using System.Linq;
 
 internal static class DiffAligner
 {
+    /// <summary>
+    /// Aligns two lists: items paired by GetSequences are copied in the order of both lists, the
+    /// other items of the old list are deleted and those of the new list inserted.
+    /// </summary>
+    public static IEnumerable<ChangeEntry<T>> AlignSequences<T>(IList<T> oldList, IList<T> newList)
+    {
+        object[][] sequences = GetSequences(oldList, newList);
+        object[] original = sequences[0];
+        object[] revised = sequences[1];
+        List<ChangeEntry<T>> entries = new List<ChangeEntry<T>>();
+        int i = 0;
+        int j = 0;
+        while (i < original.Length || j < revised.Length)
+        {
+            AlignedCell<T> oldCell = i < original.Length ? original[i] as AlignedCell<T> : null;
+            AlignedCell<T> newCell = j < revised.Length ? revised[j] as AlignedCell<T> : null;
+            if (i < original.Length && oldCell == null)
+            {
+                entries.Add(new ChangeEntry<T>(Groupdocs.Comparison.Common.ChangeType.Delete, (T)original[i++]));
+            }
+            else if (j < revised.Length && newCell == null)
+            {
+                entries.Add(new ChangeEntry<T>(Groupdocs.Comparison.Common.ChangeType.Insert, (T)revised[j++]));
+            }
+            else if (oldCell != null && oldCell.Row == j)
+            {
+                // A pair: both sides are at its place.
+                entries.Add(new ChangeEntry<T>(Groupdocs.Comparison.Common.ChangeType.Copy, oldCell.Value));
+                i++;
+                j++;
+            }
+            else if (newCell != null && (oldCell == null || newCell.Row < i))
+            {
+                // The partner in the old list is already passed: the pair crosses another one.
+                entries.Add(new ChangeEntry<T>(Groupdocs.Comparison.Common.ChangeType.Insert, newCell.Value));
+                j++;
+            }
+            else
+            {
+                entries.Add(new ChangeEntry<T>(Groupdocs.Comparison.Common.ChangeType.Delete, oldCell.Value));
+                i++;
+            }
+        }
+
+        return entries;
+    }
 
     private static object[][] GetSequences<T>(System.Collections.Generic.IList<T> oldList, System.Collections.Generic.IList<T> newList)
     {

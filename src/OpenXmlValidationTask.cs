@@ -85,11 +85,11 @@ internal sealed class OpenXmlValidationTask : OperationBase
         GetInputStream().Position = 0;
         switch (GetFileType())
         {
-            case FileType.Xlsx:
+            case FileType.XLSX:
                 return SpreadsheetDocument.Open(GetInputStream(), false);
-            case FileType.Docx:
+            case FileType.DOCX:
                 return WordprocessingDocument.Open(GetInputStream(), false);
-            case FileType.Pptx:
+            case FileType.PPTX:
                 return PresentationDocument.Open(GetInputStream(), false);
             default:
                 // Only Xlsx, Docx and Pptx have Open XML package classes here.

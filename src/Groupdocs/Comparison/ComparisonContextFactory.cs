@@ -32,8 +32,12 @@ namespace Groupdocs.Comparison
                 case DocumentType.Presentation:
                 case DocumentType.Spreadsheet:
                 case DocumentType.Image:
-                    return new AsposeContext(storage, contextName, userId, sourceGuid, targetGuid);
                 case DocumentType.Word:
+                case DocumentType.Slide:
+                case DocumentType.Pdf:
+                case DocumentType.Html:
+                    return new AsposeContext(storage, contextName, userId, sourceGuid, targetGuid);
+                case DocumentType.Cell:
                     return new OpenXmlContext(storage, contextName, userId, sourceGuid, targetGuid);
                 default:
                     return new Context(storage, contextName, userId, sourceGuid, targetGuid);
@@ -53,8 +57,12 @@ namespace Groupdocs.Comparison
                 case DocumentType.Presentation:
                 case DocumentType.Spreadsheet:
                 case DocumentType.Image:
-                    return new AsposeContext(storageRootPath, contextName, source, target);
                 case DocumentType.Word:
+                case DocumentType.Slide:
+                case DocumentType.Pdf:
+                case DocumentType.Html:
+                    return new AsposeContext(storageRootPath, contextName, source, target);
+                case DocumentType.Cell:
                     return new OpenXmlContext(storageRootPath, contextName, source, target);
                 default:
                     return new Context(storageRootPath, contextName, source, target);

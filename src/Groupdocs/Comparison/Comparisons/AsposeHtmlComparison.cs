@@ -1,0 +1,42 @@
+using System;
+using Groupdocs.Common;
+using Groupdocs.Comparison.Operations;
+
+namespace Groupdocs.Comparison.Comparisons
+{
+    /// <summary>
+    /// Compares HTML documents as Word documents.
+    /// </summary>
+    internal sealed class AsposeHtmlComparison : ComparisonBase
+    {
+        /// <summary>
+        /// Creates the comparison of the documents of a context.
+        /// </summary>
+        public AsposeHtmlComparison(AsposeContext context) : base(context)
+        {
+        }
+
+        public override FileType[] SupportedFormats
+        {
+            get
+            {
+                throw new NotImplementedException("issue 7");
+            }
+        }
+
+        protected override IOperation[] GetPreparationOperations()
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        protected override IOperation[] GetComparisonOperations()
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        protected override IOperation[] GetMainOperations()
+        {
+            throw new NotImplementedException("issue 7");
+        }
+    }
+}
