@@ -8,6 +8,8 @@ namespace Groupdocs.Comparison.Common
         private string oldValue;
 
         private string newValue;
+
+        private StyleChangeOperation operation;
         #endregion
 
         #region Constructors
@@ -23,6 +25,33 @@ namespace Groupdocs.Comparison.Common
         {
             get { return changedProperty; }
             set { changedProperty = value; }
+        }
+
+        /// <summary>
+        /// The changed property (same as <see cref="ChangedProperty"/>).
+        /// </summary>
+        public string Id
+        {
+            get { return changedProperty; }
+            set { changedProperty = value; }
+        }
+
+        /// <summary>
+        /// The changed property's name (same as <see cref="ChangedProperty"/>).
+        /// </summary>
+        public string Name
+        {
+            get { return changedProperty; }
+            set { changedProperty = value; }
+        }
+
+        /// <summary>
+        /// How the property changed.
+        /// </summary>
+        public StyleChangeOperation Operation
+        {
+            get { return operation; }
+            set { operation = value; }
         }
 
         public string OldValue

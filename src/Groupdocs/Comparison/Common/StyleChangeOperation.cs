@@ -1,0 +1,13 @@
+namespace Groupdocs.Comparison.Common
+{
+    /// <summary>
+    /// How a formatting property changed.
+    /// </summary>
+    public enum StyleChangeOperation
+    {
+        None,
+        Added,
+        Removed,
+        Changed
+    }
+}

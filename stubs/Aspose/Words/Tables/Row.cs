@@ -1,0 +1,50 @@
+// Stand-in for Aspose.Words.Tables (not used: paid licence): rows and cells of a table in the
+// in-memory node tree.
+namespace Aspose.Words.Tables
+{
+    /// <summary>
+    /// A table row; its children are cells.
+    /// </summary>
+    public class Row : CompositeNode
+    {
+        internal Row(DocumentBase doc)
+            : base(doc)
+        {
+        }
+
+        /// <summary>
+        /// Always <see cref="Words.NodeType.Row"/>.
+        /// </summary>
+        public override NodeType NodeType
+        {
+            get { return NodeType.Row; }
+        }
+
+        /// <summary>
+        /// The row's cells.
+        /// </summary>
+        public NodeCollection Cells
+        {
+            get { return GetChildNodes(NodeType.Cell, false); }
+        }
+    }
+
+    /// <summary>
+    /// A table cell; its children are paragraphs and tables.
+    /// </summary>
+    public class Cell : CompositeNode
+    {
+        internal Cell(DocumentBase doc)
+            : base(doc)
+        {
+        }
+
+        /// <summary>
+        /// Always <see cref="Words.NodeType.Cell"/>.
+        /// </summary>
+        public override NodeType NodeType
+        {
+            get { return NodeType.Cell; }
+        }
+    }
+}
