@@ -12,7 +12,7 @@ internal static partial class TextTokenizer
     /// <summary>
     /// The columns regex.
     /// </summary>
-    private static readonly Regex ColumnsRegex = new Regex(@"(((\s+)(?=(\S))|[,;\.]))", RegexOptions.Compiled);
+    private static readonly Regex ColumnsRegex = new Regex(@"(\s+(?=\S)|[,;\.])", RegexOptions.Compiled);
 
     /// <summary>
     /// Splits the specified text.
