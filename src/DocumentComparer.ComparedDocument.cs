@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 
 internal sealed partial class DocumentComparer
 {
@@ -36,9 +38,14 @@ internal sealed partial class DocumentComparer
             /// <summary>
             /// Parses one segment of path data: its command and its numbers.
             /// </summary>
+            /// <example>"M 12,40" gives the command 'M' and the values 12 and 40.</example>
             public static PathSegment Parse(string text)
             {
-                throw new NotImplementedException("issue 7");
+                string segment = text.Trim();
+                return new PathSegment(
+                    segment[0],
+                    segment.Substring(1).Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(value => float.Parse(value, CultureInfo.InvariantCulture)).ToArray());
             }
 
             public char GetCommand()
@@ -65,11 +72,17 @@ internal sealed partial class DocumentComparer
         internal sealed partial class ComparisonToken
         {
             /// <summary>
-            /// Tells whether another token matches this one within the comparer's tolerance.
+            /// Tells whether another token matches this one: the same commands in the same order, and
+            /// values that differ by at most the comparer's tolerance, taken as a fraction of the
+            /// larger value.
             /// </summary>
             public bool Matches(ComparisonToken other)
             {
-                throw new NotImplementedException("issue 7");
+                return Segments.Count == other.Segments.Count
+                    && Segments.Zip(other.Segments, (a, b) => a.GetCommand() == b.GetCommand()
+                        && a.GetValues().Length == b.GetValues().Length
+                        && a.GetValues().Zip(b.GetValues(), (x, y) => Math.Abs(x - y) <= tolerance * Math.Max(Math.Abs(x), Math.Abs(y))).All(close => close))
+                        .All(same => same);
             }
 
             public int GetMatchCount()

@@ -1,5 +1,5 @@
-using System;
 using Groupdocs.Common;
+using Groupdocs.Comparison.Common;
 using Groupdocs.Comparison.Operations;
 
 namespace Groupdocs.Comparison.Comparisons
@@ -20,23 +20,36 @@ namespace Groupdocs.Comparison.Comparisons
         {
             get
             {
-                throw new NotImplementedException("issue 7");
+                return new[] { FileType.HTML };
             }
         }
 
         protected override IOperation[] GetPreparationOperations()
         {
-            throw new NotImplementedException("issue 7");
+            return new IOperation[0];
         }
 
         protected override IOperation[] GetComparisonOperations()
         {
-            throw new NotImplementedException("issue 7");
+            return new IOperation[0];
         }
 
+        /// <summary>
+        /// Runs DocumentComparer on the prepared documents; its report becomes the result.
+        /// </summary>
         protected override IOperation[] GetMainOperations()
         {
-            throw new NotImplementedException("issue 7");
+            var task = new DocumentComparerTask(GetContext().SourcePrepared, GetContext().TargetPrepared, GetContext().ResultPrepared);
+            task.SetCritical(true);
+            return new IOperation[] { task };
+        }
+
+        /// <summary>
+        /// Gets the changes DocumentComparer finds between the prepared documents.
+        /// </summary>
+        public override ChangeInfo[] GetChanges()
+        {
+            return new DocumentComparer(GetContext().SourcePrepared, GetContext().TargetPrepared).GetChanges();
         }
     }
 }
