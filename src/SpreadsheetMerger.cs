@@ -107,8 +107,8 @@ internal sealed class SpreadsheetMerger
 				List<Cell> cells2 = ((val12 != null) ? Enumerable.ToList<Cell>(val12.Worksheet.Descendants<Cell>()) : new List<Cell>());
 				IEnumerable<string> first2 = Enumerable.Select<Cell, string>(cells1, c => c.CellReference.Value);
 				IEnumerable<string> second2 = Enumerable.Select<Cell, string>(cells2, c => c.CellReference.Value);
-				// Order is the first workbook's cells, then references found only in the second.
-				List<string> references = Enumerable.ToList<string>(Enumerable.Distinct<string>(Enumerable.Union<string>(first2, second2)));
+				// Sorted by row number, then by column (fewer letters first), as rows and cells must be written.
+				List<string> references = Enumerable.Distinct<string>(Enumerable.Union<string>(first2, second2)).OrderBy(r => int.Parse(new string(r.Where(char.IsDigit).ToArray()))).ThenBy(r => r.Length).ThenBy(r => r, StringComparer.Ordinal).ToList();
 				// Part ids and SheetId share one counter that starts at 1, e.g. the third sheet
 				// gets "rId3" and SheetId 3.
 				WorksheetPart val13 = val8.AddNewPart<WorksheetPart>("rId" + val10.InnerText);
@@ -151,7 +151,7 @@ internal sealed class SpreadsheetMerger
 						}
 						val17.AppendChild<OpenXmlElement>((OpenXmlElement)val4.Clone());
 						val8.WorkbookStylesPart.Stylesheet.Save();
-						val16 = new UInt32Value(val8.WorkbookStylesPart.Stylesheet.CellFormats.Count);
+						val16 = new UInt32Value((uint)(val17.ChildElements.Count - 1));
 					}
 					// The row comes from whichever cell exists, or from the first workbook's row
 					// when both exist.
@@ -254,7 +254,8 @@ internal sealed class SpreadsheetMerger
 		WorkbookStylesPart workbookStylesPart = workBookPart1.WorkbookStylesPart;
 		WorkbookStylesPart val = workBookPart2.AddNewPart<WorkbookStylesPart>();
 		val.Stylesheet = new Stylesheet();
-		foreach (OpenXmlElement item in workbookStylesPart.Stylesheet.ChildElements)
+		// A workbook without a styles part gives an empty stylesheet.
+		foreach (OpenXmlElement item in workbookStylesPart != null ? workbookStylesPart.Stylesheet.ChildElements : val.Stylesheet.ChildElements)
 		{
 			val.Stylesheet.AppendChild<OpenXmlElement>((OpenXmlElement)item.Clone());
 		}
@@ -285,7 +286,7 @@ internal sealed class SpreadsheetMerger
 			return null;
 		}
 		// Non-shared values come back as the raw stored text, not as displayed.
-		string text = cell.CellValue.InnerText;
+		string text = cell.CellValue != null ? cell.CellValue.InnerText : cell.InnerText;
 		if (cell.DataType != null && cell.DataType.Value == CellValues.SharedString)
 		{
 			// InnerText joins the text of all runs, so rich-text formatting in the source is

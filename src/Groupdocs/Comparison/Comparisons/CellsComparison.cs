@@ -1,4 +1,4 @@
-using System;
+using System.IO;
 using Groupdocs.Common;
 using Groupdocs.Comparison.Operations;
 
@@ -20,23 +20,40 @@ namespace Groupdocs.Comparison.Comparisons
         {
             get
             {
-                throw new NotImplementedException("issue 4");
+                return new[] { FileType.XLSX };
             }
         }
 
+        /// <summary>
+        /// Validates both inputs; schema errors are only logged.
+        /// </summary>
         protected override IOperation[] GetPreparationOperations()
         {
-            throw new NotImplementedException("issue 4");
+            return new IOperation[] { Validation(GetContext().SourcePrepared), Validation(GetContext().TargetPrepared) };
         }
 
+        /// <summary>
+        /// Has no operations: the workbooks are compared by the main operation.
+        /// </summary>
         protected override IOperation[] GetComparisonOperations()
         {
-            throw new NotImplementedException("issue 4");
+            return new IOperation[0];
         }
 
+        /// <summary>
+        /// Merges both workbooks into the result.
+        /// </summary>
         protected override IOperation[] GetMainOperations()
         {
-            throw new NotImplementedException("issue 4");
+            return new IOperation[] { new OpenXmlComparisonTask(GetContext()) };
+        }
+
+        private static IOperation Validation(Stream stream)
+        {
+            var task = new OpenXmlValidationTask();
+            task.SetInputStream(stream);
+            task.SetFileType(FileType.XLSX);
+            return task;
         }
     }
 }

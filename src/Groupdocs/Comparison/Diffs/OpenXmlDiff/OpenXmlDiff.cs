@@ -8,7 +8,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
     /// <summary>
     /// Compares two Open XML documents of one file type.
     /// </summary>
-    internal sealed class OpenXmlDiff
+    internal sealed partial class OpenXmlDiff
     {
         private readonly FileType m_fileType;
 
@@ -37,7 +37,8 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         {
             if (m_fileType == FileType.XLSX)
             {
-                throw new NotImplementedException("issue 4");
+                CompareWorkbooks(source, target);
+                return;
             }
 
             throw new NotImplementedException("issue 3");
