@@ -22,7 +22,6 @@ internal static class BundleConfig
         bundles.IgnoreList.Ignore("*Cache.js", OptimizationMode.Always);
         bundles.IgnoreList.Ignore("*Debug.css", OptimizationMode.Always);
         bundles.IgnoreList.Ignore("*Debug.js", OptimizationMode.Always);
-        bundles.IgnoreList.Ignore("*.js", OptimizationMode.Always);
 
 
         // Files are concatenated in Include order, so a script must come after everything it
@@ -50,7 +49,7 @@ internal static class BundleConfig
 
         // Concatenation follows Include order. For rules of equal specificity, a later stylesheet
         // overrides an earlier one.
-        var stylesBundle = new ScriptBundle(GroupdocsComparison.Url("~/gd-comparison-styles", false))
+        var stylesBundle = new Bundle(GroupdocsComparison.Url("~/gd-comparison-styles", false), new CssUrlRewriteTransform())
             .Include(
                 GroupdocsComparison.Url("~/GroupdocsComparison/spreadsheet.main.css", true), GroupdocsComparison.Url("~/GroupdocsComparison/spreadsheet.menu.css", true),
                 GroupdocsComparison.Url("~/GroupdocsComparison/spreadsheet.common.css", true), GroupdocsComparison.Url("~/GroupdocsComparison/spreadsheet.office2007.css", true),

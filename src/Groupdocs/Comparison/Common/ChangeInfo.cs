@@ -24,6 +24,7 @@ namespace Groupdocs.Comparison.Common
         public string TypeStr
         {
             get { return Type.ToString(); }
+            set { }
         }
 
         [XmlElement("action")]
@@ -35,6 +36,7 @@ namespace Groupdocs.Comparison.Common
         public string ActionStr
         {
             get { return Action.ToString(); }
+            set { }
         }
 
         [DataMember(Name = "page")]

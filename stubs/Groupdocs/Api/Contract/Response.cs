@@ -24,5 +24,12 @@ namespace Groupdocs.Api.Contract
         [DataMember(Name = "result")]
         [XmlElement("result")]
         public T Result { get; set; }
+
+        /// <summary>
+        /// Gets or sets why the call failed.
+        /// </summary>
+        [DataMember(Name = "error_message")]
+        [XmlElement("error_message")]
+        public string ErrorMessage { get; set; }
     }
 }

@@ -9,6 +9,11 @@ namespace Groupdocs.Api.Contract
         /// <summary>
         /// The call succeeded.
         /// </summary>
-        Ok = 0
+        Ok = 0,
+
+        /// <summary>
+        /// The call failed.
+        /// </summary>
+        Error = 1
     }
 }

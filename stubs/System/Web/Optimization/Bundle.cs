@@ -1,6 +1,8 @@
 // Stand-in for System.Web.Optimization (not served here): a bundle of files served under one
 // virtual path.
 using System.Collections.Generic;
+using System.IO;
+using System.Web.Hosting;
 
 namespace System.Web.Optimization
 {
@@ -38,6 +40,41 @@ namespace System.Web.Optimization
             files.AddRange(virtualPaths);
             return this;
         }
+
+        /// <summary>
+        /// Builds the bundle's response: the files that exist and are not ignored, read through
+        /// <see cref="BundleTable.VirtualPathProvider"/> and joined in order, then passed through
+        /// the transforms.
+        /// </summary>
+        /// <param name="context">The request.</param>
+        public BundleResponse GenerateBundleResponse(BundleContext context)
+        {
+            var parts = new List<string>();
+            foreach (string file in files)
+            {
+                if (BundleTable.Bundles.IgnoreList.IsIgnored(file))
+                {
+                    continue;
+                }
+
+                VirtualFile virtualFile = BundleTable.VirtualPathProvider.GetFile(file.Substring(1));
+                using (Stream stream = virtualFile == null ? null : virtualFile.Open())
+                {
+                    if (stream != null)
+                    {
+                        parts.Add(new StreamReader(stream).ReadToEnd());
+                    }
+                }
+            }
+
+            var response = new BundleResponse { Content = string.Join("\n", parts) };
+            foreach (IBundleTransform transform in transforms)
+            {
+                transform.Process(context, response);
+            }
+
+            return response;
+        }
     }
 
     /// <summary>
@@ -50,8 +87,19 @@ namespace System.Web.Optimization
         /// </summary>
         /// <param name="virtualPath">The app-relative path ("~/...") the bundle is served under.</param>
         public ScriptBundle(string virtualPath)
-            : base(virtualPath)
+            : base(virtualPath, new ScriptTransform())
         {
+        }
+
+        /// <summary>
+        /// Marks the content as script (it does not minify).
+        /// </summary>
+        private sealed class ScriptTransform : IBundleTransform
+        {
+            public void Process(BundleContext context, BundleResponse response)
+            {
+                response.ContentType = "text/javascript";
+            }
         }
     }
 }

@@ -18,5 +18,14 @@ namespace System.Web.Optimization
         {
             get { return ignoreList; }
         }
+
+        /// <summary>
+        /// Gets the bundle served under an app-relative path, or null.
+        /// </summary>
+        /// <param name="bundleVirtualPath">The app-relative path ("~/...").</param>
+        public Bundle GetBundleFor(string bundleVirtualPath)
+        {
+            return Find(b => string.Equals(b.Path, bundleVirtualPath, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

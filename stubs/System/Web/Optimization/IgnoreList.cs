@@ -1,5 +1,6 @@
 // Stand-in for System.Web.Optimization (not served here): patterns of files left out of bundles.
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace System.Web.Optimization
 {
@@ -37,6 +38,16 @@ namespace System.Web.Optimization
         public void Ignore(string item, OptimizationMode mode)
         {
             patterns.Add(new KeyValuePair<string, OptimizationMode>(item, mode));
+        }
+
+        /// <summary>
+        /// Gets whether a pattern matches the file name of a path.
+        /// </summary>
+        /// <param name="virtualPath">The path of the file.</param>
+        public bool IsIgnored(string virtualPath)
+        {
+            string name = VirtualPathUtility.GetFileName(virtualPath);
+            return patterns.Exists(p => Regex.IsMatch(name, "^" + Regex.Escape(p.Key).Replace("\\*", ".*") + "$", RegexOptions.IgnoreCase));
         }
     }
 }

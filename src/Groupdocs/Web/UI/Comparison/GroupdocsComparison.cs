@@ -1,3 +1,5 @@
+[assembly: System.Web.PreApplicationStartMethod(typeof(Groupdocs.Web.UI.Comparison.GroupdocsComparison), "Start")]
+
 namespace Groupdocs.Web.UI.Comparison
 {
     /// <summary>
@@ -6,6 +8,16 @@ namespace Groupdocs.Web.UI.Comparison
     public static class GroupdocsComparison
     {
         private const string EmbeddedRoot = "~/GroupdocsComparison/";
+
+        /// <summary>
+        /// Registers the comparison's routes and bundles; ASP.NET calls it before the application
+        /// starts.
+        /// </summary>
+        public static void Start()
+        {
+            RouteRegistration.RegisterRoutes();
+            BundleConfig.RegisterBundles();
+        }
 
         /// <summary>
         /// Gets the app-relative path of a client file: an embedded file's path

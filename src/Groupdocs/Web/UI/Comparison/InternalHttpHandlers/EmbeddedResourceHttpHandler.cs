@@ -1,12 +1,16 @@
-using System;
+using System.IO;
 using System.Web;
+using System.Web.Hosting;
+using System.Web.Optimization;
 using System.Web.Routing;
+using Groupdocs.Web.UI.Comparison.InternalRouteHandlers;
 
 namespace Groupdocs.Web.UI.Comparison.InternalHttpHandlers
 {
     /// <summary>
-    /// Serves the comparison's client files embedded in this assembly: the bundles and single
-    /// files.
+    /// Serves the comparison's client files embedded in this assembly: single files under the
+    /// static route (whose defaults hold the ResourceFlag's value), and on the dependencies
+    /// route the scripts bundle.
     /// </summary>
     internal sealed class EmbeddedResourceHttpHandler : IHttpHandler
     {
@@ -30,11 +34,33 @@ namespace Groupdocs.Web.UI.Comparison.InternalHttpHandlers
         }
 
         /// <summary>
-        /// Serves the requested file.
+        /// Serves the requested file, or 404 when there is none.
         /// </summary>
         public void ProcessRequest(HttpContext context)
         {
-            throw new NotImplementedException("issue 9");
+            HttpResponse response = context.Response;
+            if (!_routeData.Values.ContainsKey(nameof(ResourceFlag<bool>.Value)))
+            {
+                Bundle bundle = BundleTable.Bundles.GetBundleFor(GroupdocsComparison.Url("~/gd-comparison-scripts", false));
+                BundleResponse bundleResponse = bundle.GenerateBundleResponse(new BundleContext(new HttpContextWrapper(context)));
+                response.ContentType = bundleResponse.ContentType;
+                response.Write(bundleResponse.Content);
+                return;
+            }
+
+            string file = (string)_routeData.Values[GroupdocsRoute.PathKey];
+            VirtualFile virtualFile = string.IsNullOrEmpty(file) ? null : BundleTable.VirtualPathProvider.GetFile(GroupdocsComparison.Url("~/GroupdocsComparison/" + file, true).Substring(1));
+            using (Stream stream = virtualFile == null ? null : virtualFile.Open())
+            {
+                if (stream == null)
+                {
+                    response.StatusCode = 404;
+                    return;
+                }
+
+                response.ContentType = MimeMapping.GetMimeMapping(file);
+                stream.CopyTo(response.OutputStream);
+            }
         }
     }
 }

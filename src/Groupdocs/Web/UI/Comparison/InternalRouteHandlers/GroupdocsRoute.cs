@@ -3,11 +3,16 @@ using System.Web.Routing;
 namespace Groupdocs.Web.UI.Comparison.InternalRouteHandlers
 {
     /// <summary>
-    /// A route of the comparison's own requests. It only answers requests: it never makes the
-    /// URLs of other routes' actions.
+    /// A route of the comparison's own requests: it answers its URL and every URL under it (the
+    /// rest goes to the route value "path"), and it never makes the URLs of other routes' actions.
     /// </summary>
     internal sealed class GroupdocsRoute : Route
     {
+        /// <summary>
+        /// The key of the route value holding the rest of the URL.
+        /// </summary>
+        internal const string PathKey = "path";
+
         /// <summary>
         /// Initializes the route.
         /// </summary>
@@ -15,7 +20,7 @@ namespace Groupdocs.Web.UI.Comparison.InternalRouteHandlers
         /// <param name="defaults">The route values given to the handler.</param>
         /// <param name="routeHandler">The handler.</param>
         public GroupdocsRoute(string url, RouteValueDictionary defaults, IRouteHandler routeHandler)
-            : base(url, defaults, routeHandler)
+            : base(url + "/{*" + PathKey + "}", defaults, routeHandler)
         {
         }
 

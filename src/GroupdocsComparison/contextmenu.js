@@ -1,0 +1,1 @@
+/* contextmenu.js: placeholder */

@@ -1,0 +1,1 @@
+/* draganddrop.js: placeholder */

@@ -1,0 +1,1 @@
+/* droppable.js: placeholder */

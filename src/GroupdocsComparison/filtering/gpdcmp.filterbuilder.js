@@ -1,0 +1,1 @@
+/* gpdcmp.filterbuilder.js: placeholder */

@@ -1,0 +1,1 @@
+/* gpdcmp.item.js: placeholder */

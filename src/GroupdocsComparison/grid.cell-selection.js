@@ -1,0 +1,1 @@
+/* grid.cell-selection.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.columnreorder.js: placeholder */

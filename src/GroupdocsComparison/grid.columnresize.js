@@ -1,0 +1,1 @@
+/* grid.columnresize.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.columnsorter.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.editable.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.filter.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.grouping.js: placeholder */

@@ -1,0 +1,1 @@
+/* grid.keyboardnavigation.js: placeholder */

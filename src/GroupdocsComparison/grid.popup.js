@@ -1,0 +1,1 @@
+/* grid.popup.js: placeholder */

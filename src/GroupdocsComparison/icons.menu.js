@@ -1,0 +1,1 @@
+/* icons.menu.js: placeholder */

@@ -1,0 +1,1 @@
+/* resizer.js: placeholder */

@@ -1,0 +1,1 @@
+/* scrollable.autoscroll.js: placeholder */

@@ -1,0 +1,1 @@
+/* scrollable.js: placeholder */

@@ -1,0 +1,1 @@
+/* selectable.js: placeholder */

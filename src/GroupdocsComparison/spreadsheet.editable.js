@@ -1,0 +1,1 @@
+/* spreadsheet.editable.js: placeholder */

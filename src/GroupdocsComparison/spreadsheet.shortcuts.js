@@ -1,0 +1,1 @@
+/* spreadsheet.shortcuts.js: placeholder */

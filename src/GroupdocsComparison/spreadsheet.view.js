@@ -1,0 +1,1 @@
+/* spreadsheet.view.js: placeholder */

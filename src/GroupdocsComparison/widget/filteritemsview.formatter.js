@@ -1,0 +1,1 @@
+/* filteritemsview.formatter.js: placeholder */

@@ -1,0 +1,1 @@
+/* filteritemsview.js: placeholder */

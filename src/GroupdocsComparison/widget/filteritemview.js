@@ -1,0 +1,1 @@
+/* filteritemview.js: placeholder */
