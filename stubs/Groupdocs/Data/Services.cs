@@ -29,6 +29,11 @@ namespace Groupdocs.Data
     public interface IDocumentService
     {
         Document GetDocument(string guid);
+
+        /// <summary>
+        /// Adds a file as a document of owner.
+        /// </summary>
+        Document AddDocument(User owner, string path);
     }
 
     /// <summary>

@@ -1,5 +1,9 @@
-// Stand-in for the platform's Groupdocs.Payments billing.
-using System;
+// Stand-in for the platform's Groupdocs.Payments billing: no plan is bought here, so it answers
+// unpaid; only a test's own call may mark a user paid.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Groupdocs.Comparison.Tests")]
 
 namespace Groupdocs.Payments
 {
@@ -8,12 +12,35 @@ namespace Groupdocs.Payments
     /// </summary>
     public class PaymentService
     {
+        private static readonly HashSet<string> s_paidUsers = new HashSet<string>();
+
         /// <summary>
-        /// Tells whether the user may run a comparison.
+        /// Tells whether the user may run a comparison: only a paid user may.
         /// </summary>
         public bool CanCompare(string userGuid, bool charge)
         {
-            throw new NotImplementedException("issue 8");
+            lock (s_paidUsers)
+            {
+                return userGuid != null && s_paidUsers.Contains(userGuid);
+            }
+        }
+
+        /// <summary>
+        /// Marks a user paid or unpaid; for tests only.
+        /// </summary>
+        internal static void SetPaid(string userGuid, bool paid)
+        {
+            lock (s_paidUsers)
+            {
+                if (paid)
+                {
+                    s_paidUsers.Add(userGuid);
+                }
+                else
+                {
+                    s_paidUsers.Remove(userGuid);
+                }
+            }
         }
     }
 }
