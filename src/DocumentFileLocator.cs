@@ -208,7 +208,7 @@ internal static class DocumentFileLocator
 
     /// <summary>
     /// Nothing is caught here. When the types match, File.Copy without overwrite throws if
-    /// targetPath already exists.
+    /// targetPath already exists; a file asked onto itself is left as it is.
     /// </summary>
     internal static void ConvertAndSave(string sourcePath, FileType targetType, string targetPath)
     {
@@ -217,7 +217,7 @@ internal static class DocumentFileLocator
         if (sourceType == targetType)
         {
             Logger.Debug(StringTable.asf(1286915117));
-            File.Copy(sourcePath, targetPath);
+            if (sourcePath != targetPath) File.Copy(sourcePath, targetPath);
             Logger.Debug(
                 StringTable.asf(1286929277),
                 sourcePath,

@@ -205,7 +205,9 @@ namespace Groupdocs.Comparison
                 switch (docFormat)
                 {
                     case FileType.HTML:
-                        resultFileName = absDocPath;
+                        var html = FileTypeResolver.ChangeFileExtension(absDocPath, FileType.HTML);
+                        DocumentFileLocator.ConvertAndSave(absDocPath, FileType.HTML, html);
+                        resultFileName = html;
                         break;
                     case FileType.DOCX:
                         var docx = FileTypeResolver.ChangeFileExtension(absDocPath, FileType.DOCX);

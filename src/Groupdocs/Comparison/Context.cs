@@ -118,6 +118,11 @@ namespace Groupdocs.Comparison
         /// </summary>
         public string OutputFile { get; set; }
 
+        /// <summary>
+        /// Gets or sets how similar the documents are, in percent.
+        /// </summary>
+        public double SimilarityPercentage { get; protected set; }
+
         #endregion
 
         #region Methods
@@ -127,15 +132,20 @@ namespace Groupdocs.Comparison
         /// </summary>
         public void SetSimilarityPercentage(double value)
         {
-            throw new NotImplementedException("issue 8");
+            SimilarityPercentage = value;
         }
 
         /// <summary>
-        /// Drops what is cached of a result file.
+        /// Drops what is cached of a result file: its stored document gets a new version, so that
+        /// what was made from the old one is not used again.
         /// </summary>
         public void ClearDocumentCache(string storageRoot, string resultFileGuid)
         {
-            throw new NotImplementedException("issue 8");
+            var document = DocumentFileLocator.FindDocument(resultFileGuid);
+            if (document != null)
+            {
+                DocumentFileLocator.IncrementVersion(document);
+            }
         }
 
         /// <summary>

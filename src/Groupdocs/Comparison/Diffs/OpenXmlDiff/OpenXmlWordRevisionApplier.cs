@@ -89,12 +89,13 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             docBookmarks.Where(a => a.Name.Value.StartsWith("GroupDocsRevision")).ToList().ForEach(b =>
             {
                 toRemove.Add(b.Id.Value);
+                b.Remove();
             });
 
             //Remove bookmarks end
             var toRemoveBookmark = part.Descendants<BookmarkEnd>().Where(k => toRemove.Contains(k.Id.Value)).ToList();
-            // Removal works by Id: only the BookmarkEnd elements sharing an Id with a matched
-            // start are removed.
+            // Removal works by Id: the matched starts are removed above, and the BookmarkEnd
+            // elements sharing an Id with them here.
             toRemoveBookmark.ForEach(b2 => b2.Remove());
 
         }
@@ -113,8 +114,8 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                 return;
             }
 
-            // Every marker must carry a level property, or GetValueOfAttribute throws.
-            var maxLevel = diffNodes.Max(a => Convert.ToInt32(GetValueOfAttribute(a, "level")));
+            // Every marker must carry the change index property, or GetValueOfAttribute throws.
+            var maxLevel = diffNodes.Max(a => Convert.ToInt32(GetValueOfAttribute(a, StringTable.asf(1286927129))));
             
             // Levels run from 0 upward and the tree is queried again on every pass. Replacing an
             // outer element inserts a clone of its content, so nested markers collected earlier
@@ -122,17 +123,17 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             for (int level = 0; level <= maxLevel; level++)
             {
                 var customXmlElements = part.Descendants<CustomXmlElement>()
-                               .Where(a => Convert.ToInt32(GetValueOfAttribute(a, "level")) == level)
+                               .Where(a => Convert.ToInt32(GetValueOfAttribute(a, StringTable.asf(1286927129))) == level)
                                .ToList();
 
                 foreach (var element in customXmlElements)
                 {
-                    // The revision Id written on the change is the level value, so all changes at
-                    // one level share an Id.
-                    var revisionId = GetValueOfAttribute(element, "level");
-                    var opType = GetValueOfAttribute(element, "optype");
-                    var author = GetValueOfAttribute(element, "author");
-                    var date = GetValueOfAttribute(element, "date");
+                    // The revision Id written on the change is its change index, so markups that
+                    // share an index share an Id.
+                    var revisionId = GetValueOfAttribute(element, StringTable.asf(1286927129));
+                    var opType = GetValueOfAttribute(element, StringTable.asf(1286927056));
+                    var author = GetValueOfAttribute(element, StringTable.asf(1286927045));
+                    var date = GetValueOfAttribute(element, StringTable.asf(1286927160));
 
                     var parent = element.Parent;
 
@@ -207,11 +208,12 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         {
             var run = (Run)element;
 
-            // Matching ignores case. Any other type returns the element unchanged, and a null type
-            // throws. The same holds in every converter.
+            // The type is a ChangeType name, as RevisionHandler writes it; matching ignores case.
+            // Any other type returns the element unchanged, and a null type throws. The same holds
+            // in every converter.
             switch (type.ToLower())
             {
-                case "inserted":
+                case "insert":
                     // DateTime.Parse uses the current culture and throws FormatException on an
                     // unparsable date.
                     var newIns = new InsertedRun(run)
@@ -221,7 +223,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                         Date = DateTimeValue.FromDateTime(DateTime.Parse(date))
                     };
                     return newIns;
-                case "deleted":
+                case "delete":
                     // ToList materialises the texts before ReplaceChild edits the run's children.
                     // Only direct Text children are converted; a deleted run must hold DeletedText
                     // instead.
@@ -258,7 +260,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
 
             switch (type.ToLower())
             {
-                case "inserted":
+                case "insert":
                     Inserted insertedPara = new Inserted()
                     {
                         Id = revisionId,
@@ -277,7 +279,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     // as they are.
                     paragraph.ParagraphProperties.ParagraphMarkRunProperties.Inserted = insertedPara;
                     return paragraph;
-                case "deleted":
+                case "delete":
                     Deleted deletedPara = new Deleted()
                     {
                         Id = revisionId,
@@ -316,7 +318,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             var tableCell = (TableCell)element;
             switch (type.ToLower())
             {
-                case "inserted":
+                case "insert":
                     CellInsertion cellRevisionIns = new CellInsertion()
                     {
                         Id = revisionId,
@@ -332,7 +334,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     tableCell.TableCellProperties.AppendChild(cellRevisionIns);
                     
                     return tableCell;
-                case "deleted":
+                case "delete":
                     CellDeletion cellRevisionDel = new CellDeletion()
                     {
                         Id = revisionId,
@@ -367,7 +369,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             var tableRow = (TableRow)element;
             switch (type.ToLower())
             {
-                case "inserted":
+                case "insert":
                     Inserted insertedRow = new Inserted()
                     {
                         Id = revisionId,
@@ -383,7 +385,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     tableRow.TableRowProperties.AppendChild(insertedRow);
 
                     return tableRow;
-                case "deleted":
+                case "delete":
                     Deleted deletedRow = new Deleted()
                     {
                         Id = revisionId,
@@ -410,11 +412,10 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         /// <returns>Value as string.</returns>
         private static string GetValueOfAttribute(CustomXmlElement element, string attribute)
         {
-            // Returns the val attribute of the first property child. That child must have an
-            // attribute with the given local name; if it does not, or there are no children, First
-            // throws InvalidOperationException.
+            // Returns the val attribute of the property child whose name attribute is the given
+            // name; if there is none, First throws InvalidOperationException.
             var value = element.CustomXmlProperties.ChildElements.Select(a => a.GetAttributes()).Where(
-                b => b.Where(c => c.LocalName == attribute).First() != null
+                b => b.Any(c => c.LocalName == "name" && c.Value == attribute)
                 ).Select(
                 b => b.Where(c => c.LocalName == "val").Select(c => c.Value).First()
                 ).First();
