@@ -1,5 +1,5 @@
 // Stand-in for the platform's viewer engine (Groupdocs.Engine.Viewing): what the viewer
-// controller asks of it.
+// controller and its page handler ask of it.
 using System;
 
 namespace Groupdocs.Engine.Viewing
@@ -53,9 +53,20 @@ namespace Groupdocs.Engine.Viewing
         string GetPdfWithPrintDialog(string path);
 
         /// <summary>
-        /// Moves a page of a document.
+        /// Moves a shown page of a document (positions from 0).
         /// </summary>
         void ReorderPage(string path, int oldPosition, int newPosition);
+
+        /// <summary>
+        /// Turns a shown page (index from 0) by an amount of degrees and returns its rotation.
+        /// </summary>
+        int RotatePage(string path, int pageIndex, int rotationAmount);
+
+        /// <summary>
+        /// Gets the PNG of a shown page (index from 0) at a width (null for the page's own),
+        /// turned by its rotation when rotate is set.
+        /// </summary>
+        byte[] GetPageImage(string path, int pageIndex, int? width, bool rotate);
 
         /// <summary>
         /// Gets the page image URLs of a document kept in a storage other than the file system.

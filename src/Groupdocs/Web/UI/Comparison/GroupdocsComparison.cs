@@ -10,13 +10,15 @@ namespace Groupdocs.Web.UI.Comparison
         private const string EmbeddedRoot = "~/GroupdocsComparison/";
 
         /// <summary>
-        /// Registers the comparison's routes and bundles; ASP.NET calls it before the application
-        /// starts.
+        /// Registers the comparison's routes and bundles and the viewer's route
+        /// (document-viewer/{action}); ASP.NET calls it before the application starts.
         /// </summary>
         public static void Start()
         {
             RouteRegistration.RegisterRoutes();
             BundleConfig.RegisterBundles();
+            System.Web.Mvc.RouteCollectionExtensions.MapRoute(System.Web.Routing.RouteTable.Routes, "GroupdocsViewer",
+                Helpers.UrlsCreator.ViewerPath + "/{action}", new { controller = "GroupdocsViewer" });
         }
 
         /// <summary>

@@ -415,6 +415,7 @@ namespace Groupdocs.Web.UI.Controllers
 
             var resourceName = string.Format(Resources.FullResoucesNameFormat, name.Replace('/', '.'));
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
+            if (data == null) return HttpNotFound();
             var mimeType = _helper.GetImageMimeTypeFromFilename(name);
 
             return File(data, mimeType);
@@ -430,6 +431,7 @@ namespace Groupdocs.Web.UI.Controllers
 
             var resourceName = string.Format(Resources.FmntsResourcesNameFormat, name);
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
+            if (data == null) return HttpNotFound();
             var mimeType = _helper.GetFontMimeType(name);
 
             return File(data, mimeType);

@@ -1,4 +1,3 @@
-using System;
 using System.Web;
 using Groupdocs.Engine.Viewing;
 
@@ -21,12 +20,13 @@ namespace Groupdocs.Web.UI.Handlers
         }
 
         /// <summary>
-        /// Renders one page of a document as a PNG image.
+        /// Renders one page of a document as a PNG image, width 0 meaning the page's own; the plain
+        /// engine draws no watermark.
         /// </summary>
         public byte[] GetDocumentPageImage(IEditingService editingService, string path, int pageIndex, int width, int? quality, bool usePdf,
             string watermarkText, int? watermarkColor, WatermarkPosition watermarkPosition, float watermarkFontSize, bool useHtmlBasedEngine, bool rotate)
         {
-            throw new NotImplementedException("issue 10");
+            return editingService.GetPageImage(path, pageIndex, width > 0 ? width : (int?)null, rotate);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Groupdocs.Web.UI.Handlers
         /// </summary>
         public int RotatePage(IEditingService editingService, string path, int pageNumber, int rotationAmount, object customStorageProvider)
         {
-            throw new NotImplementedException("issue 10");
+            return editingService.RotatePage(path, pageNumber, rotationAmount);
         }
     }
 }

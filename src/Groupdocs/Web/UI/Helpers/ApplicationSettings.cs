@@ -1,4 +1,4 @@
-using System;
+using System.IO;
 
 namespace Groupdocs.Web.UI.Helpers
 {
@@ -8,11 +8,16 @@ namespace Groupdocs.Web.UI.Helpers
     public class ApplicationSettings
     {
         /// <summary>
-        /// Configures the document components.
+        /// Configures the document components. Those of this build take no licence or option;
+        /// what they need is the cache folder they render into (and the viewer logs into), which
+        /// is made when value is true.
         /// </summary>
         public void ConfigureAspose(bool value)
         {
-            throw new NotImplementedException("issue 10");
+            if (value)
+            {
+                Directory.CreateDirectory(new RootPathFinder().GetCachePath());
+            }
         }
     }
 }

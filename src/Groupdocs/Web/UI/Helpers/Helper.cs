@@ -1,7 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Web;
+using Groupdocs.Core.Application;
 using Groupdocs.Web.Helpers;
+using Groupdocs.Web.UI.Properties;
 
 namespace Groupdocs.Web.UI.Helpers
 {
@@ -58,50 +61,51 @@ namespace Groupdocs.Web.UI.Helpers
     }
 
     /// <summary>
-    /// Settings and small services of the viewer.
+    /// Settings and small services of the viewer: a section's requests are off when the application
+    /// setting of its name is "false"; documents are kept in the file system, with no custom storage.
     /// </summary>
     public class Helper : IHelper
     {
         /// <inheritdoc />
         public bool IsRequestHandlingEnabled(string sectionName)
         {
-            throw new NotImplementedException("issue 10");
+            return !string.Equals(AppConfig.GetValue(sectionName, null), "false", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <inheritdoc />
         public StorageProvider GetStorageProvider()
         {
-            throw new NotImplementedException("issue 10");
+            return StorageProvider.FileSystem;
         }
 
         /// <inheritdoc />
         public object GetCustomStorageProvider()
         {
-            throw new NotImplementedException("issue 10");
+            return null;
         }
 
         /// <inheritdoc />
         public string UnlicensedViewCountExceededHtmlContents(bool isViewCountAllowed)
         {
-            throw new NotImplementedException("issue 10");
+            return isViewCountAllowed ? string.Empty : string.Format(Resources.ViewCountExceededHtml, ViewCounter.MaxViews);
         }
 
         /// <inheritdoc />
         public string UnlicensedNotMoreThan2PagesHtmlContents(string downloadLink)
         {
-            throw new NotImplementedException("issue 10");
+            return string.Format(Resources.NotMoreThan2PagesHtml, HttpUtility.HtmlEncode(downloadLink));
         }
 
         /// <inheritdoc />
         public string GetImageMimeTypeFromFilename(string fileName)
         {
-            throw new NotImplementedException("issue 10");
+            return MimeMapping.GetMimeMapping(fileName);
         }
 
         /// <inheritdoc />
         public string GetFontMimeType(string fileName)
         {
-            throw new NotImplementedException("issue 10");
+            return MimeMapping.GetMimeMapping(fileName);
         }
 
         /// <inheritdoc />

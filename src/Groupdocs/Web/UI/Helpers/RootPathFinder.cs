@@ -1,4 +1,5 @@
-using System;
+using System.IO;
+using Groupdocs.Core.Application;
 
 namespace Groupdocs.Web.UI.Helpers
 {
@@ -24,26 +25,33 @@ namespace Groupdocs.Web.UI.Helpers
     }
 
     /// <summary>
-    /// Finds the viewer's folders from the application's settings.
+    /// Finds the viewer's folders from the application's settings; the log is viewer.log in the
+    /// cache folder.
     /// </summary>
     public class RootPathFinder : IRootPathFinder
     {
+        /// <summary>The setting that holds the storage root.</summary>
+        public const string RootStoragePathSetting = "GroupdocsViewer.RootStoragePath";
+
+        /// <summary>The setting that holds the cache folder.</summary>
+        public const string CachePathSetting = "GroupdocsViewer.CachePath";
+
         /// <inheritdoc />
         public string GetRootStoragePath()
         {
-            throw new NotImplementedException("issue 10");
+            return AppConfig.GetValue(RootStoragePathSetting, string.Empty);
         }
 
         /// <inheritdoc />
         public string GetCachePath()
         {
-            throw new NotImplementedException("issue 10");
+            return AppConfig.GetValue(CachePathSetting, null);
         }
 
         /// <inheritdoc />
         public string GetLogFilePath()
         {
-            throw new NotImplementedException("issue 10");
+            return Path.Combine(GetCachePath(), "viewer.log");
         }
     }
 }

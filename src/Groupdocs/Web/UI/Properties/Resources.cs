@@ -36,17 +36,20 @@ namespace Groupdocs.Web.UI.Properties
 
         #region Embedded resource names
 
+        /// <summary>Manifest name of an embedded client file: {0} is its path with '.' for '/'.</summary>
+        private const string ClientFiles = "Groupdocs.Comparison.GroupdocsComparison.{0}";
+
         /// <summary>Manifest name of a viewer script: {0} is its path with '.' for '/'.</summary>
-        internal const string GroupdocsResourceScriptFormat = "Groupdocs.Web.UI.Scripts.{0}";
+        internal const string GroupdocsResourceScriptFormat = ClientFiles;
 
         /// <summary>Manifest name of a viewer stylesheet: {0} is its path with '.' for '/'.</summary>
-        internal const string GroupdocsViewerResourcesCss = "Groupdocs.Web.UI.CSS.{0}";
+        internal const string GroupdocsViewerResourcesCss = ClientFiles;
 
         /// <summary>Manifest name of a viewer image: {0} is its path with '.' for '/'.</summary>
-        internal const string FullResoucesNameFormat = "Groupdocs.Web.UI.Images.{0}";
+        internal const string FullResoucesNameFormat = ClientFiles;
 
         /// <summary>Manifest name of a viewer font: {0} is its file name.</summary>
-        internal const string FmntsResourcesNameFormat = "Groupdocs.Web.UI.Fonts.{0}";
+        internal const string FmntsResourcesNameFormat = ClientFiles;
 
         #endregion
 
@@ -60,6 +63,15 @@ namespace Groupdocs.Web.UI.Properties
 
         /// <summary>Where to get the full version: {0} is the product.</summary>
         internal const string DownloadLink = "Get the full version of {0} to view every page.";
+
+        /// <summary>Page shown past the unlicensed views: {0} is how many views are allowed.</summary>
+        internal const string ViewCountExceededHtml = "<div class=\"page unlicensed\"><p>This unlicensed viewer has shown its {0} documents.</p></div>";
+
+        /// <summary>Page shown in place of the pages past the second: {0} is the download text.</summary>
+        internal const string NotMoreThan2PagesHtml = "<div class=\"page unlicensed\"><p>This unlicensed viewer shows 2 pages only.</p><p>{0}</p></div>";
+
+        /// <summary>Printable page: title {0}, pages {1}; it opens the print dialog.</summary>
+        internal const string PrintablePage = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"/><title>{0}</title></head><body onload=\"window.print()\">{1}</body></html>";
 
         #endregion
 
