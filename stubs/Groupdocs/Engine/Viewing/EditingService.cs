@@ -204,9 +204,11 @@ namespace Groupdocs.Engine.Viewing
                 double? line = null;
                 foreach (TextFragment fragment in absorber.TextFragments)
                 {
-                    html.Append(line == fragment.Rectangle.URY ? " " : line == null ? "<p>" : "</p><p>");
+                    // A fragment whose middle lies within half its height of the last one's continues its line.
+                    double middle = fragment.Rectangle.URY - fragment.Rectangle.Height / 2;
+                    html.Append(line == null ? "<p>" : Math.Abs(middle - line.Value) < fragment.Rectangle.Height / 2 ? " " : "</p><p>");
                     html.Append(WebUtility.HtmlEncode(fragment.Text));
-                    line = fragment.Rectangle.URY;
+                    line = middle;
                 }
 
                 File.WriteAllText(file, html.Append(line == null ? "</div>" : "</p></div>").ToString());

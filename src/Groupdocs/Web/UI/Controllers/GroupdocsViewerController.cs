@@ -295,8 +295,8 @@ namespace Groupdocs.Web.UI.Controllers
             return GetMethodArgumentContentResult(urls, callback, true);
         }
 
-        public ActionResult GetDocumentPageImage(string path, int pageIndex, int width,
-            int? quality, bool usePdf = true, string watermarkText = null, int? watermarkColor = null, WatermarkPosition watermarkPosition = WatermarkPosition.Diagonal,
+        public ActionResult GetDocumentPageImage(string path, int pageIndex, int width = 0,
+            int? quality = null, bool usePdf = true, string watermarkText = null, int? watermarkColor = null, WatermarkPosition watermarkPosition = WatermarkPosition.Diagonal,
             float watermarkFontSize = 0, bool useHtmlBasedEngine = false, bool rotate = false)
         {
             var handler = new BaseHandler(null);
@@ -515,6 +515,7 @@ namespace Groupdocs.Web.UI.Controllers
                 return new EmptyResult();
             }
 
+            if (!String.IsNullOrEmpty(displayName)) displayName = Server.UrlDecode(displayName);
             var debugMessage = String.Format(Resources.DocumentHTML, _rootPathFinder.GetRootStoragePath(), _rootPathFinder.GetCachePath(), path);
             this._logger.LogMessage(debugMessage);
             if (path == null)
@@ -598,7 +599,7 @@ namespace Groupdocs.Web.UI.Controllers
                 {
                     for (int i = 0; i < pageCount; i++)
                     {
-                        urls[i] = string.Format("{0}{1}", applicationHost, urlHelper.Action("GenerateImage", new { path = path, pageNumber = startingPageNumber + i, width = pageWidth, quality = quality, usePdf = usePdf, watermarkText = watermarkText, watermarkColor = watermarkColor, watermarkPosition = watermarkPosition, watermarkFontSize = watermarkFontSize, useHtmlBasedEngine = useHtmlBasedEngine, rotate = supportPageRotation }));
+                        urls[i] = string.Format("{0}{1}", applicationHost, urlHelper.Action("GetDocumentPageImage", new { path = path, pageIndex = startingPageNumber + i, width = pageWidth, quality = quality, usePdf = usePdf, watermarkText = watermarkText, watermarkColor = watermarkColor, watermarkPosition = watermarkPosition, watermarkFontSize = watermarkFontSize, useHtmlBasedEngine = useHtmlBasedEngine, rotate = supportPageRotation }));
                     }
                 }
                 else
