@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Web;
@@ -20,7 +21,7 @@ namespace Groupdocs.Web.UI.Helpers
 
     /// <summary>
     /// Makes page image URLs without a request: URLs of the viewer's GetDocumentPageImage action
-    /// under the application's path.
+    /// under the application's path, with the values given (null ones left out).
     /// </summary>
     public class UrlsCreator : IUrlsCreator
     {
@@ -37,18 +38,21 @@ namespace Groupdocs.Web.UI.Helpers
             var urls = new string[pageCount];
             for (int i = 0; i < pageCount; i++)
             {
+                object[] values =
+                {
+                    "path", path, "pageIndex", startingPageNumber + i, "width", pageWidth, "quality", quality, "usePdf", usePdf,
+                    "watermarkText", watermarkText, "watermarkColor", watermarkColor, "watermarkPosition", watermarkPosition,
+                    "watermarkFontSize", watermarkFontSize, "useHtmlBasedEngine", useHtmlBasedEngine, "rotate", supportPageRotation
+                };
                 NameValueCollection query = HttpUtility.ParseQueryString(string.Empty);
-                query["path"] = path;
-                query["pageIndex"] = (startingPageNumber + i).ToString(CultureInfo.InvariantCulture);
-                query["width"] = pageWidth.HasValue ? pageWidth.Value.ToString(CultureInfo.InvariantCulture) : null;
-                query["quality"] = quality.HasValue ? quality.Value.ToString(CultureInfo.InvariantCulture) : null;
-                query["usePdf"] = usePdf.ToString();
-                query["watermarkText"] = watermarkText;
-                query["watermarkColor"] = watermarkColor.HasValue ? watermarkColor.Value.ToString(CultureInfo.InvariantCulture) : null;
-                query["watermarkPosition"] = watermarkPosition.ToString();
-                query["watermarkFontSize"] = watermarkFontSize.ToString(CultureInfo.InvariantCulture);
-                query["useHtmlBasedEngine"] = useHtmlBasedEngine.ToString();
-                query["rotate"] = supportPageRotation.ToString();
+                for (int k = 0; k < values.Length; k += 2)
+                {
+                    if (values[k + 1] != null)
+                    {
+                        query[(string)values[k]] = Convert.ToString(values[k + 1], CultureInfo.InvariantCulture);
+                    }
+                }
+
                 urls[i] = (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/') + "/" + ViewerPath + "/GetDocumentPageImage?" + query;
             }
 

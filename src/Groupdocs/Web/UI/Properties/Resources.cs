@@ -65,7 +65,7 @@ namespace Groupdocs.Web.UI.Properties
         internal const string DownloadLink = "Get the full version of {0} to view every page.";
 
         /// <summary>Page shown past the unlicensed views: {0} is how many views are allowed.</summary>
-        internal const string ViewCountExceededHtml = "<div class=\"page unlicensed\"><p>This unlicensed viewer has shown its {0} documents.</p></div>";
+        internal const string ViewCountExceededHtml = "<div class=\"page unlicensed\"><p>This unlicensed viewer has reached its limit of {0} views.</p></div>";
 
         /// <summary>Page shown in place of the pages past the second: {0} is the download text.</summary>
         internal const string NotMoreThan2PagesHtml = "<div class=\"page unlicensed\"><p>This unlicensed viewer shows 2 pages only.</p><p>{0}</p></div>";
