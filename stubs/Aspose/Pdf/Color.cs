@@ -22,7 +22,7 @@ namespace Aspose.Pdf
         private readonly double _g;
         private readonly double _b;
 
-        private Color(double r, double g, double b)
+        internal Color(double r, double g, double b)
         {
             _r = r;
             _g = g;

@@ -1,6 +1,11 @@
 // Stand-in for Aspose.Pdf (not used: paid licence): a PDF document, its save formats and page rotations.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Text;
+using PdfSharp.Pdf.IO;
+using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
 
 namespace Aspose.Pdf
 {
@@ -9,34 +14,41 @@ namespace Aspose.Pdf
     /// </summary>
     public sealed class Document
     {
+        private readonly byte[] _content;
+        private UglyToad.PdfPig.PdfDocument _text;
+
         /// <summary>
-        /// Reads the whole document from a stream.
+        /// Reads the whole document from a stream, from its start whatever its position; the stream stays open.
         /// </summary>
         /// <param name="stream">The PDF content.</param>
-        public Document(Stream stream)
+        public Document(Stream stream) : this(ReadAll(stream))
         {
-            throw new NotImplementedException("issue 5");
         }
 
         /// <summary>
         /// Reads the document from a file.
         /// </summary>
         /// <param name="fileName">The PDF file.</param>
-        public Document(string fileName)
+        public Document(string fileName) : this(File.ReadAllBytes(fileName))
         {
-            throw new NotImplementedException("issue 5");
+        }
+
+        private Document(byte[] content)
+        {
+            _content = content;
+            PdfSharp.Pdf.PdfDocument pdf = PdfReader.Open(new MemoryStream(content), PdfDocumentOpenMode.Import);
+            List<Page> pages = new List<Page>();
+            for (int i = 0; i < pdf.PageCount; i++)
+            {
+                pages.Add(new Page(this, pdf.Pages[i], i + 1));
+            }
+            Pages = new PageCollection(pages);
         }
 
         /// <summary>
         /// Gets the pages, indexed from 1.
         /// </summary>
-        public PageCollection Pages
-        {
-            get
-            {
-                throw new NotImplementedException("issue 5");
-            }
-        }
+        public PageCollection Pages { get; }
 
         /// <summary>
         /// Writes the document as PDF.
@@ -44,17 +56,44 @@ namespace Aspose.Pdf
         /// <param name="stream">The output.</param>
         public void Save(Stream stream)
         {
-            throw new NotImplementedException("issue 5");
+            Save(stream, SaveFormat.Pdf);
         }
 
         /// <summary>
-        /// Writes the document in a format.
+        /// Writes the document in a format: PDF with every change made, or HTML holding the pages' text.
         /// </summary>
         /// <param name="stream">The output.</param>
         /// <param name="format">The format.</param>
         public void Save(Stream stream, SaveFormat format)
         {
-            throw new NotImplementedException("issue 5");
+            // The changes are applied to a fresh copy of the document as read, so it can be saved again.
+            PdfSharp.Pdf.PdfDocument output = PdfReader.Open(new MemoryStream(_content), PdfDocumentOpenMode.Modify);
+            for (int i = 1; i <= Pages.Count; i++)
+            {
+                Pages[i].WriteTo(output.Pages[i - 1]);
+            }
+            if (format == SaveFormat.Pdf)
+            {
+                output.Save(stream, false);
+                return;
+            }
+            MemoryStream pdf = new MemoryStream();
+            output.Save(pdf, false);
+            StringBuilder html = new StringBuilder("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"></head><body>\n");
+            using (UglyToad.PdfPig.PdfDocument document = UglyToad.PdfPig.PdfDocument.Open(pdf.ToArray()))
+            {
+                foreach (UglyToad.PdfPig.Content.Page page in document.GetPages())
+                {
+                    html.Append("<div class=\"page\">\n");
+                    foreach (string line in ContentOrderTextExtractor.GetText(page).Split('\n'))
+                    {
+                        html.Append("<p>").Append(WebUtility.HtmlEncode(line.TrimEnd('\r'))).Append("</p>\n");
+                    }
+                    html.Append("</div>\n");
+                }
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(html.Append("</body></html>\n").ToString());
+            stream.Write(bytes, 0, bytes.Length);
         }
 
         /// <summary>
@@ -64,7 +103,33 @@ namespace Aspose.Pdf
         /// <param name="format">The format.</param>
         public void Save(string fileName, SaveFormat format)
         {
-            throw new NotImplementedException("issue 5");
+            using (FileStream stream = File.Create(fileName))
+            {
+                Save(stream, format);
+            }
+        }
+
+        /// <summary>
+        /// Gives the text layout of a page of the document as read.
+        /// </summary>
+        internal UglyToad.PdfPig.Content.Page GetTextPage(int number)
+        {
+            if (_text == null)
+            {
+                _text = UglyToad.PdfPig.PdfDocument.Open(_content);
+            }
+            return _text.GetPage(number);
+        }
+
+        /// <summary>
+        /// Reads a whole seekable stream from its start, leaving it open.
+        /// </summary>
+        internal static byte[] ReadAll(Stream stream)
+        {
+            MemoryStream copy = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(copy);
+            return copy.ToArray();
         }
 
         /// <summary>

@@ -105,7 +105,13 @@ namespace Aspose.Pdf
             /// <param name="operand">The string operand as written in the stream, e.g. "(Text)".</param>
             public ShowText(string operand) : base("Tj", operand)
             {
+                Text = ContentParser.DecodeStrings(operand);
             }
+
+            /// <summary>
+            /// Gets the characters the operator shows, each byte of the string as a character.
+            /// </summary>
+            public string Text { get; }
         }
 
         /// <summary>
@@ -119,7 +125,13 @@ namespace Aspose.Pdf
             /// <param name="operand">The array operand as written in the stream, e.g. "[(T) 80 (ext)]".</param>
             public SetGlyphsPositionShowText(string operand) : base("TJ", operand)
             {
+                Text = ContentParser.DecodeStrings(operand);
             }
+
+            /// <summary>
+            /// Gets the characters the operator shows, its strings joined.
+            /// </summary>
+            public string Text { get; }
         }
 
         /// <summary>
@@ -163,6 +175,43 @@ namespace Aspose.Pdf
         }
 
         /// <summary>
+        /// Td: moves to the start of the next line, offset from the start of the current one.
+        /// </summary>
+        public sealed class MoveTextPosition : Operator
+        {
+            /// <summary>
+            /// Makes the operator.
+            /// </summary>
+            /// <param name="x">The x offset, in text space.</param>
+            /// <param name="y">The y offset, in text space.</param>
+            public MoveTextPosition(double x, double y) : base("Td", Number(x), Number(y))
+            {
+                X = x;
+                Y = y;
+            }
+
+            /// <summary>
+            /// Gets the x offset.
+            /// </summary>
+            public double X { get; }
+
+            /// <summary>
+            /// Gets the y offset.
+            /// </summary>
+            public double Y { get; }
+        }
+
+        /// <summary>
+        /// Any other operator, kept as written.
+        /// </summary>
+        internal sealed class Other : Operator
+        {
+            internal Other(string name, string[] operands) : base(name, operands)
+            {
+            }
+        }
+
+        /// <summary>
         /// rg: sets the non-stroking colour in RGB.
         /// </summary>
         public sealed class SetRGBColor : Operator
@@ -191,11 +240,17 @@ namespace Aspose.Pdf
         }
 
         /// <summary>
+        /// Gets whether the operators were replaced since the content was read.
+        /// </summary>
+        internal bool Changed { get; private set; }
+
+        /// <summary>
         /// Removes all operators.
         /// </summary>
         public void Clear()
         {
             _operators.Clear();
+            Changed = true;
         }
 
         /// <summary>
@@ -205,6 +260,7 @@ namespace Aspose.Pdf
         public void Add(IEnumerable<Operator> operators)
         {
             _operators.AddRange(operators);
+            Changed = true;
         }
 
         /// <summary>

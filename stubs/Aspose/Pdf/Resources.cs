@@ -1,5 +1,6 @@
 // Stand-in for Aspose.Pdf (not used: paid licence): a page's resources and its form XObjects.
 using System.Collections.Generic;
+using PdfSharp.Pdf;
 
 namespace Aspose.Pdf
 {
@@ -8,9 +9,19 @@ namespace Aspose.Pdf
     /// </summary>
     public sealed class Resources
     {
-        internal Resources(XFormCollection forms)
+        internal Resources(PdfDictionary resources)
         {
-            Forms = forms;
+            List<XForm> forms = new List<XForm>();
+            PdfDictionary xObjects = resources == null ? null : resources.Elements.GetDictionary("/XObject");
+            foreach (string name in xObjects == null ? new string[0] : xObjects.Elements.Keys)
+            {
+                PdfDictionary form = xObjects.Elements.GetDictionary(name);
+                if (form != null && form.Elements.GetName("/Subtype") == "/Form")
+                {
+                    forms.Add(new XForm(name, form));
+                }
+            }
+            Forms = new XFormCollection(forms);
         }
 
         /// <summary>
@@ -60,13 +71,30 @@ namespace Aspose.Pdf
     /// </summary>
     public sealed class XForm
     {
-        internal XForm(string name, Rectangle rectangle, Rectangle bbox, DOM.Matrix matrix, OperatorCollection contents)
+        internal XForm(string name, PdfDictionary form)
         {
             Name = name;
-            Rectangle = rectangle;
-            BBox = bbox;
-            Matrix = matrix;
-            Contents = contents;
+            PdfRectangle box = form.Elements.GetRectangle("/BBox");
+            BBox = new Rectangle(box.X1, box.Y1, box.X2, box.Y2);
+            Rectangle = BBox;
+            PdfArray m = form.Elements.GetArray("/Matrix");
+            Matrix = m == null || m.Elements.Count != 6 ? new DOM.Matrix(1, 0, 0, 1, 0, 0)
+                : new DOM.Matrix(m.Elements.GetReal(0), m.Elements.GetReal(1), m.Elements.GetReal(2), m.Elements.GetReal(3), m.Elements.GetReal(4), m.Elements.GetReal(5));
+            Contents = new OperatorCollection(ContentParser.Parse(form.Stream.UnfilteredValue));
+        }
+
+        /// <summary>
+        /// Writes the replaced operators into the stream of the form of this name.
+        /// </summary>
+        internal void WriteTo(PdfDictionary xObjects)
+        {
+            if (Contents.Changed)
+            {
+                PdfDictionary form = xObjects.Elements.GetDictionary(Name);
+                form.Elements.Remove("/Filter");
+                form.Elements.Remove("/DecodeParms");
+                form.Stream.Value = ContentParser.Write(Contents);
+            }
         }
 
         /// <summary>
@@ -75,7 +103,7 @@ namespace Aspose.Pdf
         public string Name { get; }
 
         /// <summary>
-        /// Gets the form's rectangle.
+        /// Gets the form's rectangle (its bounding box).
         /// </summary>
         public Rectangle Rectangle { get; }
 

@@ -1,7 +1,11 @@
 // Stand-in for Aspose.Pdf.Generator (not used: paid licence): a PDF built from sections of text.
-using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
 
 namespace Aspose.Pdf.Generator
 {
@@ -26,8 +30,35 @@ namespace Aspose.Pdf.Generator
         /// <param name="stream">The output.</param>
         public void Save(Stream stream)
         {
-            throw new NotImplementedException("issue 5");
+            using (PdfDocumentBuilder builder = new PdfDocumentBuilder())
+            {
+                PdfDocumentBuilder.AddedFont font = builder.AddStandard14Font(Standard14Font.Helvetica);
+                PdfPageBuilder page = builder.AddPage(PageSetup.PageWidth, PageSetup.PageHeight);
+                double y = PageSetup.PageHeight - TopMargin;
+                foreach (Text text in Sections.Items.SelectMany(s => s.Paragraphs))
+                {
+                    double size = text.TextInfo.FontSize > 0 ? text.TextInfo.FontSize : DefaultFontSize;
+                    double x = PageSetup.Margin.Left;
+                    y -= size;
+                    if (text.TextInfo.Alignment == AlignmentType.Center)
+                    {
+                        IReadOnlyList<Letter> letters = page.MeasureText(text.Content, size, new PdfPoint(0, 0), font);
+                        double width = letters.Count == 0 ? 0 : letters[letters.Count - 1].EndBaseLine.X;
+                        x += (PageSetup.PageWidth - PageSetup.Margin.Left - PageSetup.Margin.Right - width) / 2;
+                    }
+                    System.Drawing.Color color = text.TextInfo.Color == null ? System.Drawing.Color.Black : System.Drawing.ColorTranslator.FromHtml(text.TextInfo.Color.Name);
+                    page.SetTextAndFillColor(color.R, color.G, color.B);
+                    page.AddText(text.Content, size, new PdfPoint(x, y), font);
+                    y -= size / 2 + text.Margin.Bottom;
+                }
+                byte[] content = builder.Build();
+                stream.Write(content, 0, content.Length);
+            }
         }
+
+        private const double TopMargin = 72;
+
+        private const double DefaultFontSize = 12;
     }
 
     /// <summary>
@@ -78,6 +109,14 @@ namespace Aspose.Pdf.Generator
     public sealed class SectionCollection
     {
         private readonly List<Section> _sections = new List<Section>();
+
+        internal IEnumerable<Section> Items
+        {
+            get
+            {
+                return _sections;
+            }
+        }
 
         /// <summary>
         /// Appends a new empty section.

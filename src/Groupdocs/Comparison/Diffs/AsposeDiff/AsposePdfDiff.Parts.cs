@@ -7,13 +7,48 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
     {
         #region Lines
         /// <summary>
-        /// Splits a text container into its lines, each one ending with its show-text operator
+        /// Splits a text container into its lines, each one ending with its show-text operator and
+        /// named by the text shown. Operators after the last show-text make a line named
+        /// Constants.EmptyString. Width and height are the sums of the line's Td offsets.
         /// </summary>
         /// <param name="container"></param>
         /// <returns></returns>
         private static List<OperatorBlock> GetLines(OperatorContainer container)
         {
-            throw new NotImplementedException("issue 5");
+            List<OperatorBlock> lines = new List<OperatorBlock>();
+            List<Aspose.Pdf.Operator> pending = new List<Aspose.Pdf.Operator>();
+            double width = 0;
+            double height = 0;
+            foreach (Aspose.Pdf.Operator item in container.GetOperators())
+            {
+                pending.Add(item);
+                Aspose.Pdf.Operator.MoveTextPosition move = item as Aspose.Pdf.Operator.MoveTextPosition;
+                if (move != null)
+                {
+                    width += move.X;
+                    height += move.Y;
+                }
+                string text = item is Aspose.Pdf.Operator.ShowText ? ((Aspose.Pdf.Operator.ShowText)item).Text
+                    : item is Aspose.Pdf.Operator.SetGlyphsPositionShowText ? ((Aspose.Pdf.Operator.SetGlyphsPositionShowText)item).Text : null;
+                if (text != null)
+                {
+                    lines.Add(NewLine(container, text, width, height, pending));
+                    width = height = 0;
+                }
+            }
+            if (pending.Count > 0)
+            {
+                lines.Add(NewLine(container, Constants.EmptyString, width, height, pending));
+            }
+            return lines;
+        }
+
+        private static OperatorBlock NewLine(OperatorContainer container, string name, double width, double height, List<Aspose.Pdf.Operator> operators)
+        {
+            OperatorBlock line = new OperatorBlock(container.GetId(), name, width, height);
+            line.GetOperators().AddRange(operators);
+            operators.Clear();
+            return line;
         }
         #endregion Lines
 

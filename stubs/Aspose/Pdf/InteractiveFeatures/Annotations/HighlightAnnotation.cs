@@ -1,5 +1,9 @@
 // Stand-in for Aspose.Pdf.InteractiveFeatures.Annotations (not used: paid licence): highlight notes on a page.
 using System.Collections.Generic;
+using System.Linq;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.Annotations;
 
 namespace Aspose.Pdf.InteractiveFeatures.Annotations
 {
@@ -71,6 +75,35 @@ namespace Aspose.Pdf.InteractiveFeatures.Annotations
         public void Add(HighlightAnnotation annotation)
         {
             _annotations.Add(annotation);
+        }
+
+        /// <summary>
+        /// Adds the notes to a PDF page as highlight annotations.
+        /// </summary>
+        internal void WriteTo(PdfPage page)
+        {
+            foreach (HighlightAnnotation annotation in _annotations)
+            {
+                Rectangle r = annotation.Rect;
+                System.Drawing.Color color = annotation.Color.ToRgb();
+                Note note = new Note(page.Owner);
+                note.Rectangle = new PdfRectangle(new XPoint(r.LLX, r.LLY), new XPoint(r.URX, r.URY));
+                note.Elements["/QuadPoints"] = new PdfArray(page.Owner, new[] { r.LLX, r.URY, r.URX, r.URY, r.LLX, r.LLY, r.URX, r.LLY }.Select(v => new PdfReal(v)).ToArray());
+                note.Color = XColor.FromArgb(color.R, color.G, color.B);
+                note.Title = annotation.Title;
+                note.Subject = annotation.Subject;
+                note.Contents = annotation.Contents;
+                note.Flags = (PdfAnnotationFlags)annotation.Flags;
+                page.Annotations.Add(note);
+            }
+        }
+
+        private sealed class Note : PdfAnnotation
+        {
+            internal Note(PdfDocument document) : base(document)
+            {
+                Elements.SetName("/Subtype", "/Highlight");
+            }
         }
     }
 }
