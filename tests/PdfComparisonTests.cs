@@ -11,7 +11,7 @@ using Xunit;
 public class PdfComparisonTests
 {
     /// <summary>
-    /// A one-page PDF whose lines are set by a Tm and Td steps of 20 points from (72, 700).
+    /// A one-page PDF with one line of text every 20 points down from (72, 700), placed by Tm and Td.
     /// </summary>
     private static byte[] MakePdf(params string[] lines)
     {

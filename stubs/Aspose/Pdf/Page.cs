@@ -71,7 +71,7 @@ namespace Aspose.Pdf
         /// <param name="absorber">The absorber to fill.</param>
         public void Accept(Text.TextFragmentAbsorber absorber)
         {
-            // A fragment is a run of letters of one show-text operator in one colour.
+            // A fragment is a run of letters of one show-text operator in one colour; the null ends the last run.
             List<Letter> run = new List<Letter>();
             foreach (Letter letter in _document.GetTextPage(_number).Letters.Concat(new Letter[] { null }))
             {
