@@ -59,7 +59,9 @@ public class PdfComparisonTests
 
         string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         Context context = ComparisonContextFactory.Create(root, "pdf", new ComparingDocument("source.pdf", new MemoryStream(source)), new ComparingDocument("target.pdf", new MemoryStream(target)));
-        IComparison comparison = ComparisonApiFacade.Compare(context);
+        decimal progress = 0;
+        IComparison comparison = ComparisonApiFacade.Compare(context, value => progress = value);
+        Assert.Equal(100M, progress);
         MemoryStream saved = new MemoryStream();
         comparison.Save(saved);
         AssertNotesAndSummary(saved);
