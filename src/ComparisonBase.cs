@@ -250,8 +250,8 @@ abstract partial class ComparisonBase : IComparison, IProgressNotifier
             operation.Progress += delegate (decimal progress)
             {
                 // Example: two operations, base 20, weight 70, second operation reporting 50 gives
-                // 20 + 0.7 × ((1 + 50 / 2) × 0.5) = 29.1.
-                this.ReportProgress(this.progress + (value / 100M * ((((i - 1) * 100) / 100 + progress / length) * (percent / 100))));
+                // 20 + 0.7 × ((100 + 50) / 2) = 72.5.
+                this.ReportProgress(this.progress + value / 100M * (((i - 1) * 100M + progress) / length));
             };
 
             OperationExtensions.RunOperation<IOperation>(operation);

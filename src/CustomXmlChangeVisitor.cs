@@ -59,13 +59,13 @@ internal sealed class CustomXmlChangeVisitor : DocumentOperationBase
 
     private void ProcessVisit(CustomXmlMarkup customXml, Node node)
     {
-        // Markups missing either the "type" or the "id" property are not changes and are ignored.
-        var t = customXml.Properties["type"];
+        // Markups missing either the type or the id property are not changes and are ignored.
+        var t = customXml.Properties[StringTable.asf(1286927056)];
         if (t == null)
         {
             return;
         }
-        CustomXmlProperty id = customXml.Properties["id"];
+        CustomXmlProperty id = customXml.Properties[StringTable.asf(1286927129)];
         if (id == null)
         {
             return;
@@ -73,19 +73,23 @@ internal sealed class CustomXmlChangeVisitor : DocumentOperationBase
         // Convert.ToInt32 throws FormatException on a non-numeric id.
         var index = Convert.ToInt32(id.Value);
 
-        // For a repeated id only this node's text is appended; the type and style properties of
-        // later markups are not read.
+        // For a repeated id only this node's text is appended, unless an outer markup of the same
+        // id already gave it; the type and style properties of later markups are not read.
         var existingChange = m_changes.FirstOrDefault(x => x.Id == index);
         if (existingChange != null)
         {
+            for (var outer = customXml.ParentNode; outer != null; outer = outer.ParentNode)
+            {
+                if (outer is CustomXmlMarkup && ((CustomXmlMarkup)outer).Properties[StringTable.asf(1286927129)]?.Value == id.Value) return;
+            }
             string text = node.GetText();
             existingChange.Text += text;
             return;
         }
 
         // Names are parsed case-insensitively, and an unknown name makes Enum.Parse throw. Style
-        // properties are those in the cmp namespace whose names start with "s_", so "s_bold" gives
-        // Name "bold".
+        // properties are the new values the writer records for each changed font property (its
+        // prefix, then the property name, which becomes Name).
         var changeInfo = new ChangeInfo
             {
                 Id = Convert.ToInt32(id.Value),
@@ -93,17 +97,15 @@ internal sealed class CustomXmlChangeVisitor : DocumentOperationBase
                 Type = (ChangeType) Enum.Parse(typeof (ChangeType), t.Value.ToLower(), true),
                 StyleChanges =
                     customXml.Properties.Cast<CustomXmlProperty>()
-                        .Where(a => a.Uri == "https://www.groupdocs.com/cmp" && a.Name.StartsWith("s_"))
+                        .Where(a => a.Uri == StringTable.asf(1286927202) && a.Name.StartsWith(StringTable.asf(1286927191)))
                         .Select(a => new
                         {
                             p = a,
-                            prop = a.Name.Replace("s_", string.Empty)}
+                            prop = a.Name.Replace(StringTable.asf(1286927191), string.Empty)}
                         )
                         .Select(a => new StyleChangeInfo
                         {
-                            Operation =
-                                (StyleChangeOperation)
-                                Enum.Parse(typeof (StyleChangeOperation), a.p.Value.ToLower(), true),
+                            Operation = StyleChangeOperation.Changed,
                             Name = a.prop
                         })
                         .ToArray(),

@@ -138,6 +138,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         ChangeType operationFirst = ChangeType.None;
         var sectionPairCount = 0;
         var diffNumber = 1;
+        var blockDiffNumber = 1;
         // Consecutive tokens of the same type are joined into one block. A token of another type
         // flushes the block, and i-- replays that token as the start of the next block. Example:
         // Copy "a", Copy "b", Insert "c" writes "ab", then "c".
@@ -160,6 +161,9 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             if (operationFirst == operationType)
             {
                 buffer += operation.GetItem();
+                // The block is written with the revision of its own tokens, not of the token that
+                // ends it.
+                blockDiffNumber = diffNumber;
                 // The last token never waits, so the final block is always flushed.
                 if (i < x - 1) continue;
             }
@@ -211,7 +215,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 if (operationBlockInfo.GetRun() != null)
                     tempFont = operationBlockInfo.GetRun().Font;
 
-                _xRun.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, diffNumber, currentParagraph, templates);
+                _xRun.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
 
                 buffer = operationBlockInfo.GetAuthor();
             } while (!String.IsNullOrEmpty(buffer));

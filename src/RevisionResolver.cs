@@ -64,6 +64,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
         // overwritten.
         FileValidator.RequireNonNull("ApplyDocumentChangesController...", GetStream());
 
+        GetStream().Position = 0;
         _document = new Document(GetStream());
         // Markup is only collected during the visit. Nodes are moved and removed after Accept
         // returns, so the traversal walks an unaltered tree.
@@ -101,7 +102,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
             return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
         }
 
-        var customProperty = parameters.CustomXmlMarkup.Properties["ChangeId"];
+        var customProperty = parameters.CustomXmlMarkup.Properties[StringTable.asf(1286927129)];
         if (customProperty == null)
         {
             return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
@@ -182,8 +183,9 @@ internal sealed class RevisionResolver:DocumentOperationBase
     }
 
     /// <summary>
-    /// Reads every property in the styles namespace named StyleChangeInfo_ followed by a suffix.
-    /// The suffix becomes the Id and takes effect only if it equals a Font property name.
+    /// Reads every new-value property the writer records for a changed font property, with the
+    /// old value beside it. The property name becomes the Id and takes effect only if it equals a
+    /// Font property name.
     /// </summary>
     private IList<StyleChangeInfo> GetStyleChangeInfos(CustomXmlMarkup customXmlMarkup)
     {
@@ -194,18 +196,18 @@ internal sealed class RevisionResolver:DocumentOperationBase
 
         var customXmlProperties = parameters.CustomXmlMarkup.Properties.Cast<CustomXmlProperty>();
         return customXmlProperties
-            .Where(t => t.Uri == "http://groupdocs.com/comparison/documents/styles"
-                        && t.Name.StartsWith("StyleChangeInfo_"))
+            .Where(t => t.Uri == StringTable.asf(1286927202)
+                        && t.Name.StartsWith(StringTable.asf(1286927191)))
             .Select(t => new
             {
                 model = t,
-                id = t.Name.Replace("StyleChangeInfo_", string.Empty)
+                id = t.Name.Replace(StringTable.asf(1286927191), string.Empty)
             })
             .Select(t => new StyleChangeInfo
             {
                 Id = t.id,
                 NewValue = t.model.Value,
-                OldValue = t.model.Value
+                OldValue = parameters.CustomXmlMarkup.Properties[StringTable.asf(1286927220) + t.id].Value
             }).ToList();
     }
 

@@ -61,10 +61,11 @@ internal static partial class TextTokenizer
         }
 
         // No changes
-        if (source == destination)
+        if (source == destination && alignType != DiffAlgorithm.FruitLooper)
         {
             // Equal texts, two empty ones included, yield one Copy entry with the whole text and
-            // are not tokenized.
+            // are not tokenized, except for FruitLooper: its word copies let the paragraph
+            // comparer align a second revision's diff against them.
             return new List<ChangeEntry<string>>
                    {
                        new ChangeEntry<string>(ChangeType.Copy, source)
@@ -76,6 +77,7 @@ internal static partial class TextTokenizer
 
         switch (alignType)
         {
+            case DiffAlgorithm.FruitLooper:
             case DiffAlgorithm.MatchingBlocks:
                 return SequenceDiffs.EnumerateDiffs(ai, 0, ai.Count, bi, 0, bi.Count, EqualityComparer<string>.Default).ToList();
             case DiffAlgorithm.SequenceAlignment:

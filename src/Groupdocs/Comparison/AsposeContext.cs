@@ -102,8 +102,8 @@ namespace Groupdocs.Comparison
             string sourceDocFilename = Path.GetFileName(SourceDocumentName);
             string targetDocFilename = Path.GetFileName(TargetDocumentName);
             string outputFileExtension = GetOutputFileExtension(TargetDocumentName);
-            SourcePrepared = new MemoryStream(source.Content);
-            TargetPrepared = new MemoryStream(target.Content);
+            SourcePrepared = StreamHelper.CopyToMemory(new MemoryStream(source.Content));
+            TargetPrepared = StreamHelper.CopyToMemory(new MemoryStream(target.Content));
             ResultPrepared = new MemoryStream();
             OutputFile = Path.Combine(StorageRootDirectory, ComparisonContextFactory.OUTPUT_FILE_PREFIX + KeyGenerator.Generate(32) + outputFileExtension);
             Logger.Debug("Loaded: {0}, source: {1}, target: {2} ", Created, sourceDocFilename, targetDocFilename);

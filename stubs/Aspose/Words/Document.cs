@@ -3,7 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Aspose.Words.Fields;
 using Aspose.Words.Lists;
+using Aspose.Words.Markup;
 using Aspose.Words.Saving;
 
 namespace Aspose.Words
@@ -93,6 +96,8 @@ namespace Aspose.Words
         private readonly BuiltInDocumentProperties builtInDocumentProperties = new BuiltInDocumentProperties();
         private readonly Range range;
         private string originalFileName;
+        private readonly List<string> attachedSchemas = new List<string>();
+        private PdfLayout pageLayout;
 
         /// <summary>
         /// Makes an empty document.
@@ -108,7 +113,9 @@ namespace Aspose.Words
         public Document(Stream stream)
             : this()
         {
-            throw new NotImplementedException("issue 3");
+            FileStream file = stream as FileStream;
+            originalFileName = file == null ? null : file.Name;
+            DocxReader.Read(this, stream);
         }
 
         /// <summary>
@@ -143,17 +150,25 @@ namespace Aspose.Words
             get { return originalFileName; }
         }
 
-        internal void SetOriginalFileName(string value)
+        /// <summary>
+        /// The addresses of the XML schemas the document refers to.
+        /// </summary>
+        internal List<string> AttachedSchemas
         {
-            originalFileName = value;
+            get { return attachedSchemas; }
         }
+
+        /// <summary>
+        /// The macro project's bytes, or null when the document has none.
+        /// </summary>
+        internal byte[] Macros { get; set; }
 
         /// <summary>
         /// Writes the document at the stream's current position.
         /// </summary>
         public void Save(Stream stream, SaveFormat saveFormat)
         {
-            throw new NotImplementedException("issue 3");
+            DocxWriter.Write(this, stream);
         }
 
         /// <summary>
@@ -172,15 +187,23 @@ namespace Aspose.Words
         /// </summary>
         public void Save(Stream stream, PdfSaveOptions saveOptions)
         {
-            throw new NotImplementedException("issue 3");
+            UpdatePageLayout();
+            pageLayout.Write(stream, saveOptions.OutlineOptions.DefaultBookmarksOutlineLevel);
         }
 
         /// <summary>
-        /// Accepts every tracked revision.
+        /// Accepts every tracked revision: deleted runs go, inserted runs stay as plain runs.
         /// </summary>
         public void AcceptAllRevisions()
         {
-            throw new NotImplementedException("issue 3");
+            foreach (Run run in GetChildNodes(NodeType.Run, true).Cast<Run>().Where(r => r.RevisionAuthor != null))
+            {
+                if (run.IsDeleteRevision)
+                {
+                    run.Remove();
+                }
+                run.RevisionAuthor = null;
+            }
         }
 
         /// <summary>
@@ -205,19 +228,36 @@ namespace Aspose.Words
         }
 
         /// <summary>
-        /// Recomputes the results of the fields.
+        /// Recomputes the results of the fields that show a document property (AUTHOR,
+        /// LASTSAVEDBY, FILENAME); the other fields keep the results stored with them.
         /// </summary>
         public void UpdateFields()
         {
-            throw new NotImplementedException("issue 3");
+            foreach (FieldStart start in GetChildNodes(NodeType.FieldStart, true))
+            {
+                Field field = start.GetField();
+                switch (field.GetCode().Trim().Split(' ')[0].ToUpperInvariant())
+                {
+                    case "AUTHOR":
+                        field.SetResult(builtInDocumentProperties.Author);
+                        break;
+                    case "LASTSAVEDBY":
+                        field.SetResult(builtInDocumentProperties.LastSavedBy);
+                        break;
+                    case "FILENAME":
+                        field.SetResult(Path.GetFileName(originalFileName));
+                        break;
+                }
+            }
         }
 
         /// <summary>
-        /// Recomputes the page layout.
+        /// Recomputes the page layout: where each line and bookmark of the text flow lies on the
+        /// pages of the PDF form.
         /// </summary>
         public void UpdatePageLayout()
         {
-            throw new NotImplementedException("issue 3");
+            pageLayout = new PdfLayout(this);
         }
 
         /// <summary>
@@ -225,7 +265,7 @@ namespace Aspose.Words
         /// </summary>
         public void RemoveExternalSchemaReferences()
         {
-            throw new NotImplementedException("issue 3");
+            attachedSchemas.Clear();
         }
 
         /// <summary>
@@ -233,7 +273,7 @@ namespace Aspose.Words
         /// </summary>
         public void RemoveMacros()
         {
-            throw new NotImplementedException("issue 3");
+            Macros = null;
         }
 
         /// <summary>
@@ -241,15 +281,29 @@ namespace Aspose.Words
         /// </summary>
         public void RemoveSmartTags()
         {
-            throw new NotImplementedException("issue 3");
+            foreach (SmartTag tag in GetChildNodes(NodeType.SmartTag, true))
+            {
+                while (tag.FirstChild != null)
+                {
+                    tag.ParentNode.InsertBefore(tag.FirstChild, tag);
+                }
+                tag.Remove();
+            }
         }
 
         /// <summary>
-        /// Drops styles and lists nothing refers to.
+        /// Drops the styles no paragraph or run names (the default paragraph style stays) and the
+        /// lists no paragraph belongs to.
         /// </summary>
         public void RemoveUnusedResources()
         {
-            throw new NotImplementedException("issue 3");
+            NodeCollection nodes = GetChildNodes(NodeType.Any, true);
+            HashSet<string> styleNames = new HashSet<string>(nodes.OfType<Paragraph>().Select(p => p.ParagraphFormat.StyleName)
+                .Concat(nodes.OfType<Run>().Select(r => r.Font.StyleName)));
+            HashSet<List> lists = new HashSet<List>(nodes.OfType<Paragraph>().Select(p => p.ListFormat.List));
+            Style defaultStyle = Styles.GetParagraphStyle(string.Empty);
+            Styles.RemoveAll(s => s != defaultStyle && !styleNames.Contains(s.Name));
+            Lists.RemoveAll(l => !lists.Contains(l));
         }
     }
 

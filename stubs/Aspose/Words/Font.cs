@@ -14,6 +14,7 @@ namespace Aspose.Words
         private Underline underline = Underline.None;
         private bool strikeThrough;
         private string styleName = string.Empty;
+        private string name = string.Empty;
 
         /// <summary>
         /// The text colour; <see cref="Color.Empty"/> when not set.
@@ -43,6 +44,30 @@ namespace Aspose.Words
         }
 
         /// <summary>
+        /// True for bold text.
+        /// </summary>
+        public bool Bold { get; set; }
+
+        /// <summary>
+        /// True for italic text.
+        /// </summary>
+        public bool Italic { get; set; }
+
+        /// <summary>
+        /// The size in points; 0 when not set.
+        /// </summary>
+        public double Size { get; set; }
+
+        /// <summary>
+        /// The font family name; empty when not set.
+        /// </summary>
+        public string Name
+        {
+            get { return name; }
+            set { name = value ?? string.Empty; }
+        }
+
+        /// <summary>
         /// The name of the character style; empty for none. Any name is accepted; it is looked up
         /// in the owning document only when used.
         /// </summary>
@@ -58,6 +83,17 @@ namespace Aspose.Words
         internal Font Clone()
         {
             return (Font)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// Sets every property to the value it has in the source.
+        /// </summary>
+        internal void CopyFrom(Font source)
+        {
+            foreach (PropertyInfo property in typeof(Font).GetProperties())
+            {
+                property.SetValue(this, property.GetValue(source, null), null);
+            }
         }
 
         /// <summary>

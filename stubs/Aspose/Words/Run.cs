@@ -34,6 +34,16 @@ namespace Aspose.Words
             get { return text; }
         }
 
+        /// <summary>
+        /// The author of the tracked revision the run belongs to, or null when it is none.
+        /// </summary>
+        internal string RevisionAuthor { get; set; }
+
+        /// <summary>
+        /// True when the tracked revision deletes the run, false when it inserts it.
+        /// </summary>
+        internal bool IsDeleteRevision { get; set; }
+
         internal void SetText(string value)
         {
             text = value ?? string.Empty;

@@ -133,6 +133,14 @@ namespace Aspose.Words
             return styles.Find(s => s.Type == StyleType.Paragraph);
         }
 
+        /// <summary>
+        /// Removes the styles for which the condition holds.
+        /// </summary>
+        internal void RemoveAll(System.Predicate<Style> match)
+        {
+            styles.RemoveAll(match);
+        }
+
         /// <inheritdoc/>
         public IEnumerator<Style> GetEnumerator()
         {

@@ -1,4 +1,3 @@
-using System;
 using Groupdocs.Common;
 using Groupdocs.Comparison.Operations;
 
@@ -16,27 +15,42 @@ namespace Groupdocs.Comparison.Comparisons
         {
         }
 
+        /// <summary>
+        /// The Word formats the comparison reads.
+        /// </summary>
         public override FileType[] SupportedFormats
         {
-            get
-            {
-                throw new NotImplementedException("issue 3");
-            }
+            get { return new[] { FileType.DOCX, FileType.DOCM, FileType.DOTX, FileType.DOTM, FileType.TXT }; }
         }
 
+        /// <summary>
+        /// Converts both documents to DOCX in place.
+        /// </summary>
         protected override IOperation[] GetPreparationOperations()
         {
-            throw new NotImplementedException("issue 3");
+            WordConvertTask source = new WordConvertTask();
+            source.SetContent(GetContext().SourcePrepared);
+            WordConvertTask target = new WordConvertTask();
+            target.SetContent(GetContext().TargetPrepared);
+            return new IOperation[] { source, target };
         }
 
+        /// <summary>
+        /// None: the documents are compared by the main operation.
+        /// </summary>
         protected override IOperation[] GetComparisonOperations()
         {
-            throw new NotImplementedException("issue 3");
+            return new IOperation[0];
         }
 
+        /// <summary>
+        /// Compares the documents into the result; a failure stops the comparison.
+        /// </summary>
         protected override IOperation[] GetMainOperations()
         {
-            throw new NotImplementedException("issue 3");
+            OpenXmlComparisonTask task = new OpenXmlComparisonTask(GetContext());
+            task.SetCritical(true);
+            return new IOperation[] { task };
         }
     }
 }

@@ -71,6 +71,42 @@ namespace Aspose.Words.Fields
         }
 
         /// <summary>
+        /// The text of the runs between the start and the separator (or the end).
+        /// </summary>
+        internal string GetCode()
+        {
+            StringBuilder code = new StringBuilder();
+            for (Node node = start.NextInDocument(); node != null && node != separator && node != end; node = node.NextInDocument())
+            {
+                Run run = node as Run;
+                code.Append(run == null ? string.Empty : run.Text);
+            }
+            return code.ToString();
+        }
+
+        /// <summary>
+        /// Replaces the result with one run of the text (empty for null).
+        /// </summary>
+        internal void SetResult(string text)
+        {
+            FieldSeparator from = separator;
+            if (from == null)
+            {
+                from = (FieldSeparator)end.ParentNode.InsertBefore(new FieldSeparator(end.Document), end);
+            }
+            List<Node> nodes = new List<Node>();
+            for (Node node = from.NextInDocument(); node != null && node != end; node = node.NextInDocument())
+            {
+                if (!node.IsComposite)
+                {
+                    nodes.Add(node);
+                }
+            }
+            nodes.ForEach(node => node.Remove());
+            from.ParentNode.InsertAfter(new Run(end.Document, text), from);
+        }
+
+        /// <summary>
         /// Removes the field start, end, and every node between them that holds no other nodes.
         /// </summary>
         public void Remove()
@@ -96,12 +132,9 @@ namespace Aspose.Words.Fields
     /// </summary>
     public class FieldStart : Node
     {
-        private readonly FieldType fieldType;
-
-        internal FieldStart(DocumentBase doc, FieldType fieldType)
+        internal FieldStart(DocumentBase doc)
             : base(doc)
         {
-            this.fieldType = fieldType;
         }
 
         /// <summary>
@@ -115,10 +148,7 @@ namespace Aspose.Words.Fields
         /// <summary>
         /// The kind of field.
         /// </summary>
-        public FieldType FieldType
-        {
-            get { return fieldType; }
-        }
+        public FieldType FieldType { get; internal set; }
 
         /// <summary>
         /// The field this node starts, found by walking on in document order to the matching

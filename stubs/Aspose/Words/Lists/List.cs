@@ -50,10 +50,20 @@ namespace Aspose.Words.Lists
     {
         private readonly NumberStyle numberStyle;
 
-        internal ListLevel(NumberStyle numberStyle)
+        /// <summary>
+        /// A level with its number format (as DOCX names it, e.g. "decimal" or "bullet") and the
+        /// text of its label ("%1." or a bullet symbol).
+        /// </summary>
+        internal ListLevel(string format, string text)
         {
-            this.numberStyle = numberStyle;
+            Format = format;
+            Text = text;
+            numberStyle = format == "bullet" ? NumberStyle.Bullet : NumberStyle.Number;
         }
+
+        internal string Format { get; private set; }
+
+        internal string Text { get; private set; }
 
         /// <summary>
         /// How the level numbers its items.
@@ -67,7 +77,7 @@ namespace Aspose.Words.Lists
     /// <summary>
     /// The lists of a document.
     /// </summary>
-    public class ListCollection
+    public class ListCollection : IEnumerable<List>
     {
         private readonly DocumentBase document;
         private readonly List<List> lists = new List<List>();
@@ -86,6 +96,35 @@ namespace Aspose.Words.Lists
             List copy = new List(document, (ListLevel[])srcList.ListLevels.Clone());
             lists.Add(copy);
             return copy;
+        }
+
+        /// <summary>
+        /// Adds a new list with the levels.
+        /// </summary>
+        internal List Add(ListLevel[] levels)
+        {
+            List list = new List(document, levels);
+            lists.Add(list);
+            return list;
+        }
+
+        /// <summary>
+        /// Removes the lists for which the condition holds.
+        /// </summary>
+        internal void RemoveAll(System.Predicate<List> match)
+        {
+            lists.RemoveAll(match);
+        }
+
+        /// <inheritdoc/>
+        public IEnumerator<List> GetEnumerator()
+        {
+            return lists.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -1,7 +1,26 @@
-// Stand-in for Aspose.Words.Tables (not used: paid licence): rows and cells of a table in the
+// Stand-in for Aspose.Words.Tables (not used: paid licence): tables, rows and cells in the
 // in-memory node tree.
 namespace Aspose.Words.Tables
 {
+    /// <summary>
+    /// A table; its children are rows.
+    /// </summary>
+    public class Table : CompositeNode
+    {
+        internal Table(DocumentBase doc)
+            : base(doc)
+        {
+        }
+
+        /// <summary>
+        /// Always <see cref="Words.NodeType.Table"/>.
+        /// </summary>
+        public override NodeType NodeType
+        {
+            get { return NodeType.Table; }
+        }
+    }
+
     /// <summary>
     /// A table row; its children are cells.
     /// </summary>

@@ -40,7 +40,27 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                 throw new NotImplementedException("issue 4");
             }
 
-            throw new NotImplementedException("issue 3");
+            CompareWordDocuments(source, target);
+        }
+
+        /// <summary>
+        /// Compares two Word documents (from their start) into a DOCX Result, marking changed
+        /// formatting too.
+        /// </summary>
+        private void CompareWordDocuments(Stream source, Stream target)
+        {
+            source.Position = 0;
+            target.Position = 0;
+            var diff = new Groupdocs.Comparison.Diffs.AsposeDiff.AsposeWordDiff { StyleChangesDetectionEnabled = true };
+            diff.CompareDocuments(
+                new Groupdocs.Comparison.Diffs.AsposeDiff.RevisedWordDocument(new Aspose.Words.Document(source), null),
+                new Groupdocs.Comparison.Diffs.AsposeDiff.RevisedWordDocument(new Aspose.Words.Document(target), null));
+            Result = new MemoryStream();
+            diff.Save(Result);
+            if (Progress != null)
+            {
+                Progress(100M);
+            }
         }
     }
 }
