@@ -5,7 +5,7 @@ using Groupdocs.Comparison.Common;
 
 /// <summary>
 /// Compares the two files named on the command line, prints the progress and the changes, and
-/// saves the result (into the current folder, or to the file named third).
+/// saves the result (beside the second file, or to the file named third).
 /// </summary>
 internal static class Program
 {
@@ -16,12 +16,12 @@ internal static class Program
             Console.Error.WriteLine("usage: Example <source> <target> [result]");
             return 1;
         }
-        Context context = ComparisonContextFactory.Create(Directory.GetCurrentDirectory(), "example",
+        Context context = ComparisonContextFactory.Create(Path.GetDirectoryName(Path.GetFullPath(args[1])), "example",
             new ComparingDocument(args[0]), new ComparingDocument(args[1]));
         IComparison comparison = ComparisonApiFacade.Compare(context, progress => Console.WriteLine("progress {0:0}%", progress));
         foreach (ChangeInfo change in ComparisonApiFacade.GetChanges(comparison))
         {
-            Console.WriteLine("#{0} {1} \"{2}\" page {3} at ({4}, {5})", change.Id, change.Type, change.Text,
+            Console.WriteLine("#{0} {1} \"{2}\" page {3} at ({4}, {5})", change.Id, change.Type, change.Text.Trim(),
                 change.Page == null ? 0 : change.Page.Id, change.Box.X, change.Box.Y);
         }
         string result = args.Length > 2 ? args[2] : context.OutputFile;
