@@ -2,10 +2,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
 using PdfSharp.Pdf.IO;
 using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Aspose.Pdf
 {
@@ -66,34 +70,51 @@ namespace Aspose.Pdf
         /// <param name="format">The format.</param>
         public void Save(Stream stream, SaveFormat format)
         {
+            PdfSharp.Pdf.PdfDocument output = GetOutput();
+            if (format == SaveFormat.Pdf)
+            {
+                output.Save(stream, false);
+                return;
+            }
+            StringBuilder html = new StringBuilder("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"></head><body>\n");
+            foreach (string[] lines in GetLines(output))
+            {
+                html.Append("<div class=\"page\">\n");
+                foreach (string line in lines)
+                {
+                    html.Append("<p>").Append(WebUtility.HtmlEncode(line)).Append("</p>\n");
+                }
+                html.Append("</div>\n");
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(html.Append("</body></html>\n").ToString());
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>
+        /// Gives the document with every change made.
+        /// </summary>
+        private PdfSharp.Pdf.PdfDocument GetOutput()
+        {
             // The changes are applied to a fresh copy of the document as read, so it can be saved again.
             PdfSharp.Pdf.PdfDocument output = PdfReader.Open(new MemoryStream(_content), PdfDocumentOpenMode.Modify);
             for (int i = 1; i <= Pages.Count; i++)
             {
                 Pages[i].WriteTo(output.Pages[i - 1]);
             }
-            if (format == SaveFormat.Pdf)
-            {
-                output.Save(stream, false);
-                return;
-            }
+            return output;
+        }
+
+        /// <summary>
+        /// Gives the text lines of each page of a PDF, in content order.
+        /// </summary>
+        private static List<string[]> GetLines(PdfSharp.Pdf.PdfDocument output)
+        {
             MemoryStream pdf = new MemoryStream();
             output.Save(pdf, false);
-            StringBuilder html = new StringBuilder("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"></head><body>\n");
             using (UglyToad.PdfPig.PdfDocument document = UglyToad.PdfPig.PdfDocument.Open(pdf.ToArray()))
             {
-                foreach (UglyToad.PdfPig.Content.Page page in document.GetPages())
-                {
-                    html.Append("<div class=\"page\">\n");
-                    foreach (string line in ContentOrderTextExtractor.GetText(page).Split('\n'))
-                    {
-                        html.Append("<p>").Append(WebUtility.HtmlEncode(line.TrimEnd('\r'))).Append("</p>\n");
-                    }
-                    html.Append("</div>\n");
-                }
+                return document.GetPages().Select(page => ContentOrderTextExtractor.GetText(page).Split('\n').Select(line => line.TrimEnd('\r')).ToArray()).ToList();
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(html.Append("</body></html>\n").ToString());
-            stream.Write(bytes, 0, bytes.Length);
         }
 
         /// <summary>
@@ -133,13 +154,17 @@ namespace Aspose.Pdf
         }
 
         /// <summary>
-        /// Writes the document to a file as a word-processing document.
+        /// Writes the document to a file as DOCX: the text lines of each page as paragraphs, in flow.
         /// </summary>
         /// <param name="fileName">The output file.</param>
         /// <param name="options">The options of the conversion.</param>
         public void Save(string fileName, DocSaveOptions options)
         {
-            throw new NotImplementedException("issue 6");
+            using (WordprocessingDocument package = WordprocessingDocument.Create(fileName, WordprocessingDocumentType.Document))
+            {
+                package.AddMainDocumentPart().Document = new W.Document(new W.Body(GetLines(GetOutput()).SelectMany(lines => lines)
+                    .Select(line => new W.Paragraph(new W.Run(new W.Text(line) { Space = SpaceProcessingModeValues.Preserve })))));
+            }
         }
     }
 

@@ -1,11 +1,13 @@
 using System;
+using System.IO;
+using System.Linq;
 using Groupdocs.Common;
 using Groupdocs.Comparison.Operations;
 
 namespace Groupdocs.Comparison.Comparisons
 {
     /// <summary>
-    /// Compares presentations.
+    /// Compares presentations as Word documents made from their PDF form.
     /// </summary>
     internal sealed class SlidesComparison : ComparisonBase
     {
@@ -16,27 +18,86 @@ namespace Groupdocs.Comparison.Comparisons
         {
         }
 
+        /// <summary>
+        /// The presentation formats the comparison reads.
+        /// </summary>
         public override FileType[] SupportedFormats
         {
-            get
-            {
-                throw new NotImplementedException("issue 6");
-            }
+            get { return new[] { FileType.PPTX }; }
         }
 
+        /// <summary>
+        /// Turns both presentations into DOCX in place: to PDF, through files to DOCX, and back.
+        /// </summary>
         protected override IOperation[] GetPreparationOperations()
         {
-            throw new NotImplementedException("issue 6");
+            return Convert(GetContext().SourcePrepared).Concat(Convert(GetContext().TargetPrepared)).ToArray();
         }
 
+        /// <summary>
+        /// None: the documents are compared by the main operation.
+        /// </summary>
         protected override IOperation[] GetComparisonOperations()
         {
-            throw new NotImplementedException("issue 6");
+            return new IOperation[0];
         }
 
+        /// <summary>
+        /// Compares the DOCX forms into the result, as for Word documents; a failure stops the comparison.
+        /// </summary>
         protected override IOperation[] GetMainOperations()
         {
-            throw new NotImplementedException("issue 6");
+            OpenXmlComparisonTask task = new OpenXmlComparisonTask(GetContext());
+            task.SetCritical(true);
+            return new IOperation[] { task };
+        }
+
+        /// <summary>
+        /// The critical operations that turn a presentation's content into DOCX, through two temporary files.
+        /// </summary>
+        private static IOperation[] Convert(MemoryStream content)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            PresentationConvertTask convert = new PresentationConvertTask();
+            convert.SetContent(content);
+            SaveStreamToFileTask save = new SaveStreamToFileTask();
+            save.SetContentStream(content);
+            save.SetDestinationPath(path + ".pdf");
+            PdfToWordTask word = new PdfToWordTask();
+            word.SetInputPath(path + ".pdf");
+            word.SetOutputPath(path + ".docx");
+            LoadFileTask load = new LoadFileTask(path, content);
+            OperationBase[] operations = { convert, save, word, load };
+            foreach (OperationBase operation in operations)
+            {
+                operation.SetCritical(true);
+            }
+            return operations;
+        }
+
+        /// <summary>
+        /// Replaces a content with the DOCX file made from it and deletes the temporary files.
+        /// </summary>
+        private sealed class LoadFileTask : OperationBase
+        {
+            private readonly string _path;
+            private readonly MemoryStream _content;
+
+            public LoadFileTask(string path, MemoryStream content)
+            {
+                _path = path;
+                _content = content;
+            }
+
+            public override void Execute()
+            {
+                byte[] docx = File.ReadAllBytes(_path + ".docx");
+                _content.SetLength(0);
+                _content.Write(docx, 0, docx.Length);
+                File.Delete(_path + ".pdf");
+                File.Delete(_path + ".docx");
+                ReportProgress(100M);
+            }
         }
     }
 }
