@@ -1,5 +1,4 @@
 // Stand-in for Aspose.Pdf (not used: paid licence): a PDF document, its save formats and page rotations.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
