@@ -1,5 +1,5 @@
 // Stand-in for Aspose.Words (not used: paid licence): reads a DOCX package (through
-// DocumentFormat.OpenXml) or plain text into the in-memory node tree.
+// DocumentFormat.OpenXml), HTML (through HtmlReader) or plain text into the in-memory node tree.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -18,7 +18,8 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace Aspose.Words
 {
     /// <summary>
-    /// Fills an empty document from a DOCX package or from plain text (one paragraph a line).
+    /// Fills an empty document from a DOCX package, from HTML (text starting with "&lt;") or from
+    /// plain text (one paragraph a line).
     /// Paragraphs, runs, tables, lists, styles, bookmarks, fields, custom XML markup, smart tags
     /// and tracked insertions and deletions are kept; pictures, headers and footers are not.
     /// </summary>
@@ -57,7 +58,13 @@ namespace Aspose.Words
                 return;
             }
             copy.Position = 0;
-            using (StreamReader reader = new StreamReader(copy, Encoding.UTF8, true))
+            string content = new StreamReader(copy, Encoding.UTF8, true).ReadToEnd();
+            if (content.TrimStart().StartsWith("<", StringComparison.Ordinal))
+            {
+                HtmlReader.Read(document, content);
+                return;
+            }
+            using (StringReader reader = new StringReader(content))
             {
                 for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
                 {

@@ -1,13 +1,11 @@
-using System;
 using Groupdocs.Common;
-using Groupdocs.Comparison.Operations;
 
 namespace Groupdocs.Comparison.Comparisons
 {
     /// <summary>
-    /// Compares HTML documents as Word documents.
+    /// Compares HTML documents as Word documents: the Word conversion reads the HTML.
     /// </summary>
-    internal sealed class AsposeHtmlComparison : ComparisonBase
+    internal sealed class AsposeHtmlComparison : WordsComparison
     {
         /// <summary>
         /// Creates the comparison of the documents of a context.
@@ -16,27 +14,12 @@ namespace Groupdocs.Comparison.Comparisons
         {
         }
 
+        /// <summary>
+        /// HTML.
+        /// </summary>
         public override FileType[] SupportedFormats
         {
-            get
-            {
-                throw new NotImplementedException("issue 7");
-            }
-        }
-
-        protected override IOperation[] GetPreparationOperations()
-        {
-            throw new NotImplementedException("issue 7");
-        }
-
-        protected override IOperation[] GetComparisonOperations()
-        {
-            throw new NotImplementedException("issue 7");
-        }
-
-        protected override IOperation[] GetMainOperations()
-        {
-            throw new NotImplementedException("issue 7");
+            get { return new[] { FileType.HTML }; }
         }
     }
 }

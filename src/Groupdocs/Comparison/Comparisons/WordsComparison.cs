@@ -6,7 +6,7 @@ namespace Groupdocs.Comparison.Comparisons
     /// <summary>
     /// Compares Word documents.
     /// </summary>
-    internal sealed class WordsComparison : ComparisonBase
+    internal class WordsComparison : ComparisonBase
     {
         /// <summary>
         /// Creates the comparison of the documents of a context.
