@@ -1,12 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Groupdocs.Comparison;
+using Groupdocs.Comparison.Common;
 using Groupdocs.Comparison.Exceptions;
 using Groupdocs.Data;
 using Groupdocs.Payments;
+using Groupdocs.Storage;
 using Xunit;
 using Document = Groupdocs.Data.Document;
 
@@ -53,5 +56,36 @@ public class PlatformTests
 
         var error = Assert.Throws<ComparisonException>(() => ComparisonApiFacade.GetDocumentDetails(user.Guid, document.Guid.Substring(1)));
         Assert.Equal(ComparisonException.ErrorReason.InvalidParameters, error.Reason);
+    }
+
+    /// <summary>
+    /// A comparison of two registered documents is persisted, restored by its result id, listed and
+    /// resolved; the resolved result downloads as HTML. (A download of a result that still holds
+    /// change markup fails: the revision applier parses the change date, written in a hidden format.)
+    /// </summary>
+    [Fact]
+    public void PersistsRestoresListsAndUpdatesAComparisonOfRegisteredDocuments()
+    {
+        User user = Store.AddUser();
+        Document source = AddDocx(user, "old.docx", "The quick brown fox jumps");
+        Document target = AddDocx(user, "new.docx", "The quick fox jumps high");
+        Context context = ComparisonContextFactory.Create(new LocalFileStorage(Root, user.Id.ToString()), "platform", user.Id, source.Guid, target.Guid);
+        ComparisonApiFacade.Compare(context);
+
+        IComparisonResult result = ComparisonApiFacade.PersistComparisonResult(context);
+        Assert.Equal(new[] { source.Guid, target.Guid }, new[] { result.SourceDocumentId, result.TargetDocumentId });
+        string id = result.OutputDocument.Guid;
+        Assert.Equal(context.OutputFile, ComparisonApiFacade.Restore(id).Context.OutputFile);
+
+        ChangeInfo[] changes = ComparisonApiFacade.GetChanges(id);
+        Assert.Equal(new[] { "Delete:brown ", "Insert: high" }, changes.Select(c => c.Type + ":" + c.Text));
+        changes[0].Action = ComparisonAction.Reject;
+        changes[1].Action = ComparisonAction.Accept;
+        ComparisonApiFacade.UpdateChanges(id, changes);
+        Assert.Empty(ComparisonApiFacade.GetChanges(id));
+        using (var html = new StreamReader(ComparisonApiFacade.LoadDocumentStream(id, "html")))
+        {
+            Assert.Contains("<p>The quick brown fox jumps high</p>", html.ReadToEnd());
+        }
     }
 }

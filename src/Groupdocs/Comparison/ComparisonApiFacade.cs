@@ -195,6 +195,7 @@ namespace Groupdocs.Comparison
             try
             {
                 var absDocPath = DocumentFileLocator.CopyToTempFile(doc);
+                if (FileTypeResolver.ResolveFileType(absDocPath) == FileType.DOCX)
                 using (FileStream resultFileStream = new FileStream(absDocPath, FileMode.Open))
                 {
                     OpenXmlWordRevisionApplier.Process(resultFileStream);
