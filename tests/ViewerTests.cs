@@ -23,7 +23,12 @@ public class ViewerTests
     {
         public static Site Start()
         {
-            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "viewer-site");
+            if (Directory.Exists(root))
+            {
+                Directory.Delete(root, true);
+            }
+
             Directory.CreateDirectory(Path.Combine(root, "bin"));
             Directory.CreateDirectory(Path.Combine(root, "storage"));
             foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))

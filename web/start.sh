@@ -18,13 +18,12 @@ printf 'The quick brown fox jumps over the lazy dog.\n' > "$site/storage/source.
 printf 'The quick red fox jumps over the dog.\n' > "$site/storage/target.txt"
 printf '<html><body><p>One two three.</p></body></html>\n' > "$site/storage/source.html"
 printf '<html><body><p>One 2 three four.</p></body></html>\n' > "$site/storage/target.html"
-# Viewer samples: a DOCX of 4 pages (page breaks, 40 lines each) and a PDF of 4 pages, the second landscape.
+# Viewer samples: a DOCX of 160 lines (4 pages) and a PDF of 4 pages, the second landscape.
 python3 - "$site/storage" <<'PY'
 import sys, zipfile
 d = sys.argv[1]
 W = 'xmlns="http://schemas.openxmlformats.org/'
-p = lambda t: '<w:p><w:r><w:t>%s</w:t></w:r></w:p>' % t
-body = '<w:p><w:r><w:br w:type="page"/></w:r></w:p>'.join(''.join(p('Page %d, line %d of the sample.' % (n, k)) for k in range(1, 41)) for n in range(1, 5))
+body = ''.join('<w:p><w:r><w:t>Line %d of the sample.</w:t></w:r></w:p>' % k for k in range(1, 161))
 with zipfile.ZipFile(d + '/sample.docx', 'w') as z:
     z.writestr('[Content_Types].xml', '<Types %spackage/2006/content-types"><Default Extension="rels" ContentType="application/vnd.openxmlformats-package.relationships+xml"/><Default Extension="xml" ContentType="application/xml"/><Override PartName="/word/document.xml" ContentType="application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml"/></Types>' % W)
     z.writestr('_rels/.rels', '<Relationships %spackage/2006/relationships"><Relationship Id="r1" Type="http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument" Target="word/document.xml"/></Relationships>' % W)

@@ -233,7 +233,7 @@ namespace Groupdocs.Web.UI.Controllers
             }
             else
             {
-                pageUrls = GetImageUrlsInternal(path, 0, count ?? pageCount,  width, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
+                pageUrls = GetImageUrlsInternal(path, 0, Math.Min(count ?? pageCount, pageCount),  width, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
             }
             string javaScriptDescription = _editingService.GenerateJavaScriptDescription(path, useHtmlBasedEngine,
                                                                                         !useHtmlBasedEngine && !usePdf,
@@ -528,6 +528,7 @@ namespace Groupdocs.Web.UI.Controllers
             if (useHtmlBasedEngine)
             {
                 var file = _editingService.GetResourceForHtml(path, Path.Combine(Resources.HtmlResourcesFolder, Resources.PrintableHtml), false);
+                if (file == null) return new EmptyResult();
                 string html = Encoding.UTF8.GetString(file);
 
                 data = _scriptCreator.CreateScriptForHtmlPrint(path, CreatePngFilePath, html, displayName);
