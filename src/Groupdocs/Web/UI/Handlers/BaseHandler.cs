@@ -30,7 +30,7 @@ namespace Groupdocs.Web.UI.Handlers
         }
 
         /// <summary>
-        /// Rotates a page of a document and returns its new rotation in degrees.
+        /// Rotates a shown page (pageNumber: index from 0) by rotationAmount degrees and returns its new rotation.
         /// </summary>
         public int RotatePage(IEditingService editingService, string path, int pageNumber, int rotationAmount, object customStorageProvider)
         {
