@@ -15,10 +15,10 @@ using Document = Groupdocs.Data.Document;
 
 public class PlatformTests
 {
-    private static readonly string Root = Path.Combine(Path.GetTempPath(), "platform-" + Guid.NewGuid().ToString("N"));
-    private static readonly PlatformStore Store = PlatformStore.Register(Root);
+    internal static readonly string Root = Path.Combine(Path.GetTempPath(), "platform-" + Guid.NewGuid().ToString("N"));
+    internal static readonly PlatformStore Store = PlatformStore.Register(Root);
 
-    private static Document AddDocx(User owner, string name, string text)
+    internal static Document AddDocx(User owner, string name, string text)
     {
         string path = Path.Combine(Root, name);
         using (var document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))

@@ -18,10 +18,10 @@ public class WebTests
         GroupdocsComparison.Start();
     }
 
-    private static string Request(string path, string query, out HttpContext context)
+    private static string Request(string path, string query, out HttpContext context, string posted = null)
     {
         var body = new StringWriter();
-        context = new HttpContext(new SimpleWorkerRequest("/", Path.GetTempPath(), path, query, body));
+        context = new HttpContext(posted == null ? new SimpleWorkerRequest("/", Path.GetTempPath(), path, query, body) : new Post(path, query, body, posted));
         var routed = new PathOnly("~/" + path);
         RouteData route = RouteTable.Routes.Select(r => r.GetRouteData(routed)).First(r => r != null);
         route.RouteHandler.GetHttpHandler(new RequestContext(routed, route)).ProcessRequest(context);
@@ -67,15 +67,65 @@ public class WebTests
         }
     }
 
-    [Fact]
-    public void ServiceAnswersARefusedCallWithItsContractResponse()
+    /// <summary>
+    /// A request that posts a JSON body.
+    /// </summary>
+    private sealed class Post : SimpleWorkerRequest
     {
-        HttpContext context;
-        string body = Request("gd-comparison/services/compare", "action=document_details&userId=bad&guid=missing", out context);
+        private readonly byte[] body;
 
-        Assert.Equal(400, context.Response.StatusCode);
+        public Post(string page, string query, TextWriter output, string body) : base("/", Path.GetTempPath(), page, query, output)
+        {
+            this.body = System.Text.Encoding.UTF8.GetBytes(body);
+        }
+
+        public override string GetHttpVerbName()
+        {
+            return "POST";
+        }
+
+        public override byte[] GetPreloadedEntityBody()
+        {
+            return body;
+        }
+
+        public override bool IsEntireEntityBodyIsPreloaded()
+        {
+            return true;
+        }
+
+        public override string GetKnownRequestHeader(int index)
+        {
+            return index == HeaderContentLength ? body.Length.ToString() : index == HeaderContentType ? "application/json" : base.GetKnownRequestHeader(index);
+        }
+    }
+
+    [Fact]
+    public void ServiceAnswersEachActionWithItsContractResponse()
+    {
+        Groupdocs.Data.User user = PlatformTests.Store.AddUser();
+        Groupdocs.Data.Document source = PlatformTests.AddDocx(user, "web-old.docx", "one two three");
+        Groupdocs.Data.Document target = PlatformTests.AddDocx(user, "web-new.docx", "one three");
+        HttpContext context;
+        string service = "gd-comparison/services/compare";
+
+        Assert.Equal("{\"code\":0,\"error_message\":null,\"result\":{\"guid\":\"" + source.Guid + "\",\"name\":\"web-old.docx\",\"supported\":true}}",
+            Request(service, "action=document_details&userId=" + user.Guid + "&guid=" + source.Guid, out context));
         Assert.Equal("application/json", context.Response.ContentType);
-        Assert.Equal("{\"code\":1,\"error_message\":\"User id [bad] is invalid\",\"result\":null}", body);
+
+        // The billing stand-in answers unpaid, so scheduling is refused.
+        Assert.Contains("\"code\":1,\"error_message\":\"Not enough resources", Request(service, "action=compare&userId=" + user.Guid + "&sourceFileId=" + source.Guid + "&targetFileId=" + target.Guid, out context));
+        Assert.Equal(400, context.Response.StatusCode);
+
+        var comparison = Groupdocs.Comparison.ComparisonContextFactory.Create(new Groupdocs.Storage.LocalFileStorage(PlatformTests.Root, user.Id.ToString()), "web", user.Id, source.Guid, target.Guid);
+        Groupdocs.Comparison.ComparisonApiFacade.Compare(comparison);
+        string result = Groupdocs.Comparison.ComparisonApiFacade.PersistComparisonResult(comparison).OutputDocument.Guid;
+        string changes = Request(service, "action=changes&resultFileId=" + result, out context);
+        Assert.Contains("\"id\":1,\"page\":{\"h\":842,\"id\":1,\"w\":595},\"styleChanges\":[],\"text\":\"two \",\"type\":3", changes);
+
+        Assert.Equal("{\"code\":0,\"error_message\":null,\"result\":{\"result_file_Id\":\"" + result + "\"}}",
+            Request(service, "action=update_changes&resultFileId=" + result, out context, "[{\"id\":1,\"type\":3,\"action\":1}]"));
+        Assert.Contains("\"changes\":[],", Request(service, "action=changes&resultFileId=" + result, out context));
     }
 
     [Fact]

@@ -56,6 +56,7 @@ namespace Groupdocs.Comparison.Common
         public StyleChangeInfo[] StyleChanges { get; set; }
     }
 
+    [DataContract(Name = "page")]
     public class Page
     {
         private int _id;
