@@ -7,9 +7,9 @@ using Groupdocs.Comparison.Operations;
 namespace Groupdocs.Comparison.Comparisons
 {
     /// <summary>
-    /// Compares presentations as Word documents made from their PDF form.
+    /// Compares presentations as Word documents made from their PDF form; the rest is as for Word documents.
     /// </summary>
-    internal sealed class SlidesComparison : ComparisonBase
+    internal sealed class SlidesComparison : WordsComparison
     {
         /// <summary>
         /// Creates the comparison of the documents of a context.
@@ -32,24 +32,6 @@ namespace Groupdocs.Comparison.Comparisons
         protected override IOperation[] GetPreparationOperations()
         {
             return Convert(GetContext().SourcePrepared).Concat(Convert(GetContext().TargetPrepared)).ToArray();
-        }
-
-        /// <summary>
-        /// None: the documents are compared by the main operation.
-        /// </summary>
-        protected override IOperation[] GetComparisonOperations()
-        {
-            return new IOperation[0];
-        }
-
-        /// <summary>
-        /// Compares the DOCX forms into the result, as for Word documents; a failure stops the comparison.
-        /// </summary>
-        protected override IOperation[] GetMainOperations()
-        {
-            OpenXmlComparisonTask task = new OpenXmlComparisonTask(GetContext());
-            task.SetCritical(true);
-            return new IOperation[] { task };
         }
 
         /// <summary>
