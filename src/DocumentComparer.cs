@@ -16,7 +16,6 @@ internal sealed partial class DocumentComparer
     private ComparedDocument targetDocument;
     private XDocument resultXml;
     private System.Collections.Generic.Dictionary<int, ComparedDocument.ComparisonToken> matches;
-    private readonly System.Collections.Generic.HashSet<ComparedDocument.ComparisonToken> paired = new System.Collections.Generic.HashSet<ComparedDocument.ComparisonToken>();
 
     private bool compared;
 
@@ -97,11 +96,9 @@ internal sealed partial class DocumentComparer
             {
                 if (element.Matches(listToRemove[i]))
                 {
-                    // The paired token takes the outer token's Hash, and both go into paired for
-                    // MarkChanges. Key keeps the original hash, so element lookups still work.
+                    // The paired token takes the outer token's Hash, so MarkChanges sees both as
+                    // unchanged. Key keeps the original hash, so element lookups still work.
                     listToRemove[i].Hash = element.Hash;
-                    paired.Add(element);
-                    paired.Add(listToRemove[i]);
 
                     var key = element;
                     // Only the first token per hash is stored. Later pairs with the same hash
@@ -125,19 +122,19 @@ internal sealed partial class DocumentComparer
     }
 
     /// <summary>
-    /// Must run after MatchTokens, which pairs tokens. Any unpaired token is marked
+    /// Must run after MatchTokens, which rewrites Hash. Any token whose Hash has no match is marked
     /// inserted if it comes from the target, or deleted if it comes from the source.
     /// </summary>
     private void MarkChanges()
     {
         foreach (var token in targetDocument.Tokens)
         {
-            token.SetKind(paired.Contains(token) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Inserted);
+            token.SetKind(matches.ContainsKey(token.Hash) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Inserted);
         }
 
         foreach (var token in sourceDocument.Tokens)
         {
-            token.SetKind(paired.Contains(token) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Deleted);
+            token.SetKind(matches.ContainsKey(token.Hash) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Deleted);
         }
     }
 
@@ -420,7 +417,7 @@ internal sealed partial class DocumentComparer
             // that Key.
             int duplicateCount = 0;
             foreach (var element in
-                SourceXml.Descendants(StringTable.asf(1286930274)).Where(
+                SourceXml.Descendants(StringTable.asf(1286930241)).Where(
                     e => e.Name.LocalName.Equals(StringTable.asf(1286930274))))
             {
                 // Every selected element must carry this attribute. If it is missing, Value is
