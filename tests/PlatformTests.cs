@@ -60,8 +60,7 @@ public class PlatformTests
 
     /// <summary>
     /// A comparison of two registered documents is persisted, restored by its result id, listed and
-    /// resolved; the resolved result downloads as HTML. (A download of a result that still holds
-    /// change markup fails: the revision applier parses the change date, written in a hidden format.)
+    /// resolved; the unresolved result downloads as DOCX without change markup, the resolved one as HTML.
     /// </summary>
     [Fact]
     public void PersistsRestoresListsAndUpdatesAComparisonOfRegisteredDocuments()
@@ -79,6 +78,12 @@ public class PlatformTests
 
         ChangeInfo[] changes = ComparisonApiFacade.GetChanges(id);
         Assert.Equal(new[] { "Delete:brown ", "Insert: high" }, changes.Select(c => c.Type + ":" + c.Text));
+        using (var docx = WordprocessingDocument.Open(ComparisonApiFacade.LoadDocumentStream(id, "docx"), false))
+        {
+            Body body = docx.MainDocumentPart.Document.Body;
+            Assert.Empty(body.Descendants<CustomXmlElement>());
+            Assert.DoesNotContain(body.Descendants<BookmarkStart>(), b => b.Name.Value.StartsWith("GroupDocsRevision"));
+        }
         changes[0].Action = ComparisonAction.Reject;
         changes[1].Action = ComparisonAction.Accept;
         ComparisonApiFacade.UpdateChanges(id, changes);

@@ -106,8 +106,8 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         /// <param name="part">Part of document.</param>
         private static void RemoveIndividualElements(OpenXmlCompositeElement part)
         {
-            // This first scan only finds the highest level. Elements are queried again for each
-            // level below.
+            // This first scan only finds the highest change index. Elements are queried again for
+            // each index below.
             var diffNodes = part.Descendants<CustomXmlElement>().ToList();
             if (diffNodes.Count == 0)
             {
@@ -117,9 +117,9 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             // Every marker must carry the change index property, or GetValueOfAttribute throws.
             var maxLevel = diffNodes.Max(a => Convert.ToInt32(GetValueOfAttribute(a, StringTable.asf(1286927129))));
             
-            // Levels run from 0 upward and the tree is queried again on every pass. Replacing an
-            // outer element inserts a clone of its content, so nested markers collected earlier
-            // would be detached originals rather than the ones in the document.
+            // Change indexes run from 0 upward and the tree is queried again on every pass.
+            // Replacing an outer element inserts a clone of its content, so nested markers
+            // collected earlier would be detached originals rather than the ones in the document.
             for (int level = 0; level <= maxLevel; level++)
             {
                 var customXmlElements = part.Descendants<CustomXmlElement>()
@@ -208,12 +208,11 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         {
             var run = (Run)element;
 
-            // The type is a ChangeType name, as RevisionHandler writes it; matching ignores case.
-            // Any other type returns the element unchanged, and a null type throws. The same holds
-            // in every converter.
+            // Matching ignores case. Any other type returns the element unchanged, and a null type
+            // throws. The same holds in every converter.
             switch (type.ToLower())
             {
-                case "insert":
+                case "inserted":
                     // DateTime.Parse uses the current culture and throws FormatException on an
                     // unparsable date.
                     var newIns = new InsertedRun(run)
@@ -223,7 +222,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                         Date = DateTimeValue.FromDateTime(DateTime.Parse(date))
                     };
                     return newIns;
-                case "delete":
+                case "deleted":
                     // ToList materialises the texts before ReplaceChild edits the run's children.
                     // Only direct Text children are converted; a deleted run must hold DeletedText
                     // instead.
@@ -260,7 +259,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
 
             switch (type.ToLower())
             {
-                case "insert":
+                case "inserted":
                     Inserted insertedPara = new Inserted()
                     {
                         Id = revisionId,
@@ -279,7 +278,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     // as they are.
                     paragraph.ParagraphProperties.ParagraphMarkRunProperties.Inserted = insertedPara;
                     return paragraph;
-                case "delete":
+                case "deleted":
                     Deleted deletedPara = new Deleted()
                     {
                         Id = revisionId,
@@ -318,7 +317,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             var tableCell = (TableCell)element;
             switch (type.ToLower())
             {
-                case "insert":
+                case "inserted":
                     CellInsertion cellRevisionIns = new CellInsertion()
                     {
                         Id = revisionId,
@@ -334,7 +333,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     tableCell.TableCellProperties.AppendChild(cellRevisionIns);
                     
                     return tableCell;
-                case "delete":
+                case "deleted":
                     CellDeletion cellRevisionDel = new CellDeletion()
                     {
                         Id = revisionId,
@@ -369,7 +368,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
             var tableRow = (TableRow)element;
             switch (type.ToLower())
             {
-                case "insert":
+                case "inserted":
                     Inserted insertedRow = new Inserted()
                     {
                         Id = revisionId,
@@ -385,7 +384,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     tableRow.TableRowProperties.AppendChild(insertedRow);
 
                     return tableRow;
-                case "delete":
+                case "deleted":
                     Deleted deletedRow = new Deleted()
                     {
                         Id = revisionId,
