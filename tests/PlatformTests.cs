@@ -39,7 +39,7 @@ public class PlatformTests
         var error = Assert.Throws<ComparisonException>(() => ComparisonApiFacade.ScheduleComparison(user.Guid, source.Guid, target.Guid));
         Assert.Equal(ComparisonException.ErrorReason.QuotaExceeded, error.Reason);
 
-        PaymentService.SetPaid(user.Guid, true);
+        PaymentService.SetPaid(user.Guid);
         Assert.True(ComparisonApiFacade.ScheduleComparison(user.Guid, source.Guid, target.Guid) > 0);
     }
 

@@ -97,7 +97,6 @@ namespace Aspose.Words
         private readonly Range range;
         private string originalFileName;
         private readonly List<string> attachedSchemas = new List<string>();
-        private PdfLayout pageLayout;
 
         /// <summary>
         /// Makes an empty document.
@@ -187,8 +186,7 @@ namespace Aspose.Words
         /// </summary>
         public void Save(Stream stream, PdfSaveOptions saveOptions)
         {
-            UpdatePageLayout();
-            pageLayout.Write(stream, saveOptions.OutlineOptions.DefaultBookmarksOutlineLevel);
+            new PdfLayout(this).Write(stream, saveOptions.OutlineOptions.DefaultBookmarksOutlineLevel);
         }
 
         /// <summary>
@@ -252,12 +250,11 @@ namespace Aspose.Words
         }
 
         /// <summary>
-        /// Recomputes the page layout: where each line and bookmark of the text flow lies on the
-        /// pages of the PDF form.
+        /// Recomputes the page layout. Here each PDF save lays the document out afresh, so no
+        /// layout is kept to update.
         /// </summary>
         public void UpdatePageLayout()
         {
-            pageLayout = new PdfLayout(this);
         }
 
         /// <summary>

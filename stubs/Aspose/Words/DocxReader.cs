@@ -238,8 +238,7 @@ namespace Aspose.Words
 
         private void ReadRun(W.Run element, CompositeNode target)
         {
-            Font font = new Font();
-            ReadFont(element.RunProperties, font);
+            W.RunProperties font = element.RunProperties;
             StringBuilder text = new StringBuilder();
             foreach (OpenXmlElement child in element.ChildElements)
             {
@@ -277,12 +276,12 @@ namespace Aspose.Words
             AppendRun(target, text, font);
         }
 
-        private void AppendRun(CompositeNode target, StringBuilder text, Font font)
+        private void AppendRun(CompositeNode target, StringBuilder text, W.RunProperties font)
         {
             if (text.Length > 0)
             {
                 Run run = new Run(document, text.ToString()) { RevisionAuthor = revisionAuthor, IsDeleteRevision = deleteRevision };
-                run.Font.CopyFrom(font);
+                ReadFont(font, run.Font);
                 target.AppendChild(run);
                 text.Clear();
             }

@@ -86,17 +86,6 @@ namespace Aspose.Words
         }
 
         /// <summary>
-        /// Sets every property to the value it has in the source.
-        /// </summary>
-        internal void CopyFrom(Font source)
-        {
-            foreach (PropertyInfo property in typeof(Font).GetProperties())
-            {
-                property.SetValue(this, property.GetValue(source, null), null);
-            }
-        }
-
-        /// <summary>
         /// True when every property has an equal value in both fonts.
         /// </summary>
         internal bool HasSameFormatting(Font other)

@@ -40,7 +40,7 @@ namespace Groupdocs.Common
         public static FileType GetFileType(string extension)
         {
             FileType type;
-            if (extension != null && Enum.TryParse(extension.TrimStart('.'), true, out type) && Enum.IsDefined(typeof(FileType), type))
+            if (extension != null && Enum.TryParse(extension.TrimStart('.'), true, out type))
             {
                 return type;
             }

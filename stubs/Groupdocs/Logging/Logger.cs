@@ -1,7 +1,5 @@
-// Stand-in for the platform's Groupdocs.Logging: writes to standard error, or to the file that
-// SetLogFile names.
+// Stand-in for the platform's Groupdocs.Logging: writes to standard error.
 using System;
-using System.IO;
 
 namespace Groupdocs.Logging
 {
@@ -10,17 +8,6 @@ namespace Groupdocs.Logging
     /// </summary>
     public static class Logger
     {
-        private static readonly object Sync = new object();
-        private static string logFile;
-
-        /// <summary>
-        /// Sends the log to a file instead of standard error; null sends it back.
-        /// </summary>
-        public static void SetLogFile(string path)
-        {
-            logFile = path;
-        }
-
         public static void Debug(string message)
         {
             Write("DEBUG", message, null);
@@ -56,11 +43,6 @@ namespace Groupdocs.Logging
             Write("WARN", message, exception);
         }
 
-        public static void Error(string message)
-        {
-            Write("ERROR", message, null);
-        }
-
         public static void Error(string message, Exception exception)
         {
             Write("ERROR", message, exception);
@@ -68,30 +50,12 @@ namespace Groupdocs.Logging
 
         private static string Format(string format, object[] args)
         {
-            try
-            {
-                return string.Format(format, args);
-            }
-            catch (FormatException)
-            {
-                return format;
-            }
+            return string.Format(format, args);
         }
 
         private static void Write(string level, string message, Exception exception)
         {
-            string line = string.Format("{0:u} {1} {2}{3}", DateTime.UtcNow, level, message, exception == null ? string.Empty : Environment.NewLine + exception);
-            lock (Sync)
-            {
-                if (logFile == null)
-                {
-                    Console.Error.WriteLine(line);
-                }
-                else
-                {
-                    File.AppendAllText(logFile, line + Environment.NewLine);
-                }
-            }
+            Console.Error.WriteLine("{0:u} {1} {2}{3}", DateTime.UtcNow, level, message, exception == null ? string.Empty : Environment.NewLine + exception);
         }
     }
 }

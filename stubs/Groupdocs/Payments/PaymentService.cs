@@ -26,20 +26,13 @@ namespace Groupdocs.Payments
         }
 
         /// <summary>
-        /// Marks a user paid or unpaid; for tests only.
+        /// Marks a user paid; for tests only.
         /// </summary>
-        internal static void SetPaid(string userGuid, bool paid)
+        internal static void SetPaid(string userGuid)
         {
             lock (s_paidUsers)
             {
-                if (paid)
-                {
-                    s_paidUsers.Add(userGuid);
-                }
-                else
-                {
-                    s_paidUsers.Remove(userGuid);
-                }
+                s_paidUsers.Add(userGuid);
             }
         }
     }

@@ -5,9 +5,6 @@ namespace Groupdocs.Comparison.Common
     /// </summary>
     public enum StyleChangeOperation
     {
-        None,
-        Added,
-        Removed,
         Changed
     }
 }

@@ -19,14 +19,12 @@ namespace Aspose.Pdf.Facades
         /// <param name="startPage">The first page taken, from 1.</param>
         /// <param name="endPage">The last page taken, inclusive.</param>
         /// <param name="outputStream">The output.</param>
-        /// <returns>Whether the pages were inserted.</returns>
-        public bool Insert(Stream inputStream, int insertLocation, Stream portStream, int startPage, int endPage, Stream outputStream)
+        public void Insert(Stream inputStream, int insertLocation, Stream portStream, int startPage, int endPage, Stream outputStream)
         {
             PdfDocument input = PdfReader.Open(new MemoryStream(Document.ReadAll(inputStream)), PdfDocumentOpenMode.Modify);
             PdfDocument port = PdfReader.Open(new MemoryStream(Document.ReadAll(portStream)), PdfDocumentOpenMode.Import);
             input.Pages.InsertRange(insertLocation, port, startPage - 1, endPage - startPage + 1);
             input.Save(outputStream, false);
-            return true;
         }
     }
 }

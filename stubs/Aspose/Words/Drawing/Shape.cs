@@ -8,7 +8,7 @@ namespace Aspose.Words.Drawing
     /// </summary>
     public class Shape : CompositeNode
     {
-        private ImageData imageData = new ImageData();
+        private readonly ImageData imageData = new ImageData();
 
         internal Shape(DocumentBase doc)
             : base(doc)
@@ -48,13 +48,6 @@ namespace Aspose.Words.Drawing
         {
             get { return imageData.ImageBytes != null; }
         }
-
-        internal override Node Clone(bool isCloneChildren, DocumentBase owner)
-        {
-            Shape copy = (Shape)base.Clone(isCloneChildren, owner);
-            copy.imageData = imageData.Clone();
-            return copy;
-        }
     }
 
     /// <summary>
@@ -91,7 +84,7 @@ namespace Aspose.Words.Drawing
     /// </summary>
     public class ImageData
     {
-        private BorderCollection borders = new BorderCollection();
+        private readonly BorderCollection borders = new BorderCollection();
 
         /// <summary>
         /// The picture's bytes, or null when there is none.
@@ -104,13 +97,6 @@ namespace Aspose.Words.Drawing
         public BorderCollection Borders
         {
             get { return borders; }
-        }
-
-        internal ImageData Clone()
-        {
-            ImageData copy = (ImageData)MemberwiseClone();
-            copy.borders = (BorderCollection)borders.Clone();
-            return copy;
         }
     }
 
@@ -133,11 +119,6 @@ namespace Aspose.Words.Drawing
         /// The line kind.
         /// </summary>
         public LineStyle LineStyle { get; set; }
-
-        internal object Clone()
-        {
-            return MemberwiseClone();
-        }
     }
 
     /// <summary>

@@ -77,7 +77,7 @@ namespace Aspose.Words.Lists
     /// <summary>
     /// The lists of a document.
     /// </summary>
-    public class ListCollection : IEnumerable<List>
+    public class ListCollection
     {
         private readonly DocumentBase document;
         private readonly List<List> lists = new List<List>();
@@ -114,17 +114,6 @@ namespace Aspose.Words.Lists
         internal void RemoveAll(System.Predicate<List> match)
         {
             lists.RemoveAll(match);
-        }
-
-        /// <inheritdoc/>
-        public IEnumerator<List> GetEnumerator()
-        {
-            return lists.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 

@@ -35,7 +35,7 @@ namespace System.Web.Optimization
         /// </summary>
         /// <param name="virtualPaths">The app-relative paths of the files.</param>
         /// <returns>This bundle.</returns>
-        public virtual Bundle Include(params string[] virtualPaths)
+        public Bundle Include(params string[] virtualPaths)
         {
             files.AddRange(virtualPaths);
             return this;

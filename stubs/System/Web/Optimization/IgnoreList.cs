@@ -20,7 +20,7 @@ namespace System.Web.Optimization
     /// </summary>
     public sealed class IgnoreList
     {
-        private readonly List<KeyValuePair<string, OptimizationMode>> patterns = new List<KeyValuePair<string, OptimizationMode>>();
+        private readonly List<string> patterns = new List<string>();
 
         /// <summary>
         /// Removes all patterns.
@@ -34,10 +34,10 @@ namespace System.Web.Optimization
         /// Adds a pattern.
         /// </summary>
         /// <param name="item">The wildcard pattern of a file name.</param>
-        /// <param name="mode">When the pattern applies.</param>
+        /// <param name="mode">When the pattern applies; patterns always apply here.</param>
         public void Ignore(string item, OptimizationMode mode)
         {
-            patterns.Add(new KeyValuePair<string, OptimizationMode>(item, mode));
+            patterns.Add(item);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace System.Web.Optimization
         public bool IsIgnored(string virtualPath)
         {
             string name = VirtualPathUtility.GetFileName(virtualPath);
-            return patterns.Exists(p => Regex.IsMatch(name, "^" + Regex.Escape(p.Key).Replace("\\*", ".*") + "$", RegexOptions.IgnoreCase));
+            return patterns.Exists(p => Regex.IsMatch(name, "^" + Regex.Escape(p).Replace("\\*", ".*") + "$", RegexOptions.IgnoreCase));
         }
     }
 }

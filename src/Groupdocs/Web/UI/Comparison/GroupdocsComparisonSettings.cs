@@ -6,10 +6,10 @@ namespace Groupdocs.Web.UI.Comparison
     public static class GroupdocsComparisonSettings
     {
         /// <summary>
-        /// Gets or sets the URL prefix of the comparison's routes: "" or segments each followed by
+        /// Gets the URL prefix of the comparison's routes: "" or segments each followed by
         /// "/", with no leading "/" or "~".
         /// </summary>
-        public static string ClientFilesPrefix { get; set; } = "gd-comparison/";
+        public static string ClientFilesPrefix { get; } = "gd-comparison/";
 
         /// <summary>
         /// Gets the version of this assembly, the folder of the embedded client files in their

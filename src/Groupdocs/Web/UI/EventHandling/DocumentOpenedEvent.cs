@@ -5,23 +5,12 @@ namespace Groupdocs.Web.UI.EventHandling
     /// </summary>
     public sealed class DocumentOpenedEvent : IEvent
     {
-        private readonly string _path;
-
         /// <summary>
         /// Initializes the event.
         /// </summary>
         /// <param name="path">The document's path in the storage.</param>
         public DocumentOpenedEvent(string path)
         {
-            _path = path;
-        }
-
-        /// <summary>
-        /// Gets the document's path in the storage.
-        /// </summary>
-        public string GetPath()
-        {
-            return _path;
         }
     }
 }

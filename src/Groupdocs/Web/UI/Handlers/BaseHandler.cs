@@ -8,15 +8,12 @@ namespace Groupdocs.Web.UI.Handlers
     /// </summary>
     public class BaseHandler
     {
-        private readonly HttpContextBase _context;
-
         /// <summary>
         /// Initializes a handler.
         /// </summary>
         /// <param name="context">The request; null outside a handler.</param>
         public BaseHandler(HttpContextBase context)
         {
-            _context = context;
         }
 
         /// <summary>

@@ -31,10 +31,10 @@ namespace Groupdocs.Web.UI.Helpers
     public class RootPathFinder : IRootPathFinder
     {
         /// <summary>The setting that holds the storage root.</summary>
-        public const string RootStoragePathSetting = "GroupdocsViewer.RootStoragePath";
+        private const string RootStoragePathSetting = "GroupdocsViewer.RootStoragePath";
 
         /// <summary>The setting that holds the cache folder.</summary>
-        public const string CachePathSetting = "GroupdocsViewer.CachePath";
+        private const string CachePathSetting = "GroupdocsViewer.CachePath";
 
         /// <inheritdoc />
         public string GetRootStoragePath()

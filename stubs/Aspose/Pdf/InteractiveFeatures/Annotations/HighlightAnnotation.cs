@@ -19,11 +19,8 @@ namespace Aspose.Pdf.InteractiveFeatures.Annotations
         /// <param name="rect">The highlighted rectangle.</param>
         public HighlightAnnotation(Page page, Rectangle rect)
         {
-            Page = page;
             Rect = rect;
         }
-
-        internal Page Page { get; }
 
         internal Rectangle Rect { get; }
 

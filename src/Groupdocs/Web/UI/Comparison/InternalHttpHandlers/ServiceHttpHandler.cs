@@ -22,15 +22,12 @@ namespace Groupdocs.Web.UI.Comparison.InternalHttpHandlers
     /// </summary>
     internal sealed class ServiceHttpHandler : IHttpHandler
     {
-        private readonly RouteData _routeData;
-
         /// <summary>
         /// Initializes the handler of one request.
         /// </summary>
         /// <param name="routeData">The request's route data.</param>
         public ServiceHttpHandler(RouteData routeData)
         {
-            _routeData = routeData;
         }
 
         /// <summary>
