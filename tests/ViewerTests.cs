@@ -23,12 +23,7 @@ public class ViewerTests
     {
         public static Site Start()
         {
-            string root = Path.Combine(Path.GetTempPath(), "viewer-site");
-            if (Directory.Exists(root))
-            {
-                Directory.Delete(root, true);
-            }
-
+            string root = Path.Combine(Path.GetTempPath(), "viewer-site" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "bin"));
             Directory.CreateDirectory(Path.Combine(root, "storage"));
             foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))

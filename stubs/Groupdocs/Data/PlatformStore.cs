@@ -19,7 +19,8 @@ namespace Groupdocs.Data
     public sealed class PlatformStore : IUserService, IDocumentService, IDocumentManagementService, IDocumentUserService,
         IDocumentVersionService, IJobService
     {
-        // The setting that holds the storage root (the product reads it under StringTable key 1286929102).
+        // The setting that holds the storage root: the token StringTable.asf(1286929102) gives, which
+        // DocumentFileLocator reads.
         private const string StorageRootSetting = "s1286929102";
 
         private static readonly object s_lock = new object();

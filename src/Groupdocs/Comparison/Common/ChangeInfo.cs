@@ -24,7 +24,7 @@ namespace Groupdocs.Comparison.Common
         public string TypeStr
         {
             get { return Type.ToString(); }
-            set { }
+            private set { }
         }
 
         [XmlElement("action")]
@@ -36,7 +36,7 @@ namespace Groupdocs.Comparison.Common
         public string ActionStr
         {
             get { return Action.ToString(); }
-            set { }
+            private set { }
         }
 
         [DataMember(Name = "page")]

@@ -45,7 +45,9 @@ namespace Groupdocs.Comparison.Comparisons
         /// </summary>
         protected override IOperation[] GetMainOperations()
         {
-            return new IOperation[] { new OpenXmlComparisonTask(GetContext()) };
+            OpenXmlComparisonTask task = new OpenXmlComparisonTask(GetContext());
+            task.SetCritical(true);
+            return new IOperation[] { task };
         }
 
         private static IOperation Validation(Stream stream)

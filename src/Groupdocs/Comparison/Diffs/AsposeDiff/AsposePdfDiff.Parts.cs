@@ -257,11 +257,25 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         #endregion Content types
 
         #region Splitters and states
+        private static NamedItem MakeWord(OperatorBlock block, string word)
+        {
+            return new NamedItem(word, block.GetId(), block.GetName());
+        }
+
+        private static ElementSettings MakeElement(NamedItem word, char symbol)
+        {
+            ElementSettings element = new ElementSettings();
+            element.SetSeparator(symbol);
+            element.SetId(word.GetLineId());
+            element.SetLabel(word.GetLabel());
+            return element;
+        }
+
         private sealed partial class SourceLineSplitter
         {
             public NamedItem CreateWord(string word)
             {
-                return new NamedItem(word, Block.GetId(), Block.GetName());
+                return MakeWord(Block, word);
             }
         }
 
@@ -269,7 +283,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
             public NamedItem CreateWord(string word)
             {
-                return new NamedItem(word, Block.GetId(), Block.GetName());
+                return MakeWord(Block, word);
             }
         }
 
@@ -277,11 +291,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
             public ElementSettings CreateElement(char symbol)
             {
-                ElementSettings element = new ElementSettings();
-                element.SetSeparator(symbol);
-                element.SetId(Word.GetLineId());
-                element.SetLabel(Word.GetLabel());
-                return element;
+                return MakeElement(Word, symbol);
             }
         }
 
@@ -289,11 +299,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
             public ElementSettings CreateElement(char symbol)
             {
-                ElementSettings element = new ElementSettings();
-                element.SetSeparator(symbol);
-                element.SetId(Word.GetLineId());
-                element.SetLabel(Word.GetLabel());
-                return element;
+                return MakeElement(Word, symbol);
             }
         }
 
