@@ -223,7 +223,7 @@ abstract partial class ComparisonBase : IComparison, IProgressNotifier
             return;
         }
 
-        // An empty array returns here, so length is never zero when it divides 100.
+        // An empty array returns here, so length is never zero when the progress is divided by it.
         if (operations.Length == 0)
         {
             return;

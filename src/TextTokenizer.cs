@@ -83,7 +83,7 @@ internal static partial class TextTokenizer
             case DiffAlgorithm.SequenceAlignment:
                 return DiffAligner.AlignSequences(ai, bi);
             default:
-                // Any algorithm value other than the two handled ones throws.
+                // Any other value throws.
                 throw new InvalidOperationException(StringTable.GetString(1286925479));
         }
     }

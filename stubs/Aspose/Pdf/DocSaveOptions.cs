@@ -2,7 +2,7 @@
 namespace Aspose.Pdf
 {
     /// <summary>
-    /// Options of saving a PDF document as a word-processing document.
+    /// Options of saving a PDF document as a word-processing document; accepted, not used.
     /// </summary>
     public sealed class DocSaveOptions
     {
@@ -23,22 +23,22 @@ namespace Aspose.Pdf
         }
 
         /// <summary>
-        /// Gets or sets how the layout is recognised.
+        /// The layout recognition mode; accepted, not used.
         /// </summary>
         public RecognitionMode Mode { get; set; }
 
         /// <summary>
-        /// Gets or sets how near, relative to the font size, two text pieces must be to join.
+        /// The proximity at which text pieces join; accepted, not used.
         /// </summary>
         public float RelativeHorizontalProximity { get; set; }
 
         /// <summary>
-        /// Gets or sets the output format.
+        /// The output format; accepted, not used (always DOCX).
         /// </summary>
         public DocFormat Format { get; set; }
 
         /// <summary>
-        /// Gets or sets whether bullets are recognised.
+        /// Whether bullets are recognised; accepted, not used.
         /// </summary>
         public bool RecognizeBullets { get; set; }
     }

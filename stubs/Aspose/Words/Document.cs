@@ -406,7 +406,7 @@ namespace Aspose.Words
     {
         /// <summary>A style the destination has by name is used as it is.</summary>
         UseDestinationStyles,
-        /// <summary>Keep the source's formatting.</summary>
+        /// <summary>Accepted, not used: imports as UseDestinationStyles.</summary>
         KeepSourceFormatting
     }
 

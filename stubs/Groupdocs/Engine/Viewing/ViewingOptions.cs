@@ -3,23 +3,15 @@
 namespace Groupdocs.Engine.Viewing
 {
     /// <summary>
-    /// How the pages of a document are rendered as images.
+    /// How the pages of a document are rendered as images. The controller sets them; this plain
+    /// engine reads only the width, the page range and the absence flag and ignores the rest.
     /// </summary>
     public class ViewingOptions
     {
-        /// <summary>
-        /// Gets or sets whether a page keeps its aspect ratio when scaled to the width.
-        /// </summary>
         public bool KeepAspectRatio { get; set; }
 
-        /// <summary>
-        /// Gets or sets whether pages are rendered from a PDF made of the document.
-        /// </summary>
         public bool UsePdf { get; set; }
 
-        /// <summary>
-        /// Gets or sets whether that PDF is split into one file per page.
-        /// </summary>
         public bool SplitPdf { get; set; }
 
         /// <summary>
@@ -27,14 +19,8 @@ namespace Groupdocs.Engine.Viewing
         /// </summary>
         public int? Width { get; set; }
 
-        /// <summary>
-        /// Gets or sets the image quality; null for the default.
-        /// </summary>
         public int? Quality { get; set; }
 
-        /// <summary>
-        /// Gets or sets whether images older than the document are rendered again.
-        /// </summary>
         public bool CheckFileDateTime { get; set; }
 
         /// <summary>
@@ -52,9 +38,6 @@ namespace Groupdocs.Engine.Viewing
         /// </summary>
         public bool IgnoreDocumentAbsence { get; set; }
 
-        /// <summary>
-        /// Gets or sets whether rendered files go to the custom temporary storage.
-        /// </summary>
         public bool SaveToCustomTempStorage { get; set; }
     }
 }

@@ -24,7 +24,7 @@ namespace System.Web.Optimization
         public static VirtualPathProvider VirtualPathProvider { get; set; }
 
         /// <summary>
-        /// Gets or sets whether bundles are served combined.
+        /// Gets or sets the optimizations flag, read by the callers; bundles are always combined.
         /// </summary>
         public static bool EnableOptimizations { get; set; }
     }
