@@ -5,6 +5,7 @@ using Aspose.Words.Tables;
 using Groupdocs.Comparison.Common;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -349,8 +350,9 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
                 {
                     // Each difference yields a pair of properties, old then new, each named by a
                     // prefix plus the property name.
-                    var old = new CustomXmlProperty(StringTable.asf(1286927220) + propertyInfo.Name, StringTable.asf(1286927202), oldValue.ToString());
-                    var newv = new CustomXmlProperty(StringTable.asf(1286927191) + propertyInfo.Name, StringTable.asf(1286927202), newValue.ToString());
+                    var converter = TypeDescriptor.GetConverter(propertyInfo.PropertyType);
+                    var old = new CustomXmlProperty(StringTable.asf(1286927220) + propertyInfo.Name, StringTable.asf(1286927202), converter.ConvertToInvariantString(oldValue));
+                    var newv = new CustomXmlProperty(StringTable.asf(1286927191) + propertyInfo.Name, StringTable.asf(1286927202), converter.ConvertToInvariantString(newValue));
 
                     props.Add(old);
                     props.Add(newv);

@@ -3,6 +3,7 @@ using Aspose.Words.Markup;
 using Groupdocs.Comparison.Common;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -213,8 +214,8 @@ internal sealed class RevisionResolver:DocumentOperationBase
 
 
     /// <summary>
-    /// Writes each matching Font property that is writable and not Bidi. Each value must be
-    /// convertible by Convert.ChangeType to the property's type, otherwise it throws.
+    /// Writes each matching Font property that is writable and not Bidi, converting the value
+    /// back from the invariant text RevisionHandler wrote.
     /// </summary>
     private void SetFontProperties(Aspose.Words.Font font, IList<StyleChangeInfo> styleChangeInfos)
     {
@@ -229,7 +230,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
                 continue;
             }
 
-            currentPropertie.SetValue(font, Convert.ChangeType(changeItem.NewValue, currentPropertie.PropertyType), null);
+            currentPropertie.SetValue(font, TypeDescriptor.GetConverter(currentPropertie.PropertyType).ConvertFromInvariantString(changeItem.NewValue), null);
         }
     }
 
@@ -249,7 +250,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
                 continue;
             }
 
-            currentPropertie.SetValue(font, Convert.ChangeType(changeItem.OldValue, currentPropertie.PropertyType), null);
+            currentPropertie.SetValue(font, TypeDescriptor.GetConverter(currentPropertie.PropertyType).ConvertFromInvariantString(changeItem.OldValue), null);
         }
     }
 

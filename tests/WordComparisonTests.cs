@@ -24,7 +24,7 @@ public class WordComparisonTests : IDisposable
         W.Run run = new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve });
         if (bold)
         {
-            run.PrependChild(new W.RunProperties(new W.Bold()));
+            run.PrependChild(new W.RunProperties(new W.Bold(), new W.Underline { Val = W.UnderlineValues.Single }, new W.Color { Val = "FF0000" }));
         }
         return run;
     }
@@ -54,8 +54,8 @@ public class WordComparisonTests : IDisposable
     }
 
     /// <summary>
-    /// Compares two documents that differ by a deleted, an inserted and a bolded word, a table
-    /// cell and a list item.
+    /// Compares two documents that differ by a deleted, an inserted and a bold, red, underlined
+    /// word, a table cell and a list item.
     /// </summary>
     private IComparison Compare(List<decimal> progress = null)
     {
@@ -122,7 +122,7 @@ public class WordComparisonTests : IDisposable
         Assert.All(changes, c => Assert.Equal(1, c.Page.Id));
         Assert.True(changes[0].Box.X > 72 && changes[0].Box.Width > 0 && changes[0].Box.Height > 0);
         Assert.True(changes[3].Box.Y < changes[0].Box.Y);
-        Assert.Equal(new[] { "Bold" }, changes[1].StyleChanges.Select(s => s.Name));
+        Assert.Equal(new[] { "Bold", "Color", "Underline" }, changes[1].StyleChanges.Select(s => s.Name).OrderBy(n => n));
     }
 
     [Fact]
@@ -139,7 +139,8 @@ public class WordComparisonTests : IDisposable
         Assert.Empty(Markups(body));
         Assert.Empty(body.Descendants<W.BookmarkStart>());
         Assert.Equal("The quick brown fox jumps over the very lazy dog.", body.Elements<W.Paragraph>().First().InnerText);
-        Assert.Null(body.Descendants<W.Run>().Single(r => r.InnerText == "jumps").RunProperties.Bold);
+        W.RunProperties jumps = body.Descendants<W.Run>().Single(r => r.InnerText == "jumps").RunProperties;
+        Assert.True(jumps.Bold == null && jumps.Color == null && jumps.Underline == null);
         Assert.Equal(new[] { "apples", "plums", "pears" }, body.Elements<W.Paragraph>().Skip(1).Select(p => p.InnerText));
 
         comparison = Compare();
@@ -151,7 +152,8 @@ public class WordComparisonTests : IDisposable
         comparison.UpdateChanges(changes);
         body = Saved(comparison);
         Assert.Equal("The quick fox jumps over the lazy dog.", body.Elements<W.Paragraph>().First().InnerText);
-        Assert.NotNull(body.Descendants<W.Run>().Single(r => r.InnerText == "jumps").RunProperties.Bold);
+        jumps = body.Descendants<W.Run>().Single(r => r.InnerText == "jumps").RunProperties;
+        Assert.True(jumps.Bold != null && jumps.Color.Val == "FF0000" && jumps.Underline.Val == W.UnderlineValues.Single);
         Assert.Equal(new[] { "one", "apples" }, body.Descendants<W.Paragraph>().Skip(1).Select(p => p.InnerText).Where(t => t != string.Empty));
     }
 
