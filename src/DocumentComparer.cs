@@ -96,9 +96,11 @@ internal sealed partial class DocumentComparer
             {
                 if (element.Matches(listToRemove[i]))
                 {
-                    // The paired token takes the outer token's Hash, so MarkChanges sees both as
+                    // The paired token takes the outer token's Hash, and both are marked
                     // unchanged. Key keeps the original hash, so element lookups still work.
                     listToRemove[i].Hash = element.Hash;
+                    element.SetKind(ComparedDocument.ChangeKind.Unchanged);
+                    listToRemove[i].SetKind(ComparedDocument.ChangeKind.Unchanged);
 
                     var key = element;
                     // Only the first token per hash is stored. Later pairs with the same hash
@@ -122,19 +124,19 @@ internal sealed partial class DocumentComparer
     }
 
     /// <summary>
-    /// Must run after MatchTokens, which rewrites Hash. Any token whose Hash has no match is marked
-    /// inserted if it comes from the target, or deleted if it comes from the source.
+    /// Must run after MatchTokens, which marks the paired tokens unchanged. Any unpaired token is
+    /// marked inserted if it comes from the target, or deleted if it comes from the source.
     /// </summary>
     private void MarkChanges()
     {
         foreach (var token in targetDocument.Tokens)
         {
-            token.SetKind(matches.ContainsKey(token.Hash) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Inserted);
+            token.SetKind(token.GetKind() == ComparedDocument.ChangeKind.Unchanged ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Inserted);
         }
 
         foreach (var token in sourceDocument.Tokens)
         {
-            token.SetKind(matches.ContainsKey(token.Hash) ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Deleted);
+            token.SetKind(token.GetKind() == ComparedDocument.ChangeKind.Unchanged ? ComparedDocument.ChangeKind.Unchanged : ComparedDocument.ChangeKind.Deleted);
         }
     }
 
@@ -207,12 +209,12 @@ internal sealed partial class DocumentComparer
 
     /// <summary>
     /// Writes fixed header lines, then the result XML, then fixed footer lines. Disposing the
-    /// writer flushes all of it into outputStream.
+    /// writer flushes all of it into outputStream, which stays open.
     /// </summary>
     private MemoryStream BuildReport()
     {
         var outputStream = new MemoryStream();
-        using (var writer = new StreamWriter(outputStream))
+        using (var writer = new StreamWriter(outputStream, new System.Text.UTF8Encoding(false), 1024, true))
         {
             writer.WriteLine(StringTable.asf(1286928462));
             writer.WriteLine(StringTable.asf(1286928544));

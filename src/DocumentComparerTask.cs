@@ -21,7 +21,6 @@ internal sealed class DocumentComparerTask : OperationBase
 
     public override void Execute()
     {
-        // The report stream comes back closed, so its bytes are copied out with ToArray.
         byte[] report = new DocumentComparer(source, target).GetReportStream().ToArray();
         result.SetLength(0);
         result.Write(report, 0, report.Length);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Groupdocs.Common;
 
 internal sealed class FileTypeResolver
@@ -23,12 +24,13 @@ internal sealed class FileTypeResolver
     }
 
     /// <summary>
-    /// Enum.TryParse also accepts numeric text, so an extension such as "3" parses to the value 3.
+    /// Only a FileType name matches. Enum.TryParse also accepts numeric text, so an extension such
+    /// as "3" is refused by name and gives Undefined.
     /// </summary>
     public static FileType ParseFileType(string value)
     {
         FileType result;
-        if (!Enum.TryParse(value, true, out result))
+        if (!Enum.TryParse(value, true, out result) || !Enum.GetNames(typeof(FileType)).Contains(value, StringComparer.OrdinalIgnoreCase))
         {
             return FileType.Undefined;
         }

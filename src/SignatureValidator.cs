@@ -17,10 +17,10 @@ internal sealed class SignatureValidator
     internal int[] ComputeSignature(uint offset, uint size)
     {
         var result = new int[GetSource().GetPrimaryStream().Length];
-        result[0] = (int)(offset + size);
 
         if (GetSource().GetPrimaryStream().Length > 0 && GetSource().GetPrimaryStream().CanRead)
         {
+            result[0] = (int)(offset + size);
             var compareBitmapLength = (int)GetSource().GetPrimaryStream().Length / 2 + 1;
             var signature = GetSource().GetPrimaryStream().ToArray();
             for (int i = 0; i < compareBitmapLength; i++)

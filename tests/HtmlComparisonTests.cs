@@ -33,4 +33,15 @@ public class HtmlComparisonTests
         Assert.Equal(new[] { "Delete:brown", "Insert:red", "Insert:plums\r" }, ComparisonApiFacade.GetChanges(comparison).Select(c => c.Type + ":" + c.Text));
         Directory.Delete(root, true);
     }
+
+    [Fact]
+    public void PlainContextReportStreamCanBeReadFromItsStart()
+    {
+        byte[] page = System.Text.Encoding.UTF8.GetBytes("<page width=\"595\" height=\"842\"><path d=\"M 1,2\"/></page>");
+
+        MemoryStream report = new DocumentComparer(new MemoryStream(page), new MemoryStream(page)).GetReportStream();
+
+        report.Position = 0;
+        Assert.Contains("<page width=\"595\" height=\"842\">", new StreamReader(report).ReadToEnd());
+    }
 }

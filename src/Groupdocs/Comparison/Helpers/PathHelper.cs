@@ -50,9 +50,17 @@ namespace Groupdocs.Comparison.Helpers
             absoluteFilePath = absoluteFilePath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
             var folderUri = new Uri(baseDirectoryPath);
+            // On another drive or root no relative path exists, and MakeRelativeUri gives the
+            // file's absolute Uri; the path is then returned as it is.
+            var relativeUri = folderUri.MakeRelativeUri(new Uri(absoluteFilePath));
+            if (relativeUri.IsAbsoluteUri)
+            {
+                return absoluteFilePath;
+            }
+
             // The relative Uri is escaped, so my%20file.docx must be turned back into my
             // file.docx.
-            var relPath = Uri.UnescapeDataString(folderUri.MakeRelativeUri(new Uri(absoluteFilePath)).ToString());
+            var relPath = Uri.UnescapeDataString(relativeUri.ToString());
             return relPath.Replace('/', Path.DirectorySeparatorChar); // Uri's use '/' but we want '\'
         }
 
