@@ -101,11 +101,11 @@ internal static class BundleConfig
 
             // Each pattern matches "url(", an optional single quote and the image path, ignoring
             // case. Dots in the path are regex wildcards and also match other characters.
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_spreadsheet/sprite.png)", currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_grid/anchor.png)", currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/group.png)", currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/panebar.png)", currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/icons/icons.png)", currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_spreadsheet/sprite.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_grid/anchor.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/group.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/panebar.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/icons/icons.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
             response.ContentType = m_contentType;
         }

@@ -14,6 +14,11 @@ internal sealed class EventDispatcher : IEventPublisher
     private List<Subscription> _subscriptions;
 
     /// <summary>
+    /// Guards the subscription lists, which requests share.
+    /// </summary>
+    private static readonly object SyncRoot = new object();
+
+    /// <summary>
     /// Gets the subscriptions.
     /// </summary>
     /// <returns>
@@ -56,25 +61,35 @@ internal sealed class EventDispatcher : IEventPublisher
         }
 
         HttpApplicationState application = context.Application;
-        if (application == null)
+        lock (SyncRoot)
         {
-            subscriptions = this._subscriptions;
-        }
-        else
-        {
-            // Subscriptions kept in application state are shared by all requests and sessions of
-            // the application.
-            subscriptions = (List<Subscription>)application[StringTable.GetString(1286912138)];
-        }
+            if (application == null)
+            {
+                subscriptions = this._subscriptions;
+            }
+            else
+            {
+                // Subscriptions kept in application state are shared by all requests and sessions
+                // of the application.
+                subscriptions = (List<Subscription>)application[StringTable.GetString(1286912138)];
+            }
 
-        if (subscriptions == null)
-        {
-            subscriptions = new List<Subscription>();
-            application[StringTable.GetString(1286912138)] = subscriptions;
-        }
+            if (subscriptions == null)
+            {
+                subscriptions = new List<Subscription>();
+                if (application == null)
+                {
+                    this._subscriptions = subscriptions;
+                }
+                else
+                {
+                    application[StringTable.GetString(1286912138)] = subscriptions;
+                }
+            }
 
-        // Duplicates are not filtered, so subscribing twice delivers each event twice.
-        subscriptions.Add(new Subscription(typeof(T), subscriber));
+            // Duplicates are not filtered, so subscribing twice delivers each event twice.
+            subscriptions.Add(new Subscription(typeof(T), subscriber));
+        }
     }
 
     /// <summary>
@@ -108,7 +123,13 @@ internal sealed class EventDispatcher : IEventPublisher
         if (subscriptions != null)
         {
             Type eventType = evt.GetType();
-            foreach (Subscription subscription in subscriptions)
+            Subscription[] current;
+            lock (SyncRoot)
+            {
+                current = subscriptions.ToArray();
+            }
+
+            foreach (Subscription subscription in current)
             {
                 // IsAssignableFrom lets a subscription to a base type or interface receive every
                 // derived event.

@@ -46,6 +46,16 @@ public class ViewerTests
             return request.Body.ToArray();
         }
 
+        /// <summary>
+        /// Lists the storage folder through a controller made with the site's root path finder.
+        /// </summary>
+        public string Browse()
+        {
+            var controller = new Groupdocs.Web.UI.Controllers.GroupdocsViewerController(new Groupdocs.Web.UI.Helpers.RootPathFinder());
+            var data = (Groupdocs.Web.Helpers.JSON.FileBrowserTreeDataJS)((System.Web.Mvc.JsonResult)controller.LoadFileBrowserTreeData("")).Data;
+            return string.Join(",", data.nodes.Select(node => node.name));
+        }
+
         private sealed class Request : SimpleWorkerRequest
         {
             public readonly MemoryStream Body = new MemoryStream();
@@ -108,5 +118,6 @@ public class ViewerTests
 
         Assert.Contains("\"name\":\"four.pdf\",\"type\":\"file\"", Text("/document-viewer/LoadFileBrowserTreeData?path="));
         Assert.StartsWith("{\"success\":false,", Text("/document-viewer/ViewDocument?guid=none.pdf"));
+        Assert.Equal("four.pdf", Host.Browse());
     }
 }

@@ -144,5 +144,9 @@ public class WebTests
             .GenerateBundleResponse(new System.Web.Optimization.BundleContext(new HttpContextWrapper(context)));
         Assert.Equal("text/css", styles.ContentType);
         Assert.StartsWith("/* spreadsheet.main.css: placeholder */\n\n/* spreadsheet.menu.css", styles.Content);
+
+        var css = new System.Web.Optimization.BundleResponse { Content = "a{background:url('_shared/group.png')}" };
+        new BundleConfig.CssUrlRewriteTransform().Process(new System.Web.Optimization.BundleContext(new HttpContextWrapper(context)), css);
+        Assert.Equal("a{background:url('/GroupdocsComparison-" + GroupdocsComparison.Revision() + "/_shared/group.png')}", css.Content);
     }
 }

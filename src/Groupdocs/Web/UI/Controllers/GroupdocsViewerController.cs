@@ -48,13 +48,7 @@ namespace Groupdocs.Web.UI.Controllers
 
         public GroupdocsViewerController(IRootPathFinder rootPathFinder)
         {
-            _rootStorageFolder = rootPathFinder.GetRootStoragePath();
-            _editingService = new EditingService(_rootStorageFolder);
-        }
-
-        public GroupdocsViewerController()
-        {
-            _rootPathFinder = new RootPathFinder();
+            _rootPathFinder = rootPathFinder;
             _rootStorageFolder = _rootPathFinder.GetRootStoragePath();
             _cacheFolder = _rootPathFinder.GetCachePath();
             this._viewingServiceCreator = new ViewingServiceCreator();
@@ -74,6 +68,11 @@ namespace Groupdocs.Web.UI.Controllers
             
             ApplicationSettings applicationSettings = new ApplicationSettings();
             applicationSettings.ConfigureAspose(true);
+        }
+
+        public GroupdocsViewerController()
+            : this(new RootPathFinder())
+        {
         }
 
         protected override void OnException(ExceptionContext filterContext)
@@ -619,7 +618,7 @@ namespace Groupdocs.Web.UI.Controllers
             {
                 var content = _editingService.GetPageHtml(path, startPageNumber + i);
                 var re = new Regex(@"(?<=<img\salt="""">.*<img\ssrc=""content\/)(?<pngPath>[a-zA-Z0-9]+(_[a-zA-Z0-9]+)+)(?=""><\/div><\/div>)");
-                var pngName = re.Match(content).Groups[1].ToString();
+                var pngName = re.Match(content).Groups["pngPath"].ToString();
                 
                 string singlePng = pngName;
                 pngPaths[i] = singlePng;
