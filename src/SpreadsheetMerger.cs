@@ -137,8 +137,9 @@ internal sealed class SpreadsheetMerger
 					{
 						continue;
 					}
-					// The second cell's style wins when both cells exist.
-					UInt32Value val16 = ((cell2 == null) ? cell.StyleIndex : cell2.StyleIndex);
+					// Styles come from the second workbook, so only its cell's style is kept; a cell
+					// only in the first workbook counts as having no style.
+					UInt32Value val16 = ((cell2 == null) ? null : cell2.StyleIndex);
 					// A cell with no style gets a wrap-text, top-aligned format appended to the
 					// stylesheet.
 					if (val16 == null || !val16.HasValue)

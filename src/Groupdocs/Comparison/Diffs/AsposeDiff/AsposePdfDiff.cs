@@ -306,7 +306,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
 
                 //merge highlights
                 bool contentBetweenEmpty = false;
-                if (lastIndexOperator > 0)
+                if (lastIndexOperator > -1)
                 {
                     contentBetweenEmpty = !sourceLines.Skip(lastIndexOperator + 1).Take(indexOperatorsSource - lastIndexOperator - 1).Any(c => IsOperatorNotBeginWidthBT(c));
                 }

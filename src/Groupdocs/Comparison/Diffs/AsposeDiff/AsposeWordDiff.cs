@@ -183,7 +183,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
 
                 Field field;
                 DocumentBuilder builder = new DocumentBuilder(document);
-                foreach (FieldStart fieldStart in document.GetChildNodes(NodeType.FieldStart, true))
+                // The field starts are listed first, since each pass removes a field from the tree.
+                foreach (FieldStart fieldStart in document.GetChildNodes(NodeType.FieldStart, true).ToList())
                 {
 
                     field = fieldStart.GetField();
