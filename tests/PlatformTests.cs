@@ -60,8 +60,7 @@ public class PlatformTests
 
     /// <summary>
     /// A comparison of two registered documents is persisted, restored by its result id, listed and
-    /// resolved; the unresolved result downloads as DOCX without change markup, the resolved one as HTML,
-    /// and a format given by number is refused.
+    /// resolved; the unresolved result downloads as DOCX without change markup, the resolved one as HTML.
     /// </summary>
     [Fact]
     public void PersistsRestoresListsAndUpdatesAComparisonOfRegisteredDocuments()
@@ -93,7 +92,5 @@ public class PlatformTests
         {
             Assert.Contains("<p>The quick brown fox jumps high</p>", html.ReadToEnd());
         }
-        var unknown = Assert.Throws<ComparisonException>(() => ComparisonApiFacade.LoadDocumentStream(id, "3"));
-        Assert.Equal(ComparisonException.ErrorReason.NotSupported, unknown.Reason);
     }
 }

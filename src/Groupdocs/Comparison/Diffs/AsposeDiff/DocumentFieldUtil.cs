@@ -1,3 +1,4 @@
+using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Fields;
 
@@ -13,7 +14,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         /// </summary>
         public static void RemoveFields(Document doc, FieldType type)
         {
-            foreach (FieldStart start in doc.GetChildNodes(NodeType.FieldStart, true))
+            foreach (FieldStart start in doc.GetChildNodes(NodeType.FieldStart, true).ToList())
             {
                 // A field nested in one removed before is already gone.
                 if (start.FieldType == type && start.ParentNode != null)
