@@ -48,7 +48,7 @@ public class SlideComparisonTests
     }
 
     [Fact]
-    public void J6SlideTextChangesComeBackMarkedInADocxAndCanBeUpdated()
+    public void SlideTextChangesComeBackMarkedInADocxAndCanBeUpdated()
     {
         string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         Context context = ComparisonContextFactory.Create(root, "slides",

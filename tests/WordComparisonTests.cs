@@ -90,7 +90,7 @@ public class WordComparisonTests : IDisposable
     }
 
     [Fact]
-    public void J1CompareMarksEachChangeInTheResultFile()
+    public void CompareMarksEachChangeInTheResultFile()
     {
         List<decimal> progress = new List<decimal>();
         IComparison comparison = Compare(progress);
@@ -112,7 +112,7 @@ public class WordComparisonTests : IDisposable
     }
 
     [Fact]
-    public void J2ChangesComeBackWithTextPageAndBox()
+    public void ChangesComeBackWithTextPageAndBox()
     {
         ChangeInfo[] changes = ComparisonApiFacade.GetChanges(Compare());
 
@@ -126,7 +126,7 @@ public class WordComparisonTests : IDisposable
     }
 
     [Fact]
-    public void J3AcceptedChangesLoseTheirMarkupAndRejectedOnesAreUndone()
+    public void AcceptedChangesLoseTheirMarkupAndRejectedOnesAreUndone()
     {
         IComparison comparison = Compare();
         ChangeInfo[] changes = comparison.GetChanges();
@@ -158,7 +158,7 @@ public class WordComparisonTests : IDisposable
     }
 
     [Fact]
-    public void J8MergeMarksTheChangesOfEveryRevisionWithItsAuthor()
+    public void MergeMarksTheChangesOfEveryRevisionWithItsAuthor()
     {
         Func<string, string, string, RevisedWordDocument> revision = (first, second, author) => new RevisedWordDocument(new Aspose.Words.Document(
             File.OpenRead(Docx(author + ".docx", new W.Paragraph(Run(first)), new W.Paragraph(Run(second))).DocumentName)), author);
@@ -178,7 +178,7 @@ public class WordComparisonTests : IDisposable
     }
 
     [Fact]
-    public void J9RestoredComparisonListsAndUpdatesTheSavedChanges()
+    public void RestoredComparisonListsAndUpdatesTheSavedChanges()
     {
         string result = Path.GetFileName(Compare().Context.OutputFile);
         Context context = ComparisonContextFactory.Create(root, "restore", new ComparingDocument(Path.Combine(root, "old.docx")), new ComparingDocument(Path.Combine(root, "new.docx")));
