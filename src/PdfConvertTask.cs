@@ -39,7 +39,7 @@ internal sealed class PdfConvertTask : OperationBase
         }
         finally
         {
-            ((IDisposable) memoryStream).Dispose();
+            memoryStream.Dispose();
         }
 
         ReportProgress(100M);

@@ -40,7 +40,7 @@ internal sealed class PresentationConvertTask : OperationBase
         }
         finally
         {
-            ((IDisposable) memoryStream).Dispose();
+            memoryStream.Dispose();
         }
 
         ReportProgress(100M);

@@ -688,7 +688,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             List<ContentBlock> contents = new List<ContentBlock>();
             Stack queueEntries = new Stack();
             ContentBlock prev = null;
-            int n = operators.Cast<Aspose.Pdf.Operator>().Count();
+            int n = operators.Count;
             for (int j = 0; j < n; j++)
             {
                 Aspose.Pdf.Operator xx = operators[j];
