@@ -24,20 +24,19 @@ internal sealed class SpreadsheetMerger
 	/// Returns the row with the same index in the target sheet, or appends a new one that keeps the
 	/// source height. Rows are therefore appended in the order they are first met.
 	/// </summary>
-	private static Row GetRow(Row row, WorksheetPart workSheetPart1)
+	private static Row GetRow(Row row, WorksheetPart worksheetPart)
 	{
 		UInt32Value rowIndex = row.RowIndex;
-		SheetData firstChild = workSheetPart1.Worksheet.GetFirstChild<SheetData>();
-		Row val = Enumerable.FirstOrDefault<Row>(workSheetPart1.Worksheet.Descendants<Row>(), r => r.RowIndex.Value == rowIndex.Value);
-		if (val == null)
+		SheetData sheetData = worksheetPart.Worksheet.GetFirstChild<SheetData>();
+		Row targetRow = Enumerable.FirstOrDefault<Row>(worksheetPart.Worksheet.Descendants<Row>(), r => r.RowIndex.Value == rowIndex.Value);
+		if (targetRow == null)
 		{
-			SheetData val2 = firstChild;
-			val = new Row();
-			val.RowIndex = rowIndex;
-			val.Height = row.Height;
-			val = val2.AppendChild<Row>(val);
+			targetRow = new Row();
+			targetRow.RowIndex = rowIndex;
+			targetRow.Height = row.Height;
+			targetRow = sheetData.AppendChild<Row>(targetRow);
 		}
-		return val;
+		return targetRow;
 	}
 
 	public void CopyBufferTo(Stream outputStream)
@@ -57,229 +56,218 @@ internal sealed class SpreadsheetMerger
 
 	public void MergeWorkbooks(SpreadsheetDocument document1, SpreadsheetDocument document2)
 	{
-		Func<SharedStringTablePart, Cell, string> func = GetSheetData;
 		WorkbookPart workbookPart1 = document1.WorkbookPart;
-		SharedStringTablePart val = workbookPart1.SharedStringTablePart;
-		List<Sheet> list = Enumerable.ToList<Sheet>(workbookPart1.Workbook.Sheets.Descendants<Sheet>());
+		SharedStringTablePart sharedStrings1 = workbookPart1.SharedStringTablePart;
+		List<Sheet> sheets1 = Enumerable.ToList<Sheet>(workbookPart1.Workbook.Sheets.Descendants<Sheet>());
 		WorkbookPart workbookPart2 = document2.WorkbookPart;
-		SharedStringTablePart val2 = workbookPart2.SharedStringTablePart;
-		List<Sheet> list2 = Enumerable.ToList<Sheet>(workbookPart2.Workbook.Sheets.Descendants<Sheet>());
-		CellFormat val3 = new CellFormat();
-		val3.ApplyAlignment = true;
-		CellFormat val4 = val3;
-		Alignment val5 = new Alignment();
-		val5.WrapText = true;
-		val5.Vertical = new EnumValue<VerticalAlignmentValues>(VerticalAlignmentValues.Top);
-		Alignment val6 = val5;
-		val4.AppendChild<Alignment>(val6);
-		IEnumerable<string> first = Enumerable.Select<Sheet, string>(list, s => s.Name.Value);
-		IEnumerable<string> second = Enumerable.Select<Sheet, string>(list2, s => s.Name.Value);
-		List<string> list5 = Enumerable.ToList<string>(Enumerable.Union<string>(first, second));
+		SharedStringTablePart sharedStrings2 = workbookPart2.SharedStringTablePart;
+		List<Sheet> sheets2 = Enumerable.ToList<Sheet>(workbookPart2.Workbook.Sheets.Descendants<Sheet>());
+		CellFormat wrapFormat = new CellFormat();
+		wrapFormat.ApplyAlignment = true;
+		Alignment alignment = new Alignment();
+		alignment.WrapText = true;
+		alignment.Vertical = new EnumValue<VerticalAlignmentValues>(VerticalAlignmentValues.Top);
+		wrapFormat.AppendChild<Alignment>(alignment);
+		IEnumerable<string> first = Enumerable.Select<Sheet, string>(sheets1, s => s.Name.Value);
+		IEnumerable<string> second = Enumerable.Select<Sheet, string>(sheets2, s => s.Name.Value);
+		List<string> sheetNames = Enumerable.ToList<string>(Enumerable.Union<string>(first, second));
 		// The package is written into _ms only when it is disposed in the finally block.
 		// CopyBufferTo gives a complete workbook only after this method returns.
-		SpreadsheetDocument val7 = SpreadsheetDocument.Create(_ms, SpreadsheetDocumentType.Workbook);
+		SpreadsheetDocument mergedDocument = SpreadsheetDocument.Create(_ms, SpreadsheetDocumentType.Workbook);
 		try
 		{
-			WorkbookPart val8 = val7.AddWorkbookPart();
-			val8.Workbook = new Workbook();
-			val8.AddNewPart<SharedStringTablePart>();
-			Sheets val9 = val8.Workbook.AppendChild<Sheets>(new Sheets());
-			val8.Workbook.Save();
-			UInt32Value val10 = new UInt32Value(1u);
+			WorkbookPart mergedWorkbookPart = mergedDocument.AddWorkbookPart();
+			mergedWorkbookPart.Workbook = new Workbook();
+			mergedWorkbookPart.AddNewPart<SharedStringTablePart>();
+			Sheets mergedSheets = mergedWorkbookPart.Workbook.AppendChild<Sheets>(new Sheets());
+			mergedWorkbookPart.Workbook.Save();
+			UInt32Value sheetId = new UInt32Value(1u);
 			// Styles come only from the second workbook, and cell style indexes are reused as they
 			// stand.
-			CopyWorkbookPartStyle(workbookPart2, val8);
-			foreach (string item in list5)
+			CopyWorkbookPartStyle(workbookPart2, mergedWorkbookPart);
+			foreach (string sheetName in sheetNames)
 			{
-				string sheetName = item;
-				IEnumerable<Sheet> source = Enumerable.Where<Sheet>(list, s => s.Name.Value == sheetName);
+				IEnumerable<Sheet> matching1 = Enumerable.Where<Sheet>(sheets1, s => s.Name.Value == sheetName);
 				// "rId" marks a sheet name that this workbook lacks.
-				string text = Enumerable.FirstOrDefault<string>(Enumerable.Select<Sheet, string>(source, s => s.Id.Value)) ?? "rId";
-				IEnumerable<Sheet> source2 = Enumerable.Where<Sheet>(list2, s => s.Name.Value == sheetName);
-				string text2 = Enumerable.FirstOrDefault<string>(Enumerable.Select<Sheet, string>(source2, s => s.Id.Value)) ?? "rId";
-				WorksheetPart val11 = ((text != "rId") ? ((WorksheetPart)workbookPart1.GetPartById(text)) : null);
-				WorksheetPart val12 = ((text2 != "rId") ? ((WorksheetPart)workbookPart2.GetPartById(text2)) : null);
-				if (val11 == null && val12 == null)
+				string partId1 = Enumerable.FirstOrDefault<string>(Enumerable.Select<Sheet, string>(matching1, s => s.Id.Value)) ?? "rId";
+				IEnumerable<Sheet> matching2 = Enumerable.Where<Sheet>(sheets2, s => s.Name.Value == sheetName);
+				string partId2 = Enumerable.FirstOrDefault<string>(Enumerable.Select<Sheet, string>(matching2, s => s.Id.Value)) ?? "rId";
+				WorksheetPart worksheetPart1 = ((partId1 != "rId") ? ((WorksheetPart)workbookPart1.GetPartById(partId1)) : null);
+				WorksheetPart worksheetPart2 = ((partId2 != "rId") ? ((WorksheetPart)workbookPart2.GetPartById(partId2)) : null);
+				if (worksheetPart1 == null && worksheetPart2 == null)
 				{
 					throw new InvalidOperationException("Excel document cannot be combined");
 				}
-				List<Cell> cells1 = ((val11 != null) ? Enumerable.ToList<Cell>(val11.Worksheet.Descendants<Cell>()) : new List<Cell>());
-				List<Cell> cells2 = ((val12 != null) ? Enumerable.ToList<Cell>(val12.Worksheet.Descendants<Cell>()) : new List<Cell>());
-				IEnumerable<string> first2 = Enumerable.Select<Cell, string>(cells1, c => c.CellReference.Value);
-				IEnumerable<string> second2 = Enumerable.Select<Cell, string>(cells2, c => c.CellReference.Value);
+				List<Cell> cells1 = ((worksheetPart1 != null) ? Enumerable.ToList<Cell>(worksheetPart1.Worksheet.Descendants<Cell>()) : new List<Cell>());
+				List<Cell> cells2 = ((worksheetPart2 != null) ? Enumerable.ToList<Cell>(worksheetPart2.Worksheet.Descendants<Cell>()) : new List<Cell>());
+				IEnumerable<string> references1 = Enumerable.Select<Cell, string>(cells1, c => c.CellReference.Value);
+				IEnumerable<string> references2 = Enumerable.Select<Cell, string>(cells2, c => c.CellReference.Value);
 				// Sorted by row number, then by column (fewer letters first), as rows and cells must be written.
-				List<string> references = Enumerable.Distinct<string>(Enumerable.Union<string>(first2, second2)).OrderBy(r => int.Parse(new string(r.Where(char.IsDigit).ToArray()))).ThenBy(r => r.Length).ThenBy(r => r, StringComparer.Ordinal).ToList();
+				List<string> references = Enumerable.Distinct<string>(Enumerable.Union<string>(references1, references2)).OrderBy(r => int.Parse(new string(r.Where(char.IsDigit).ToArray()))).ThenBy(r => r.Length).ThenBy(r => r, StringComparer.Ordinal).ToList();
 				// Part ids and SheetId share one counter that starts at 1, e.g. the third sheet
 				// gets "rId3" and SheetId 3.
-				WorksheetPart val13 = val8.AddNewPart<WorksheetPart>("rId" + val10.InnerText);
-				val13.Worksheet = new Worksheet(new OpenXmlElement[1]
+				WorksheetPart mergedWorksheetPart = mergedWorkbookPart.AddNewPart<WorksheetPart>("rId" + sheetId.InnerText);
+				mergedWorksheetPart.Worksheet = new Worksheet(new OpenXmlElement[1]
 				{
 					new SheetData()
 				});
 				// Column widths follow the second workbook when it has this sheet.
-				CopyWorksheetPartColumns(val12 ?? val11, val13);
-				string idOfPart = val8.GetIdOfPart(val13);
-				Sheets val14 = val9;
-				Sheet val15 = new Sheet();
-				val15.Id = new StringValue(idOfPart);
-				val15.SheetId = val10;
-				val15.Name = new StringValue(sheetName);
-				val14.AppendChild<Sheet>(val15);
-				val10 = val10.Value + 1u;
-				foreach (string name in references)
+				CopyWorksheetPartColumns(worksheetPart2 ?? worksheetPart1, mergedWorksheetPart);
+				string idOfPart = mergedWorkbookPart.GetIdOfPart(mergedWorksheetPart);
+				Sheet sheet = new Sheet();
+				sheet.Id = new StringValue(idOfPart);
+				sheet.SheetId = sheetId;
+				sheet.Name = new StringValue(sheetName);
+				mergedSheets.AppendChild<Sheet>(sheet);
+				sheetId = sheetId.Value + 1u;
+				foreach (string cellReference in references)
 				{
-					string cellReference = name;
 					Cell cell = Enumerable.FirstOrDefault<Cell>(cells1, c => c.CellReference.Value == cellReference);
 					Cell cell2 = Enumerable.FirstOrDefault<Cell>(cells2, c => c.CellReference.Value == cellReference);
-					string text3 = func.Invoke(val, cell);
-					string text4 = func.Invoke(val2, cell2);
+					string text1 = GetCellText(sharedStrings1, cell);
+					string text2 = GetCellText(sharedStrings2, cell2);
 					if (cell == null && cell2 == null)
 					{
 						continue;
 					}
 					// Styles come from the second workbook, so only its cell's style is kept; a cell
 					// only in the first workbook counts as having no style.
-					UInt32Value val16 = ((cell2 == null) ? null : cell2.StyleIndex);
+					UInt32Value styleIndex = ((cell2 == null) ? null : cell2.StyleIndex);
 					// A cell with no style gets a wrap-text, top-aligned format appended to the
 					// stylesheet.
-					if (val16 == null || !val16.HasValue)
+					if (styleIndex == null || !styleIndex.HasValue)
 					{
-						CellFormats val17 = val8.WorkbookStylesPart.Stylesheet.CellFormats;
-						if (val17 == null)
+						CellFormats cellFormats = mergedWorkbookPart.WorkbookStylesPart.Stylesheet.CellFormats;
+						if (cellFormats == null)
 						{
-							val17 = new CellFormats();
-							val8.WorkbookStylesPart.Stylesheet.AppendChild<CellFormats>(val17);
+							cellFormats = new CellFormats();
+							mergedWorkbookPart.WorkbookStylesPart.Stylesheet.AppendChild<CellFormats>(cellFormats);
 						}
-						val17.AppendChild<OpenXmlElement>((OpenXmlElement)val4.Clone());
-						val8.WorkbookStylesPart.Stylesheet.Save();
-						val16 = new UInt32Value((uint)(val17.ChildElements.Count - 1));
+						cellFormats.AppendChild<OpenXmlElement>((OpenXmlElement)wrapFormat.Clone());
+						mergedWorkbookPart.WorkbookStylesPart.Stylesheet.Save();
+						styleIndex = new UInt32Value((uint)(cellFormats.ChildElements.Count - 1));
 					}
 					// The row comes from whichever cell exists, or from the first workbook's row
 					// when both exist.
-					Row val18 = ((cell == null) ? GetRow((Row)cell2.Parent, val13) : ((cell2 == null) ? GetRow((Row)cell.Parent, val13) : ((text3 != text4) ? GetRow((Row)cell.Parent, val13) : GetRow((Row)cell.Parent, val13))));
-					IEnumerable<StringChangeEntry> enumerable = TextTokenizer.CreateDiffEnumerable(text3, text4);
-					Cell val19 = new Cell();
-					val19.CellReference = new StringValue(cellReference);
-					val19.DataType = new EnumValue<CellValues>(CellValues.SharedString);
-					val19.StyleIndex = val16;
-					Cell val20 = val19;
-					SharedStringTable val21 = val8.SharedStringTablePart.SharedStringTable;
-					if (val21 == null)
+					Row row = ((cell == null) ? GetRow((Row)cell2.Parent, mergedWorksheetPart) : ((cell2 == null) ? GetRow((Row)cell.Parent, mergedWorksheetPart) : ((text1 != text2) ? GetRow((Row)cell.Parent, mergedWorksheetPart) : GetRow((Row)cell.Parent, mergedWorksheetPart))));
+					IEnumerable<StringChangeEntry> changes = TextTokenizer.CreateDiffEnumerable(text1, text2);
+					Cell mergedCell = new Cell();
+					mergedCell.CellReference = new StringValue(cellReference);
+					mergedCell.DataType = new EnumValue<CellValues>(CellValues.SharedString);
+					mergedCell.StyleIndex = styleIndex;
+					SharedStringTable sharedStringTable = mergedWorkbookPart.SharedStringTablePart.SharedStringTable;
+					if (sharedStringTable == null)
 					{
-						val21 = new SharedStringTable();
-						val8.SharedStringTablePart.SharedStringTable = val21;
+						sharedStringTable = new SharedStringTable();
+						mergedWorkbookPart.SharedStringTablePart.SharedStringTable = sharedStringTable;
 					}
-					SharedStringItem val22 = new SharedStringItem();
+					SharedStringItem sharedStringItem = new SharedStringItem();
 					// Height 15 is the default. Below, any insert or delete raises it to 30 once,
 					// so wrapped change text shows a second line.
-					if (val18.Height == null || !val18.Height.HasValue)
+					if (row.Height == null || !row.Height.HasValue)
 					{
-						val18.Height = new DoubleValue(15.0);
+						row.Height = new DoubleValue(15.0);
 					}
-					foreach (StringChangeEntry item2 in enumerable)
+					foreach (StringChangeEntry change in changes)
 					{
-						StringChangeEntry change = item2;
-						Run val23 = new Run();
+						Run run = new Run();
 						switch (change.GetChangeType())
 						{
 						case ChangeType.Copy:
 						{
-							RunProperties val26 = new RunProperties();
-							Color val27 = new Color();
+							RunProperties runProperties = new RunProperties();
+							Color color = new Color();
 							// Unchanged text is written in black.
-							val27.Rgb = new HexBinaryValue("00000000");
-							val26.AppendChild<Color>(val27);
-							val23.AppendChild<RunProperties>(val26);
+							color.Rgb = new HexBinaryValue("00000000");
+							runProperties.AppendChild<Color>(color);
+							run.AppendChild<RunProperties>(runProperties);
 							break;
 						}
 						case ChangeType.Insert:
 						{
-							if ((double)val18.Height == 15.0)
+							if ((double)row.Height == 15.0)
 							{
-								val18.Height = new DoubleValue(30.0);
+								row.Height = new DoubleValue(30.0);
 							}
-							RunProperties val24 = new RunProperties();
-							val24.AppendChild<Underline>(new Underline());
-							RunProperties val25 = val24;
-							Color val33 = new Color();
-							val33.Rgb = new HexBinaryValue(DiffColors.MovedColor.Name);
-							val25.AppendChild<Color>(val33);
-							val23.AppendChild<RunProperties>(val24);
+							RunProperties runProperties = new RunProperties();
+							runProperties.AppendChild<Underline>(new Underline());
+							Color color = new Color();
+							color.Rgb = new HexBinaryValue(DiffColors.MovedColor.Name);
+							runProperties.AppendChild<Color>(color);
+							run.AppendChild<RunProperties>(runProperties);
 							break;
 						}
 						case ChangeType.Delete:
 						{
-							if ((double)val18.Height == 15.0)
+							if ((double)row.Height == 15.0)
 							{
-								val18.Height = new DoubleValue(30.0);
+								row.Height = new DoubleValue(30.0);
 							}
-							RunProperties val28 = new RunProperties();
-							val28.AppendChild<Strike>(new Strike());
-							RunProperties val29 = val28;
-							Color val30 = new Color();
-							val30.Rgb = new HexBinaryValue(DiffColors.DeletedColor.Name);
-							val29.AppendChild<Color>(val30);
-							val23.AppendChild<RunProperties>(val28);
+							RunProperties runProperties = new RunProperties();
+							runProperties.AppendChild<Strike>(new Strike());
+							Color color = new Color();
+							color.Rgb = new HexBinaryValue(DiffColors.DeletedColor.Name);
+							runProperties.AppendChild<Color>(color);
+							run.AppendChild<RunProperties>(runProperties);
 							break;
 						}
 						}
-						Run val31 = val23;
-						Text val32 = new Text(change.GetItem());
+						Text text = new Text(change.GetItem());
 						// Preserve keeps leading and trailing spaces of each token, which the
 						// tokens would otherwise lose.
-						val32.Space = new EnumValue<SpaceProcessingModeValues>(SpaceProcessingModeValues.Preserve);
-						val31.AppendChild<Text>(val32);
-						val22.AppendChild<Run>(val23);
+						text.Space = new EnumValue<SpaceProcessingModeValues>(SpaceProcessingModeValues.Preserve);
+						run.AppendChild<Text>(text);
+						sharedStringItem.AppendChild<Run>(run);
 					}
 					// Every merged cell adds its own shared string item, never reusing an existing
 					// one.
-					val21.AppendChild<SharedStringItem>(val22);
+					sharedStringTable.AppendChild<SharedStringItem>(sharedStringItem);
 					// The new item is the last child, so after three items the cell stores "2".
-					val20.CellValue = new CellValue((val21.ChildElements.Count - 1).ToString(CultureInfo.InvariantCulture));
-					val18.AppendChild<Cell>(val20);
+					mergedCell.CellValue = new CellValue((sharedStringTable.ChildElements.Count - 1).ToString(CultureInfo.InvariantCulture));
+					row.AppendChild<Cell>(mergedCell);
 				}
 			}
-			val8.Workbook.Save();
+			mergedWorkbookPart.Workbook.Save();
 		}
 		finally
 		{
-			if (val7 != null)
+			if (mergedDocument != null)
 			{
-				val7.Dispose();
+				mergedDocument.Dispose();
 			}
 		}
 	}
 
-	private static void CopyWorkbookPartStyle(WorkbookPart workBookPart1, WorkbookPart workBookPart2)
+	private static void CopyWorkbookPartStyle(WorkbookPart sourcePart, WorkbookPart targetPart)
 	{
-		WorkbookStylesPart workbookStylesPart = workBookPart1.WorkbookStylesPart;
-		WorkbookStylesPart val = workBookPart2.AddNewPart<WorkbookStylesPart>();
-		val.Stylesheet = new Stylesheet();
+		WorkbookStylesPart workbookStylesPart = sourcePart.WorkbookStylesPart;
+		WorkbookStylesPart targetStylesPart = targetPart.AddNewPart<WorkbookStylesPart>();
+		targetStylesPart.Stylesheet = new Stylesheet();
 		// A workbook without a styles part gives an empty stylesheet.
-		foreach (OpenXmlElement item in workbookStylesPart != null ? workbookStylesPart.Stylesheet.ChildElements : val.Stylesheet.ChildElements)
+		foreach (OpenXmlElement item in workbookStylesPart != null ? workbookStylesPart.Stylesheet.ChildElements : targetStylesPart.Stylesheet.ChildElements)
 		{
-			val.Stylesheet.AppendChild<OpenXmlElement>((OpenXmlElement)item.Clone());
+			targetStylesPart.Stylesheet.AppendChild<OpenXmlElement>((OpenXmlElement)item.Clone());
 		}
-		val.Stylesheet.Save();
+		targetStylesPart.Stylesheet.Save();
 	}
 
-	private static void CopyWorksheetPartColumns(WorksheetPart worksheetPart1, WorksheetPart worksheetPart2)
+	private static void CopyWorksheetPartColumns(WorksheetPart sourcePart, WorksheetPart targetPart)
 	{
-		List<Column> list = Enumerable.ToList<Column>(worksheetPart1.Worksheet.Descendants<Column>());
-		if (list.Count == 0)
+		List<Column> columns = Enumerable.ToList<Column>(sourcePart.Worksheet.Descendants<Column>());
+		if (columns.Count == 0)
 		{
 			return;
 		}
-		SheetData val = Enumerable.First<SheetData>(worksheetPart2.Worksheet.Descendants<SheetData>());
-		Columns val2 = new Columns();
-		worksheetPart2.Worksheet.InsertBefore<Columns>(val2, val);
-		foreach (Column item in list)
+		SheetData sheetData = Enumerable.First<SheetData>(targetPart.Worksheet.Descendants<SheetData>());
+		Columns targetColumns = new Columns();
+		targetPart.Worksheet.InsertBefore<Columns>(targetColumns, sheetData);
+		foreach (Column item in columns)
 		{
-			val2.AppendChild<OpenXmlElement>((OpenXmlElement)item.Clone());
+			targetColumns.AppendChild<OpenXmlElement>((OpenXmlElement)item.Clone());
 		}
 	}
 
-	private static string GetSheetData(SharedStringTablePart sharedStringTablePart1, Cell cell)
+	private static string GetCellText(SharedStringTablePart sharedStringTablePart, Cell cell)
 	{
 		// A cell without children yields null, so its side of the diff is empty.
 		if (cell == null || cell.ChildElements.Count == 0)
@@ -292,7 +280,7 @@ internal sealed class SpreadsheetMerger
 		{
 			// InnerText joins the text of all runs, so rich-text formatting in the source is
 			// dropped.
-			text = sharedStringTablePart1.SharedStringTable.ChildElements[int.Parse(text)].InnerText;
+			text = sharedStringTablePart.SharedStringTable.ChildElements[int.Parse(text)].InnerText;
 		}
 		return text;
 	}
