@@ -524,8 +524,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             SetAuthors(new string[documents.Length + 1]);
             SetTimes(new DateTime[documents.Length + 1]);
             
-            Authors[0] = GetPrintingAuthor(sourceDocument);
-            Times[0] = GetPrintingTime(sourceDocument);
+            Authors[SourceDocAuthorPos] = GetPrintingAuthor(sourceDocument);
+            Times[SourceDocTimePos] = GetPrintingTime(sourceDocument);
 
             for (int i = 0; i < documents.Length; i++)
             {
