@@ -297,9 +297,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             var onlyDeletedOperators = intersectedOperators.Where(c => IsDeleted(c)).ToList();
             int lastIndexOperator = -1;
             List<HighlightAnnotation> list4highlights = new List<HighlightAnnotation>();
-            foreach (var deletedOperator in onlyDeletedOperators)
+            foreach (var element in onlyDeletedOperators)
             {
-                ElementSettings element = deletedOperator;
                 int indexOperatorsSource = sourceLines.FindIndex(c => c.GetId() == element.GetId());
                 if (indexOperatorsSource < 0) continue;
                 OperatorBlock sourceDeletedOperator = sourceLines[indexOperatorsSource];
@@ -389,9 +388,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             var onlyInsertedOperators = intersectedOperators.Where(c => IsInserted(c)).ToList();
             int lastIndexOperator = -1;
             List<HighlightAnnotation> list4highlights = new List<HighlightAnnotation>();
-            foreach (var insertedOperator in onlyInsertedOperators)
+            foreach (var element in onlyInsertedOperators)
             {
-                ElementSettings element = insertedOperator;
                 int indexOperatorsTarget = targetLines.FindIndex(c => c.GetId() == element.GetId());
                 if (indexOperatorsTarget < 0) continue;
                 OperatorBlock targetInsertedOperator = targetLines[indexOperatorsTarget];
@@ -647,24 +645,24 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             return !(element.GetKind() == Constants.OperationDeleted);
         }
 
-        private static bool IsShowText(Aspose.Pdf.Operator xaaa)
+        private static bool IsShowText(Aspose.Pdf.Operator op)
         {
-            return xaaa is Aspose.Pdf.Operator.ShowText || xaaa is Aspose.Pdf.Operator.SetGlyphsPositionShowText;
+            return op is Aspose.Pdf.Operator.ShowText || op is Aspose.Pdf.Operator.SetGlyphsPositionShowText;
         }
 
-        private static bool IsConcatenateMatrix(Aspose.Pdf.Operator xaaa)
+        private static bool IsConcatenateMatrix(Aspose.Pdf.Operator op)
         {
-            return xaaa is Aspose.Pdf.Operator.ConcatenateMatrix;
+            return op is Aspose.Pdf.Operator.ConcatenateMatrix;
         }
 
-        private static bool IsSetTextMatrix(Aspose.Pdf.Operator xaaa)
+        private static bool IsSetTextMatrix(Aspose.Pdf.Operator op)
         {
-            return xaaa is Aspose.Pdf.Operator.SetTextMatrix;
+            return op is Aspose.Pdf.Operator.SetTextMatrix;
         }
 
-        private static bool IsMatrixOperator(Aspose.Pdf.Operator xaaa)
+        private static bool IsMatrixOperator(Aspose.Pdf.Operator op)
         {
-            return xaaa is Aspose.Pdf.Operator.ConcatenateMatrix || xaaa is Aspose.Pdf.Operator.SetTextMatrix;
+            return op is Aspose.Pdf.Operator.ConcatenateMatrix || op is Aspose.Pdf.Operator.SetTextMatrix;
         }
 
         private static bool IsOperatorNotBeginWidthBT(OperatorBlock baseOperator)
@@ -691,8 +689,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             int n = operators.Count;
             for (int j = 0; j < n; j++)
             {
-                Aspose.Pdf.Operator xx = operators[j];
-                if (queueEntries.Count == 0 && xx is Aspose.Pdf.Operator.BT)
+                Aspose.Pdf.Operator op = operators[j];
+                if (queueEntries.Count == 0 && op is Aspose.Pdf.Operator.BT)
                 {
                     // Even when the first operator opens text, an empty plain block is added ahead
                     // of the container, so the list never starts with a container.
@@ -711,7 +709,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     // A cm or Tm directly before a top-level BT opens the container early. The BT
                     // that follows then lands in it through the nested branch below, because the
                     // depth is already 1.
-                    if ((xx is Aspose.Pdf.Operator.ConcatenateMatrix || xx is Aspose.Pdf.Operator.SetTextMatrix) && j + 1 < operators.Count && operators[j + 1] is Aspose.Pdf.Operator.BT && queueEntries.Count == 0)
+                    if ((op is Aspose.Pdf.Operator.ConcatenateMatrix || op is Aspose.Pdf.Operator.SetTextMatrix) && j + 1 < operators.Count && operators[j + 1] is Aspose.Pdf.Operator.BT && queueEntries.Count == 0)
                     {
                         if (prev == null)
                         {
@@ -726,7 +724,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     }
                     // ET must close a text object opened above; otherwise Pop or the write to prev
                     // throws. The block that follows starts a fresh plain block.
-                    if (xx is Aspose.Pdf.Operator.ET)
+                    if (op is Aspose.Pdf.Operator.ET)
                     {
                         prev.GetOperators().Add(operators[j]);
                         prev = new ContentBlock();
