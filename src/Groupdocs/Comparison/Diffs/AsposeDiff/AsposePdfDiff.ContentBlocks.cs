@@ -9,7 +9,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         /// <summary>
         /// Splits a text container into its lines, each one ending with its show-text operator and
         /// named by the text shown. Operators after the last show-text make a line named
-        /// Constants.EmptyString. Width and height are the sums of the line's Td offsets.
+        /// Constants.NoTextName. Width and height are the sums of the line's Td offsets.
         /// </summary>
         /// <param name="container"></param>
         /// <returns></returns>
@@ -38,7 +38,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             }
             if (pending.Count > 0)
             {
-                lines.Add(NewLine(container, Constants.EmptyString, width, height, pending));
+                lines.Add(NewLine(container, Constants.NoTextName, width, height, pending));
             }
             return lines;
         }

@@ -146,8 +146,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     Aspose.Pdf.Page pageTarget = dTarget.Pages[i];
                     List<Aspose.Pdf.Operator> operatorsSource = pageSource.Contents.Cast<Aspose.Pdf.Operator>().ToList();
                     List<Aspose.Pdf.Operator> operatorsTarget = pageTarget.Contents.Cast<Aspose.Pdf.Operator>().ToList();
-                    List<ContentBlock> sourceOperators = this.ExtractContents(operatorsSource);
-                    List<ContentBlock> targetOperators = this.ExtractContents(operatorsTarget);
+                    List<ContentBlock> sourceBlocks = this.ExtractContents(operatorsSource);
+                    List<ContentBlock> targetBlocks = this.ExtractContents(operatorsTarget);
 
                     List<PageInfo> xFormsSource = new List<PageInfo>();
 
@@ -163,11 +163,11 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         foreach (var item in correctSourceList)
                         {
                             // The form id ties each block to its form. Blocks from the page's own
-                            // content keep Guid.Empty, and IsExistOperator uses that to send them
+                            // content keep Guid.Empty, and IsPageBlock uses that to send them
                             // back to the page.
                             item.SetFormId(form.GetId());
                         }
-                        sourceOperators.AddRange(correctSourceList);
+                        sourceBlocks.AddRange(correctSourceList);
                         xFormsSource.Add(form);
                         xForm.Contents.Clear();
                     }
@@ -186,7 +186,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         {
                             item.SetFormId(form.GetId());
                         }
-                        targetOperators.AddRange(correctTargetList);
+                        targetBlocks.AddRange(correctTargetList);
                         xFormsTarget.Add(form);
                         xForm.Contents.Clear();
                     }
@@ -195,8 +195,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     // words, and each word into one element per character, so spaces are never
                     // compared. Example: "ab c" gives elements a, b and c. A double space gives an
                     // empty word with no elements.
-                    List<OperatorBlock> sourceLines = sourceOperators.Where(c => IsForm(c)).Select(c => GetFormForOperator(c)).SelectMany(c => GetLineSequence(c)).ToList();
-                    List<OperatorBlock> targetLines = targetOperators.Where(c => IsTargetForm(c)).Select(c => GetTargetFormLines(c)).SelectMany(c => GetTargetLineSequence(c)).ToList();
+                    List<OperatorBlock> sourceLines = sourceBlocks.Where(c => IsTextContainer(c)).Select(c => GetContainerLines(c)).SelectMany(c => GetLineSequence(c)).ToList();
+                    List<OperatorBlock> targetLines = targetBlocks.Where(c => IsTargetTextContainer(c)).Select(c => GetTargetContainerLines(c)).SelectMany(c => GetTargetLineSequence(c)).ToList();
                     List<NamedItem> sourceWords = sourceLines.SelectMany(c => GetSourceWords(c)).ToList();
                     List<NamedItem> targetWords = targetLines.SelectMany(c => GetTargetWords(c)).ToList();
                     List<ElementSettings> sourceElements = sourceWords.SelectMany(c => GetSourceElements(c)).ToList();
@@ -208,8 +208,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     // Inserts run before the page is rebuilt below because they add the color
                     // operators directly into the target block lists, and those same lists are
                     // then written back into the page and its forms.
-                    inserted += ApplyInsertToOperators(pageState.OutputPage, targetOperators, targetLines, intersectedOperators);
-                    deleted += ApplyDeleteToOperators(pageState.OutputPage, sourceOperators, targetOperators, sourceLines, targetLines, intersectedOperators);
+                    inserted += ApplyInsertToOperators(pageState.OutputPage, targetBlocks, targetLines, intersectedOperators);
+                    deleted += ApplyDeleteToOperators(pageState.OutputPage, sourceBlocks, targetBlocks, sourceLines, targetLines, intersectedOperators);
 
                     FormIndexState formState = new FormIndexState();
                     formState.OwnerPage = pageState;
@@ -227,11 +227,11 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         highlightState.MatchedForm = xFormsTarget.FirstOrDefault(f => formState.MatchesForm(f));
                         if (null != highlightState.MatchedForm)
                         {
-                            xForm.Contents.Add(targetOperators.Where(c => highlightState.BelongsToForm(c)).SelectMany(c => GetOperator(c)).ToList());
+                            xForm.Contents.Add(targetBlocks.Where(c => highlightState.BelongsToForm(c)).SelectMany(c => GetFormOperators(c)).ToList());
                         }
                     }
                     // Blocks not tied to a form return to the page in their original order.
-                    pageState.OutputPage.Contents.Add(targetOperators.Where(c => IsExistOperator(c)).SelectMany(c => GetOperator2(c)).ToList());
+                    pageState.OutputPage.Contents.Add(targetBlocks.Where(c => IsPageBlock(c)).SelectMany(c => GetPageOperators(c)).ToList());
                 }
             }
             this.ApplyTotalNumbers(deleted, inserted);
@@ -254,20 +254,20 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     this.Stat.NotMatchedCompositeNodes++;
                 else
                     this.Stat.MatchedCompositeNodes++;
-                // Deletions are dropped when the label starts with Constants.EmptyString or is
+                // Deletions are dropped when the label starts with Constants.NoTextName or is
                 // whitespace. Insertions are dropped only for the prefix. An id already in the
                 // result is never added again, so the first kind seen for an id wins.
                 if (SourceDeletedOperator != null && TargetInsertedOperator == null)
                 {
                     //deletion
-                    if (!SourceDeletedOperator.GetLabel().StartsWith(Constants.EmptyString) && !string.IsNullOrWhiteSpace(SourceDeletedOperator.GetLabel()))
+                    if (!SourceDeletedOperator.GetLabel().StartsWith(Constants.NoTextName) && !string.IsNullOrWhiteSpace(SourceDeletedOperator.GetLabel()))
                         if (!intersectedOperators.Any(c => c.GetId() == SourceDeletedOperator.GetId()))
                             intersectedOperators.Add(CopyElement(SourceDeletedOperator, Constants.OperationDeleted));
                 }
                 else if (SourceDeletedOperator == null && TargetInsertedOperator != null)
                 {
                     //inserted
-                    if (!TargetInsertedOperator.GetLabel().StartsWith(Constants.EmptyString))
+                    if (!TargetInsertedOperator.GetLabel().StartsWith(Constants.NoTextName))
                         if (!intersectedOperators.Any(c => c.GetId() == TargetInsertedOperator.GetId()))
                             intersectedOperators.Add(CopyElement(TargetInsertedOperator, Constants.OperationInserted));
                 }
@@ -307,7 +307,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 bool contentBetweenEmpty = false;
                 if (lastIndexOperator > -1)
                 {
-                    contentBetweenEmpty = !sourceLines.Skip(lastIndexOperator + 1).Take(indexOperatorsSource - lastIndexOperator - 1).Any(c => IsOperatorNotBeginWidthBT(c));
+                    contentBetweenEmpty = !sourceLines.Skip(lastIndexOperator + 1).Take(indexOperatorsSource - lastIndexOperator - 1).Any(c => IsOperatorNotBeginningWithBT(c));
                 }
                 if (contentBetweenEmpty)
                 {
@@ -415,7 +415,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 bool contentBetweenEmpty = false;
                 if (lastIndexOperator > -1)
                 {
-                    contentBetweenEmpty = !targetLines.Skip(lastIndexOperator + 1).Take(indexOperatorsTarget - lastIndexOperator - 1).Any(c => IsOperatorNotBeginWidthBT(c));
+                    contentBetweenEmpty = !targetLines.Skip(lastIndexOperator + 1).Take(indexOperatorsTarget - lastIndexOperator - 1).Any(c => IsOperatorNotBeginningWithBT(c));
                 }
                 if (contentBetweenEmpty)
                 {
@@ -555,12 +555,12 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             this.SetDocument(new Aspose.Pdf.Document(resultStream));
         }
 
-        private static bool IsForm(ContentBlock block)
+        private static bool IsTextContainer(ContentBlock block)
         {
             return block is OperatorContainer;
         }
 
-        private static List<OperatorBlock> GetFormForOperator(ContentBlock block)
+        private static List<OperatorBlock> GetContainerLines(ContentBlock block)
         {
             return GetLines((OperatorContainer)block);
         }
@@ -570,12 +570,12 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             return lines;
         }
 
-        private static bool IsTargetForm(ContentBlock block)
+        private static bool IsTargetTextContainer(ContentBlock block)
         {
             return block is OperatorContainer;
         }
 
-        private static List<OperatorBlock> GetTargetFormLines(ContentBlock block)
+        private static List<OperatorBlock> GetTargetContainerLines(ContentBlock block)
         {
             return GetLines((OperatorContainer)block);
         }
@@ -613,19 +613,19 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             return splitter.Word.GetName().ToArray().Select(symbol => splitter.CreateElement(symbol));
         }
 
-        private static IEnumerable<Aspose.Pdf.Operator> GetOperator(ContentBlock block)
+        private static IEnumerable<Aspose.Pdf.Operator> GetFormOperators(ContentBlock block)
         {
             return block.GetOperators();
         }
 
-        private static bool IsExistOperator(ContentBlock block)
+        private static bool IsPageBlock(ContentBlock block)
         {
             // Guid.Empty marks blocks that came from the page's own content stream rather than
             // from a form.
             return block.GetFormId() == Guid.Empty;
         }
 
-        private static IEnumerable<Aspose.Pdf.Operator> GetOperator2(ContentBlock block)
+        private static IEnumerable<Aspose.Pdf.Operator> GetPageOperators(ContentBlock block)
         {
             return block.GetOperators();
         }
@@ -665,12 +665,12 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             return op is Aspose.Pdf.Operator.ConcatenateMatrix || op is Aspose.Pdf.Operator.SetTextMatrix;
         }
 
-        private static bool IsOperatorNotBeginWidthBT(OperatorBlock baseOperator)
+        private static bool IsOperatorNotBeginningWithBT(OperatorBlock baseOperator)
         {
             // This returns true for a line with content that does not start with
-            // Constants.EmptyString. Any such line between two changes prevents their notes from
+            // Constants.NoTextName. Any such line between two changes prevents their notes from
             // merging.
-            return !baseOperator.GetName().StartsWith(Constants.EmptyString) && !string.IsNullOrWhiteSpace(baseOperator.GetName());
+            return !baseOperator.GetName().StartsWith(Constants.NoTextName) && !string.IsNullOrWhiteSpace(baseOperator.GetName());
         }
 
         /// <summary>
@@ -753,12 +753,12 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         }
 
         /// <summary>
-        /// EmptyString holds the text "BT", which is used as a label and name prefix.
+        /// NoTextName holds the text "BT", which is used as a label and name prefix.
         /// ChangingString separates the names merged into one note.
         /// </summary>
         private static class Constants
         {
-            public const string EmptyString = "BT";
+            public const string NoTextName = "BT";
             public static readonly string ChangingString = StringTable.GetString(1286926431);
             public const ElementSettings.DiffKind OperationDeleted = ElementSettings.DiffKind.DeleteForm;
             public const ElementSettings.DiffKind OperationInserted = ElementSettings.DiffKind.BaseAndForm;
