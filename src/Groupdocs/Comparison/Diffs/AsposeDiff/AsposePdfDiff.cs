@@ -504,26 +504,26 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
 
             if (this.Document.Pages.Count > 0)
             {
-                double maxHeightCurrentPage = 0;
-                double maxWidthCurrentPage = 0;
+                double pageWidth = 0;
+                double pageHeight = 0;
                 // The net effect is that an unrotated page gives PageWidth from MediaBox.Width and
                 // PageHeight from MediaBox.Height, and a 90 or 270 rotation swaps the two. Width
                 // is at least 595 and height at least 842. Example: an unrotated 842 by 595 page
                 // gives 842 by 842.
                 if (Document.Pages[1].Rotate == Rotation.on90 || Document.Pages[1].Rotate == Rotation.on270)
                 {
-                    maxHeightCurrentPage = Document.Pages[1].MediaBox.Height;
-                    maxWidthCurrentPage = Document.Pages[1].MediaBox.Width;
+                    pageWidth = Document.Pages[1].MediaBox.Height;
+                    pageHeight = Document.Pages[1].MediaBox.Width;
                 }
                 else
                 {
-                    maxHeightCurrentPage = Document.Pages[1].MediaBox.Width;
-                    maxWidthCurrentPage = Document.Pages[1].MediaBox.Height;
+                    pageWidth = Document.Pages[1].MediaBox.Width;
+                    pageHeight = Document.Pages[1].MediaBox.Height;
                 }
-                if (maxWidthCurrentPage < 842) maxWidthCurrentPage = 842;
-                if (maxHeightCurrentPage < 595) maxHeightCurrentPage = 595;
-                pdf.PageSetup.PageWidth = (float)maxHeightCurrentPage;
-                pdf.PageSetup.PageHeight = (float)maxWidthCurrentPage;
+                if (pageHeight < 842) pageHeight = 842;
+                if (pageWidth < 595) pageWidth = 595;
+                pdf.PageSetup.PageWidth = (float)pageWidth;
+                pdf.PageSetup.PageHeight = (float)pageHeight;
             }
             pdf.Sections.Add();
             Aspose.Pdf.Generator.Section section = pdf.Sections[0];
