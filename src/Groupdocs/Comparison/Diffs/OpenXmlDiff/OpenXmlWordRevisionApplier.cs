@@ -29,7 +29,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                 OpenXmlCompositeElement part = wDoc.MainDocumentPart.Document.Body;
 
                 RemoveBookmarks(part);
-                RemoveIndividualElements(part);
+                ApplyRevisions(part);
                
                 // Comments, footnotes, endnotes, footers and headers get the same two passes as
                 // the body. Parts that are absent are skipped.
@@ -37,21 +37,21 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                 {
                     Comments comments = wDoc.MainDocumentPart.WordprocessingCommentsPart.Comments;
                     RemoveBookmarks(comments);
-                    RemoveIndividualElements(comments);
+                    ApplyRevisions(comments);
                 }
                
                 if (wDoc.MainDocumentPart.FootnotesPart != null)
                 {
                     Footnotes footnotes = wDoc.MainDocumentPart.FootnotesPart.Footnotes;
                     RemoveBookmarks(footnotes);
-                    RemoveIndividualElements(footnotes);
+                    ApplyRevisions(footnotes);
                 }
 
                 if (wDoc.MainDocumentPart.EndnotesPart != null)
                 {
                     Endnotes endnotes = wDoc.MainDocumentPart.EndnotesPart.Endnotes;
                     RemoveBookmarks(endnotes);
-                    RemoveIndividualElements(endnotes);
+                    ApplyRevisions(endnotes);
                 }
 
                 if (wDoc.MainDocumentPart.FooterParts != null)
@@ -59,7 +59,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     foreach (var footerPart in wDoc.MainDocumentPart.FooterParts)
                     {
                         RemoveBookmarks(footerPart.Footer);
-                        RemoveIndividualElements(footerPart.Footer);
+                        ApplyRevisions(footerPart.Footer);
                     }
                 }
 
@@ -68,7 +68,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     foreach (var headerPart in wDoc.MainDocumentPart.HeaderParts)
                     {
                         RemoveBookmarks(headerPart.Header);
-                        RemoveIndividualElements(headerPart.Header);
+                        ApplyRevisions(headerPart.Header);
                     }
                 }
             }
@@ -104,7 +104,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         /// Apply revisions for CustomXmlElements.
         /// </summary>
         /// <param name="part">Part of document.</param>
-        private static void RemoveIndividualElements(OpenXmlCompositeElement part)
+        private static void ApplyRevisions(OpenXmlCompositeElement part)
         {
             // This first scan only finds the highest change index. Elements are queried again for
             // each index below.
