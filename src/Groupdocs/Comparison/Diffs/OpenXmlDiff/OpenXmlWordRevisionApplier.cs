@@ -145,24 +145,23 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                     {
                         // A clone is needed because the original is still attached, and the SDK
                         // refuses to insert an element that already belongs to a tree.
-                        var temp = element.LastChild.CloneNode(true);
-                        newRevision = temp;
+                        newRevision = element.LastChild.CloneNode(true);
 
                         if (elementType == typeof(Paragraph))
                         {
-                            newRevision = ConvertParagraphToRevision(temp, opType, revisionId, author, date);
+                            newRevision = ConvertParagraphToRevision(newRevision, opType, revisionId, author, date);
                         }
                         else if (elementType == typeof(Run))
                         {
-                            newRevision = ConvertRunToRevision(temp, opType, revisionId, author, date);
+                            newRevision = ConvertRunToRevision(newRevision, opType, revisionId, author, date);
                         }
                         else if (elementType == typeof(TableRow))
                         {
-                            newRevision = ConvertTableRowToRevision(temp, opType, revisionId, author, date);
+                            newRevision = ConvertTableRowToRevision(newRevision, opType, revisionId, author, date);
                         }
                         else if (elementType == typeof(TableCell))
                         {
-                            newRevision = ConvertTableCellToRevision(temp,opType, revisionId, author, date);
+                            newRevision = ConvertTableCellToRevision(newRevision,opType, revisionId, author, date);
                         }
 
                         // Content of any other type is inserted unchanged. Inserting before the
@@ -215,13 +214,12 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
                 case "inserted":
                     // DateTime.Parse uses the current culture and throws FormatException on an
                     // unparsable date.
-                    var newIns = new InsertedRun(run)
+                    return new InsertedRun(run)
                     {
                         Id = revisionId,
                         Author = author,
                         Date = DateTimeValue.FromDateTime(DateTime.Parse(date))
                     };
-                    return newIns;
                 case "deleted":
                     // ToList materialises the texts before ReplaceChild edits the run's children.
                     // Only direct Text children are converted; a deleted run must hold DeletedText
@@ -234,8 +232,7 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
 
                     // The run is a detached clone, so it can be taken as a child of the new
                     // DeletedRun.
-                    DeletedRun delRun = new DeletedRun(run) { Id = revisionId, Author = author, Date = DateTimeValue.FromDateTime(DateTime.Parse(date)) };
-                    return delRun;
+                    return new DeletedRun(run) { Id = revisionId, Author = author, Date = DateTimeValue.FromDateTime(DateTime.Parse(date)) };
                 default:
                     return run;
             }
@@ -413,13 +410,11 @@ namespace Groupdocs.Comparison.Diffs.OpenXmlDiff
         {
             // Returns the val attribute of the property child whose name attribute is the given
             // name; if there is none, First throws InvalidOperationException.
-            var value = element.CustomXmlProperties.ChildElements.Select(a => a.GetAttributes()).Where(
+            return element.CustomXmlProperties.ChildElements.Select(a => a.GetAttributes()).Where(
                 b => b.Any(c => c.LocalName == "name" && c.Value == attribute)
                 ).Select(
                 b => b.Where(c => c.LocalName == "val").Select(c => c.Value).First()
                 ).First();
-
-            return value;
         }        
     }
 }
