@@ -248,8 +248,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         private static class AttributeText
         {
             public const string Differences = "Differences";
-            public const string CountOfSourceChangedCells = "Changes in the source document: {0}";
-            public const string CountOfTargetChangedCells = "Changes in the target document: {0}";
+            public const string SourceChangesFormat = "Changes in the source document: {0}";
+            public const string TargetChangesFormat = "Changes in the target document: {0}";
             public const string ColorRed = "#FF0000";
             public const string ColorGreen = "#008000";
             public const string GroupDocs = "Comparison";

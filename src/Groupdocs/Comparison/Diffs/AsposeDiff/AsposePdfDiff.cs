@@ -534,24 +534,24 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             section.Paragraphs.Add(text);
 
             // The first argument feeds the red line and the second feeds the green line.
-            Aspose.Pdf.Generator.Text count_of_source_changed_cells = new Aspose.Pdf.Generator.Text(string.Format(AttributeText.CountOfSourceChangedCells, sourceChanged));
-            count_of_source_changed_cells.TextInfo.Color = new Aspose.Pdf.Generator.Color(AttributeText.ColorRed);
-            section.Paragraphs.Add(count_of_source_changed_cells);
+            Aspose.Pdf.Generator.Text sourceChangesText = new Aspose.Pdf.Generator.Text(string.Format(AttributeText.SourceChangesFormat, sourceChanged));
+            sourceChangesText.TextInfo.Color = new Aspose.Pdf.Generator.Color(AttributeText.ColorRed);
+            section.Paragraphs.Add(sourceChangesText);
 
-            Aspose.Pdf.Generator.Text count_of_target_changed_cells = new Aspose.Pdf.Generator.Text(string.Format(AttributeText.CountOfTargetChangedCells, targetChanged));
-            count_of_target_changed_cells.TextInfo.Color = new Aspose.Pdf.Generator.Color(AttributeText.ColorGreen);
-            section.Paragraphs.Add(count_of_target_changed_cells);
+            Aspose.Pdf.Generator.Text targetChangesText = new Aspose.Pdf.Generator.Text(string.Format(AttributeText.TargetChangesFormat, targetChanged));
+            targetChangesText.TextInfo.Color = new Aspose.Pdf.Generator.Color(AttributeText.ColorGreen);
+            section.Paragraphs.Add(targetChangesText);
 
-            MemoryStream tempStream = new System.IO.MemoryStream();
-            MemoryStream tempStream2 = new System.IO.MemoryStream();
+            MemoryStream documentStream = new System.IO.MemoryStream();
+            MemoryStream summaryStream = new System.IO.MemoryStream();
             MemoryStream resultStream = new System.IO.MemoryStream();
-            Document.Save(tempStream);
-            pdf.Save(tempStream2);
+            Document.Save(documentStream);
+            pdf.Save(summaryStream);
             PdfFileEditor fileEditor = new PdfFileEditor();
             // Only page 1 of the summary is inserted, at position Document.Pages.Count.
-            fileEditor.Insert(tempStream, Document.Pages.Count, tempStream2, 1, 1, resultStream);
+            fileEditor.Insert(documentStream, Document.Pages.Count, summaryStream, 1, 1, resultStream);
             // The document is replaced here. Annotations added earlier carry over through the save
-            // into tempStream.
+            // into documentStream.
             this.SetDocument(new Aspose.Pdf.Document(resultStream));
         }
 
