@@ -8,7 +8,7 @@ using System.Web.Hosting;
 using Xunit;
 
 /// <summary>
-/// The document viewer (J15) in a site hosted in-process as the web start lays it out: bin/ with the
+/// The document viewer in a site hosted in-process as the web start lays it out: bin/ with the
 /// library, a Web.config naming the storage and cache folders, a 4-page PDF in the storage.
 /// Requests go through ASP.NET, the library's start (routes) and MVC to the viewer controller.
 /// </summary>
