@@ -102,9 +102,9 @@ namespace Groupdocs.Web.UI.Controllers
             FileBrowserTreeDataJS fileBrowserTreeData = _fileBrowserListCreator.GetFileBrowserList(path, pageIndex,
                 pageSize, orderBy, orderAsc, filter, fileTypes, extended);
 
-            var out1 = fileBrowserTreeData ?? (new FileBrowserTreeDataJS { nodes = new JsTreeNode[] {} });
+            var treeData = fileBrowserTreeData ?? (new FileBrowserTreeDataJS { nodes = new JsTreeNode[] {} });
 
-            return GetMethodArgumentContentResult(out1, callback, true);
+            return GetMethodArgumentContentResult(treeData, callback, true);
         }
 
         /// <summary>
@@ -281,14 +281,14 @@ namespace Groupdocs.Web.UI.Controllers
             var path = guid;
             var debugMessage = String.Format(Resources.GetImageUrls, _rootPathFinder.GetRootStoragePath(), _rootPathFinder.GetCachePath(), path);
             this._logger.LogMessage(debugMessage);
-            double out2;
-            var result = double.TryParse(dimension.Substring(0, dimension.Length - 1), out out2);
+            double pageWidth;
+            var result = double.TryParse(dimension.Substring(0, dimension.Length - 1), out pageWidth);
             if (!result)
             {
                 return new EmptyResult();
             }
 
-            var pages = GetImageUrlsInternal(path, firstPage, pageCount, (int) out2, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
+            var pages = GetImageUrlsInternal(path, firstPage, pageCount, (int) pageWidth, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
             var urls = pages == null ? null : new { urls = pages };
 
             return GetMethodArgumentContentResult(urls, callback, true);
