@@ -620,8 +620,7 @@ namespace Groupdocs.Web.UI.Controllers
                 var re = new Regex(@"(?<=<img\salt="""">.*<img\ssrc=""content\/)(?<pngPath>[a-zA-Z0-9]+(_[a-zA-Z0-9]+)+)(?=""><\/div><\/div>)");
                 var pngName = re.Match(content).Groups["pngPath"].ToString();
                 
-                string singlePng = pngName;
-                pngPaths[i] = singlePng;
+                pngPaths[i] = pngName;
             }
             
             return pngPaths;
@@ -716,10 +715,9 @@ namespace Groupdocs.Web.UI.Controllers
             return File(fileContents, Resources.DefaultMimeType, downloadName);
         }
 
-        private string CreatePngFilePath(string path)
+        private string CreatePrintableHtmlFromImages(string path)
         {
-            var pngPath = _scriptCreator.CreateScriptForHtmlPrint(path, this);
-            return pngPath;
+            return _scriptCreator.CreateScriptForHtmlPrint(path, this);
         }
 
         private ActionResult CheckCacheAndUpdateIfRequired()
