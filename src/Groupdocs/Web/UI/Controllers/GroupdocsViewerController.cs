@@ -412,7 +412,7 @@ namespace Groupdocs.Web.UI.Controllers
                 return checkResult;
             }
 
-            var resourceName = string.Format(Resources.FullResoucesNameFormat, name.Replace('/', '.'));
+            var resourceName = string.Format(Resources.FullResourcesNameFormat, name.Replace('/', '.'));
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
             if (data == null) return HttpNotFound();
             var mimeType = _helper.GetImageMimeTypeFromFilename(name);
@@ -428,7 +428,7 @@ namespace Groupdocs.Web.UI.Controllers
                 return checkResult;
             }
 
-            var resourceName = string.Format(Resources.FmntsResourcesNameFormat, name);
+            var resourceName = string.Format(Resources.FontsResourcesNameFormat, name);
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
             if (data == null) return HttpNotFound();
             var mimeType = _helper.GetFontMimeType(name);
@@ -541,7 +541,7 @@ namespace Groupdocs.Web.UI.Controllers
             {
                 var serializer = new JavaScriptSerializer();
                 var serializedData = serializer.Serialize(data);
-                var outputData = string.Format(Resources.TestJSONPCallback, callback, serializedData);
+                var outputData = string.Format(Resources.JsonpCallbackFormat, callback, serializedData);
                 return Content(outputData, "application/json");
             }
 
@@ -661,7 +661,7 @@ namespace Groupdocs.Web.UI.Controllers
                     data = (string)result;
                 }
 
-                var outputData = string.Format(Resources.TestJSONPCallback, callback, data);
+                var outputData = string.Format(Resources.JsonpCallbackFormat, callback, data);
                 return Content(outputData, "application/json");
             }
             

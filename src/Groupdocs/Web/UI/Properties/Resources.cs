@@ -46,10 +46,10 @@ namespace Groupdocs.Web.UI.Properties
         internal const string GroupdocsViewerResourcesCss = ClientFiles;
 
         /// <summary>Manifest name of a viewer image: {0} is its path with '.' for '/'.</summary>
-        internal const string FullResoucesNameFormat = ClientFiles;
+        internal const string FullResourcesNameFormat = ClientFiles;
 
         /// <summary>Manifest name of a viewer font: {0} is its file name.</summary>
-        internal const string FmntsResourcesNameFormat = ClientFiles;
+        internal const string FontsResourcesNameFormat = ClientFiles;
 
         #endregion
 
@@ -78,7 +78,7 @@ namespace Groupdocs.Web.UI.Properties
         #region HTTP and file names
 
         /// <summary>JSONP answer: callback {0} called with the JSON {1}.</summary>
-        internal const string TestJSONPCallback = "{0}({1})";
+        internal const string JsonpCallbackFormat = "{0}({1})";
 
         /// <summary>The folder of a document's HTML resources.</summary>
         internal const string HtmlResourcesFolder = "resources";
