@@ -97,15 +97,15 @@ internal static class BundleConfig
     
             // The path embeds Revision(): a revision "7" gives "/GroupdocsComparison-7/". A new
             // revision yields new URLs, so old cached images are not reused.
-            string currFileUrl = string.Format("/GroupdocsComparison-{0}/", GroupdocsComparison.Revision());
+            string revisionPath = string.Format("/GroupdocsComparison-{0}/", GroupdocsComparison.Revision());
 
             // Each pattern matches "url(", an optional single quote and the image path, ignoring
             // case. Dots in the path are regex wildcards and also match other characters.
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_spreadsheet/sprite.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_grid/anchor.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/group.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/panebar.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/icons/icons.png)", "$1" + currFileUrl + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_spreadsheet/sprite.png)", "$1" + revisionPath + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_grid/anchor.png)", "$1" + revisionPath + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/group.png)", "$1" + revisionPath + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/panebar.png)", "$1" + revisionPath + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            response.Content = System.Text.RegularExpressions.Regex.Replace(response.Content, @"(url\('{0,1})(_shared/icons/icons.png)", "$1" + revisionPath + @"$2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
             response.ContentType = m_contentType;
         }

@@ -71,10 +71,10 @@ sealed class EmbeddedResourcePathProvider : VirtualPathProvider
         // The stripped folder segment is the version number when bundle optimizations are on,
         // otherwise GetResourcePath().
         string folderForResources = System.Web.Optimization.BundleTable.EnableOptimizations ? GroupdocsComparisonSettings.GetVersionNumber() : GroupdocsComparison.GetResourcePath();
-        string replaceParameter = string.Format("/GroupdocsComparison/{0}", folderForResources);
+        string embeddedResourceRootPath = string.Format("/GroupdocsComparison/{0}", folderForResources);
         // With optimizations on, "/GroupdocsComparison/<version>/scripts/a.js" becomes
         // ".scripts.a.js", then "<assembly>.GroupdocsComparison.scripts.a.js" below.
-        string resourceName = virtualPath.Replace(replaceParameter, string.Empty).Replace('/', '.');
+        string resourceName = virtualPath.Replace(embeddedResourceRootPath, string.Empty).Replace('/', '.');
         string assemblyName = this.GetCurrentAssemblyName();
         string resourcePath = string.Format("{0}.GroupdocsComparison{1}", assemblyName, resourceName);
 
