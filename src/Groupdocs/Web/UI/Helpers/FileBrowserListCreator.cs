@@ -65,8 +65,8 @@ namespace Groupdocs.Web.UI.Helpers
                 .ToArray();
 
             Func<JsTreeNode, object> key = orderBy == "size" ? node => node.size : orderBy == "modifyTime" ? node => node.modifyTime : (Func<JsTreeNode, object>)(node => node.name);
-            IOrderedEnumerable<JsTreeNode> folders = nodes.OrderBy(node => node.type == "file");
-            IEnumerable<JsTreeNode> ordered = orderAsc ? folders.ThenBy(key) : folders.ThenByDescending(key);
+            IOrderedEnumerable<JsTreeNode> foldersFirst = nodes.OrderBy(node => node.type == "file");
+            IEnumerable<JsTreeNode> ordered = orderAsc ? foldersFirst.ThenBy(key) : foldersFirst.ThenByDescending(key);
             return new FileBrowserTreeDataJS { nodes = (pageSize < 0 ? ordered : ordered.Skip(pageIndex * pageSize).Take(pageSize)).ToArray() };
         }
     }
