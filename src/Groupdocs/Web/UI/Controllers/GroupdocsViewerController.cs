@@ -102,9 +102,9 @@ namespace Groupdocs.Web.UI.Controllers
             FileBrowserTreeDataJS fileBrowserTreeData = _fileBrowserListCreator.GetFileBrowserList(path, pageIndex,
                 pageSize, orderBy, orderAsc, filter, fileTypes, extended);
 
-            var out1 = fileBrowserTreeData ?? (new FileBrowserTreeDataJS { nodes = new JsTreeNode[] {} });
+            var treeData = fileBrowserTreeData ?? (new FileBrowserTreeDataJS { nodes = new JsTreeNode[] {} });
 
-            return GetMethodArgumentContentResult(out1, callback, true);
+            return GetMethodArgumentContentResult(treeData, callback, true);
         }
 
         /// <summary>
@@ -281,14 +281,14 @@ namespace Groupdocs.Web.UI.Controllers
             var path = guid;
             var debugMessage = String.Format(Resources.GetImageUrls, _rootPathFinder.GetRootStoragePath(), _rootPathFinder.GetCachePath(), path);
             this._logger.LogMessage(debugMessage);
-            double out2;
-            var result = double.TryParse(dimension.Substring(0, dimension.Length - 1), out out2);
+            double pageWidth;
+            var result = double.TryParse(dimension.Substring(0, dimension.Length - 1), out pageWidth);
             if (!result)
             {
                 return new EmptyResult();
             }
 
-            var pages = GetImageUrlsInternal(path, firstPage, pageCount, (int) out2, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
+            var pages = GetImageUrlsInternal(path, firstPage, pageCount, (int) pageWidth, quality, usePdf, watermarkText, watermarkColor, watermarkPosition, watermarkFontSize, useHtmlBasedEngine, supportPageRotation);
             var urls = pages == null ? null : new { urls = pages };
 
             return GetMethodArgumentContentResult(urls, callback, true);
@@ -412,7 +412,7 @@ namespace Groupdocs.Web.UI.Controllers
                 return checkResult;
             }
 
-            var resourceName = string.Format(Resources.FullResoucesNameFormat, name.Replace('/', '.'));
+            var resourceName = string.Format(Resources.FullResourcesNameFormat, name.Replace('/', '.'));
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
             if (data == null) return HttpNotFound();
             var mimeType = _helper.GetImageMimeTypeFromFilename(name);
@@ -428,7 +428,7 @@ namespace Groupdocs.Web.UI.Controllers
                 return checkResult;
             }
 
-            var resourceName = string.Format(Resources.FmntsResourcesNameFormat, name);
+            var resourceName = string.Format(Resources.FontsResourcesNameFormat, name);
             var data = _embeddedResourceManager.GetBinaryResource(resourceName);
             if (data == null) return HttpNotFound();
             var mimeType = _helper.GetFontMimeType(name);
@@ -541,7 +541,7 @@ namespace Groupdocs.Web.UI.Controllers
             {
                 var serializer = new JavaScriptSerializer();
                 var serializedData = serializer.Serialize(data);
-                var outputData = string.Format(Resources.TestJSONPCallback, callback, serializedData);
+                var outputData = string.Format(Resources.JsonpCallbackFormat, callback, serializedData);
                 return Content(outputData, "application/json");
             }
 
@@ -620,8 +620,7 @@ namespace Groupdocs.Web.UI.Controllers
                 var re = new Regex(@"(?<=<img\salt="""">.*<img\ssrc=""content\/)(?<pngPath>[a-zA-Z0-9]+(_[a-zA-Z0-9]+)+)(?=""><\/div><\/div>)");
                 var pngName = re.Match(content).Groups["pngPath"].ToString();
                 
-                string singlePng = pngName;
-                pngPaths[i] = singlePng;
+                pngPaths[i] = pngName;
             }
             
             return pngPaths;
@@ -662,7 +661,7 @@ namespace Groupdocs.Web.UI.Controllers
                     data = (string)result;
                 }
 
-                var outputData = string.Format(Resources.TestJSONPCallback, callback, data);
+                var outputData = string.Format(Resources.JsonpCallbackFormat, callback, data);
                 return Content(outputData, "application/json");
             }
             
@@ -716,10 +715,9 @@ namespace Groupdocs.Web.UI.Controllers
             return File(fileContents, Resources.DefaultMimeType, downloadName);
         }
 
-        private string CreatePngFilePath(string path)
+        private string CreatePrintableHtmlFromImages(string path)
         {
-            var pngPath = _scriptCreator.CreateScriptForHtmlPrint(path, this);
-            return pngPath;
+            return _scriptCreator.CreateScriptForHtmlPrint(path, this);
         }
 
         private ActionResult CheckCacheAndUpdateIfRequired()
