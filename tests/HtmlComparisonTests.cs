@@ -9,7 +9,7 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 public class HtmlComparisonTests
 {
     [Fact]
-    public void J7HtmlFilesCompareAsWordDocuments()
+    public void HtmlFilesCompareAsWordDocuments()
     {
         string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         Func<string, string, string, ComparingDocument> html = (name, text, items) =>
