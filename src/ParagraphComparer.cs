@@ -20,13 +20,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// Holds hash codes of run texts that BuildTheOperation has already matched. A later run with
     /// the same text is then skipped. The list lives as long as this instance.
     /// </summary>
-    private readonly List<int> _allreadyScannedRuns = new List<int>();
-    private readonly RunChangeWriter _xRun;
+    private readonly List<int> _alreadyScannedRuns = new List<int>();
+    private readonly RunChangeWriter _runWriter;
 
     public ParagraphComparer(ComparisonContext context)
         : base(context)
     {
-        _xRun = new RunChangeWriter(context);
+        _runWriter = new RunChangeWriter(context);
     }
 
     internal List ResolveParagraphList(Paragraph sourceItem)
@@ -38,13 +38,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     }
 
     /// <summary>
-    /// currentlyBuildedNode must be a Paragraph. secondSource is the old version, and
+    /// currentlyBuiltNode must be a Paragraph. secondSource is the old version, and
     /// targetResultItems[0] the new one. An optional targetResultItems[1] adds a second diff. The
     /// ref node is replaced only when the whole paragraph forms one non-copy block.
     /// </summary>
-    public void CompareParagraph(Paragraph sourceItem, Paragraph secondSource, Paragraph[] targetResultItems, ref Node currentlyBuildedNode)
+    public void CompareParagraph(Paragraph sourceItem, Paragraph secondSource, Paragraph[] targetResultItems, ref Node currentlyBuiltNode)
     {
-        var currentParagraph = (Paragraph)currentlyBuildedNode;
+        var currentParagraph = (Paragraph)currentlyBuiltNode;
 
         var p = sourceItem;
         if (!string.IsNullOrEmpty(p.ParagraphFormat.StyleName))
@@ -52,9 +52,9 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             var styleName = p.ParagraphFormat.StyleName; // Source paragraph style name
             // Reuses a style with the same name in the result document, and copies it from the
             // source only when it is absent, so StyleName below resolves.
-            var cs = GetContext().Document.Styles.Cast<Style>().FirstOrDefault(s => s.Name == styleName) ??
+            var resultStyle = GetContext().Document.Styles.Cast<Style>().FirstOrDefault(s => s.Name == styleName) ??
                      GetContext().Document.Styles.AddCopy(p.Document.Styles[p.ParagraphFormat.StyleName]);
-            currentParagraph.ParagraphFormat.StyleName = cs.Name;
+            currentParagraph.ParagraphFormat.StyleName = resultStyle.Name;
         }
 
         WordFormattingHelpers.CopyFontFormatting(p.ParagraphFormat.Style.Font, currentParagraph.ParagraphFormat.Style.Font);
@@ -94,22 +94,22 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // source text
         string sourceText = NodeComparer.RemoveIgnoredText(oldRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
 
-        var tx = targetResultItems[0] != null ? targetResultItems[0].Runs.Cast<Run>().ToList() : new List<Run>();
-        string resultText = NodeComparer.RemoveIgnoredText(tx.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
+        var newRuns = targetResultItems[0] != null ? targetResultItems[0].Runs.Cast<Run>().ToList() : new List<Run>();
+        string resultText = NodeComparer.RemoveIgnoredText(newRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
 
         // Both slots of the aligned pair are read with the same index later, in runsList[0][i] and
         // runsList[1][i].
-        List<Run>[] runsList = NodeComparer.AlignNodes<Run>(oldRuns, tx);
+        List<Run>[] runsList = NodeComparer.AlignNodes<Run>(oldRuns, newRuns);
 
         string resultInsertText = string.Empty;
-        var tempArr = new List<Run>();
+        var secondTargetRuns = new List<Run>();
         if (targetResultItems.Length > 1 && targetResultItems[1] != null && targetResultItems[1].Runs.Count > 0)
         {
-            tempArr = targetResultItems[1].Runs.Cast<Run>().ToList();
-            resultInsertText = NodeComparer.RemoveIgnoredText(tempArr.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
+            secondTargetRuns = targetResultItems[1].Runs.Cast<Run>().ToList();
+            resultInsertText = NodeComparer.RemoveIgnoredText(secondTargetRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
         }
-        // With no second target, tempArr stays empty and the second-target runs add no candidates.
-        List<Run>[] remnantRuns = NodeComparer.AlignNodes<Run>(oldRuns, tempArr);
+        // With no second target, secondTargetRuns stays empty and the second-target runs add no candidates.
+        List<Run>[] remnantRuns = NodeComparer.AlignNodes<Run>(oldRuns, secondTargetRuns);
 
         var deleteTextEl =
             TextTokenizer.ComputeDiff(sourceText, resultText, TextTokenizer.DiffAlgorithm.FruitLooper)
@@ -132,7 +132,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
 
         // The loop length comes from differences[0]. Detect reads differences[1] at the same
         // index.
-        var x = differences[0].Count;
+        var tokenCount = differences[0].Count;
 
         var buffer = string.Empty;
         ChangeType operationFirst = ChangeType.None;
@@ -142,7 +142,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // Consecutive tokens of the same type are joined into one block. A token of another type
         // flushes the block, and i-- replays that token as the start of the next block. Example:
         // Copy "a", Copy "b", Insert "c" writes "ab", then "c".
-        for (var i = 0; i < x; i++)
+        for (var i = 0; i < tokenCount; i++)
         {
             var operation = Detect(targetResultItems, differences, i, out diffNumber);
             var operationType = operation.GetChangeType();
@@ -165,7 +165,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 // ends it.
                 blockDiffNumber = diffNumber;
                 // The last token never waits, so the final block is always flushed.
-                if (i < x - 1) continue;
+                if (i < tokenCount - 1) continue;
             }
             // Counts flushed blocks. A count of 1 is checked after the loop.
             sectionPairCount++;
@@ -215,14 +215,14 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 if (operationBlockInfo.GetRun() != null)
                     tempFont = operationBlockInfo.GetRun().Font;
 
-                _xRun.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
+                _runWriter.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
 
                 buffer = operationBlockInfo.GetAuthor();
             } while (!String.IsNullOrEmpty(buffer));
 
             // On the last token, a type that equals the flushed block was already part of it, so
             // the loop ends. Otherwise the token is replayed as its own block.
-            if (i == (x - 1))
+            if (i == (tokenCount - 1))
             {
                 var type2 = operation.GetChangeType();
                 if (diffNumber == 2)
@@ -244,7 +244,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // wrapped in revision markup. diffNumber comes from the last token.
         if (sectionPairCount == 1 && operationFirst != ChangeType.Copy)
         {
-            currentlyBuildedNode = CreateRevisionMarkup(currentParagraph, operationFirst,
+            currentlyBuiltNode = CreateRevisionMarkup(currentParagraph, operationFirst,
                 GetContext().Authors[diffNumber],
                 GetContext().Times[diffNumber], null);
         }
@@ -256,13 +256,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     private bool IsTransformationBlocker(string text)
     {
         int hashCode = text.GetHashCode();
-        return this._allreadyScannedRuns.Contains(hashCode);
+        return this._alreadyScannedRuns.Contains(hashCode);
     }
 
     private void AddHashInBlocker(string text)
     {
         int hashCode = text.GetHashCode();
-        this._allreadyScannedRuns.Add(hashCode);
+        this._alreadyScannedRuns.Add(hashCode);
     }
 
     #region differences handlers
@@ -272,10 +272,10 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// </summary>
     /// <param name="text">Transformation text</param>
     /// <param name="sourceRuns"></param>
-    /// <param name="rx1"></param>
+    /// <param name="remnantRuns"></param>
     /// <param name="originalRun"></param>
     /// <returns>Information about transformation</returns>
-    private RevisionRecord BuildTheOperation(string text, List<Run>[] sourceRuns, List<Run>[] rx1, Run originalRun)
+    private RevisionRecord BuildTheOperation(string text, List<Run>[] sourceRuns, List<Run>[] remnantRuns, Run originalRun)
     {
         // Scans the aligned slots in order: the old run, then the new run, then the second-target
         // run. Exact equality takes the whole text. A run text at the start of the text shortens
@@ -289,13 +289,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         opInfo.SetIndex(-1);
 
 
-        bool sourceIndexIsSaved;
-        Run matchBox = null;
+        bool isExactMatch;
+        Run matchedRun = null;
         for (var i = 0; i < sourceRuns[0].Count; i++)
         {
             var currentRunText = string.Empty;
-            sourceIndexIsSaved = false;
-            var indexLetterSubjectEntry = -1;
+            isExactMatch = false;
+            var matchIndex = -1;
             ////subject
             if (sourceRuns[0][i] != null)
             {
@@ -306,50 +306,50 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 // An empty run text gives IndexOf 0. The content then becomes empty and the
                 // remainder is the whole text. That empty text is then blocked, so the next pass
                 // moves on.
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
+                if (matchIndex == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
                 {
-                    matchBox = sourceRuns[0][i];
+                    matchedRun = sourceRuns[0][i];
                 }
             }
 
             // The next candidate in the same slot is tried only when the previous one neither
             // equals the text nor occurs in it. Hitting a blocked text skips the whole slot.
-            if (sourceRuns[1][i] != null && !sourceIndexIsSaved && indexLetterSubjectEntry == -1)
+            if (sourceRuns[1][i] != null && !isExactMatch && matchIndex == -1)
             {
                 currentRunText = sourceRuns[1][i].Text;
                 if (IsTransformationBlocker(currentRunText)) continue;
 
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 ||
+                if (matchIndex == 0 ||
                     currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
                 {
-                    matchBox = sourceRuns[1][i];
+                    matchedRun = sourceRuns[1][i];
                 }
             }
 
             //destination
-            if ((rx1[1].Count > i) && (null != rx1[1][i]) && (!sourceIndexIsSaved) && indexLetterSubjectEntry == -1)
+            if ((remnantRuns[1].Count > i) && (null != remnantRuns[1][i]) && (!isExactMatch) && matchIndex == -1)
             {
-                currentRunText = rx1[1][i].Text;
+                currentRunText = remnantRuns[1][i].Text;
                 if (IsTransformationBlocker(currentRunText)) continue;
 
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
-                    matchBox = rx1[1][i];
+                if (matchIndex == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
+                    matchedRun = remnantRuns[1][i];
             }
 
             // This is overwritten on every pass, so originalRun survives only when sourceRuns[0]
             // is empty.
-            opInfo.SetRun(matchBox);
+            opInfo.SetRun(matchedRun);
 
-            if (sourceIndexIsSaved)
+            if (isExactMatch)
             {
                 opInfo.SetIndex(i);
                 opInfo.SetIsActive(true);
@@ -357,7 +357,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 break;
             }
 
-            if (indexLetterSubjectEntry == 0)
+            if (matchIndex == 0)
             {
                 if (text.Length > currentRunText.Length)
                     opInfo.SetAuthor(opInfo.GetContent().Substring(currentRunText.Length));
@@ -372,11 +372,11 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             // Example: for text "abcdef" and run text "cd", the content becomes "ab" and the
             // remainder "cdef". The run stays unblocked, so the next call can match it at the
             // start.
-            if (indexLetterSubjectEntry > 0)
+            if (matchIndex > 0)
             {
                 opInfo.SetIndex(i);
-                opInfo.SetAuthor(opInfo.GetContent().Substring(indexLetterSubjectEntry));
-                opInfo.SetContent(opInfo.GetContent().Substring(0, indexLetterSubjectEntry));
+                opInfo.SetAuthor(opInfo.GetContent().Substring(matchIndex));
+                opInfo.SetContent(opInfo.GetContent().Substring(0, matchIndex));
                 opInfo.SetIsActive(true);
                 break;
             }
@@ -466,9 +466,9 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
     }
 
     /// <summary>
-    /// nResult selects the Authors and Times entries, and is 1 or 2.
+    /// diffNumber selects the Authors and Times entries, and is 1 or 2.
     /// </summary>
-    internal Run AppendRunWithRevision(string text, Font tempFont, ChangeType operation, int nResult,
+    internal Run AppendRunWithRevision(string text, Font tempFont, ChangeType operation, int diffNumber,
                          CompositeNode target, IList<CustomXmlProperty> templates)
     {
         //Создадим новый ран содержащий измененный текст
@@ -488,7 +488,7 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
         }
 
 
-        Node n = CreateRevisionMarkup(newRun, operation, GetContext().Authors[nResult], GetContext().Times[nResult], templates);
+        Node n = CreateRevisionMarkup(newRun, operation, GetContext().Authors[diffNumber], GetContext().Times[diffNumber], templates);
 
         // Must come before the bookmarks, because they are inserted through n.ParentNode.
         target.AppendChild(n);
