@@ -170,7 +170,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             // Counts flushed blocks. A count of 1 is checked after the loop.
             sectionPairCount++;
             // BuildTheOperation may cut the buffer down to the part that matches one run and
-            // return the rest through GetAuthor. This loop writes one run per piece until nothing
+            // return the rest through GetRemainder. This loop writes one run per piece until nothing
             // is left. Example: "Hello world" against run "Hello " writes "Hello ", then handles
             // "world".
             do
@@ -217,7 +217,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
 
                 _runWriter.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
 
-                buffer = operationBlockInfo.GetAuthor();
+                buffer = operationBlockInfo.GetRemainder();
             } while (!String.IsNullOrEmpty(buffer));
 
             // On the last token, a type that equals the flushed block was already part of it, so
@@ -280,12 +280,12 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // Scans the aligned slots in order: the old run, then the new run, then the second-target
         // run. Exact equality takes the whole text. A run text at the start of the text shortens
         // the content to that run. A run text found later leaves only the prefix. The rest goes
-        // back through SetAuthor. With no match, the result is inactive with index -1.
+        // back through SetRemainder. With no match, the result is inactive with index -1.
         var opInfo = new RevisionRecord();
         opInfo.SetIsActive(false);
         opInfo.SetRun(originalRun);
         opInfo.SetContent(text);
-        opInfo.SetAuthor(string.Empty);
+        opInfo.SetRemainder(string.Empty);
         opInfo.SetIndex(-1);
 
 
@@ -360,7 +360,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             if (matchIndex == 0)
             {
                 if (text.Length > currentRunText.Length)
-                    opInfo.SetAuthor(opInfo.GetContent().Substring(currentRunText.Length));
+                    opInfo.SetRemainder(opInfo.GetContent().Substring(currentRunText.Length));
 
                 opInfo.SetIndex(i);
                 AddHashInBlocker(currentRunText);
@@ -375,7 +375,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             if (matchIndex > 0)
             {
                 opInfo.SetIndex(i);
-                opInfo.SetAuthor(opInfo.GetContent().Substring(matchIndex));
+                opInfo.SetRemainder(opInfo.GetContent().Substring(matchIndex));
                 opInfo.SetContent(opInfo.GetContent().Substring(0, matchIndex));
                 opInfo.SetIsActive(true);
                 break;

@@ -2,7 +2,7 @@ using Aspose.Words;
 using Groupdocs.Comparison.Common;
 
 /// <summary>
-/// Holds a run with its content, author and index
+/// Holds a run with its content, remainder and index
 /// </summary>
 sealed class RevisionRecord
 {
@@ -13,7 +13,7 @@ sealed class RevisionRecord
     private bool isActive;
     private Run run;
     private string content;
-    private string author;
+    private string remainder;
     private int index;
 
     public RevisionRecord()
@@ -51,14 +51,14 @@ sealed class RevisionRecord
         this.content = value;
     }
 
-    public string GetAuthor()
+    public string GetRemainder()
     {
-        return this.author;
+        return this.remainder;
     }
 
-    public void SetAuthor(string value)
+    public void SetRemainder(string value)
     {
-        this.author = value;
+        this.remainder = value;
     }
 
     public int GetIndex()
