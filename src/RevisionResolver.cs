@@ -92,40 +92,35 @@ internal sealed class RevisionResolver:DocumentOperationBase
     /// </summary>
     public override VisitorAction VisitCustomXmlMarkupStart(CustomXmlMarkup customXmlMarkup)
     {
-        var parameters = new
+        var lastChild = customXmlMarkup.LastChild;
+        if (lastChild == null)
         {
-            CustomXmlMarkup = customXmlMarkup
-        };
-
-        var describeProperty = customXmlMarkup.LastChild;
-        if (describeProperty == null)
-        {
-            return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
+            return base.VisitCustomXmlMarkupStart(customXmlMarkup);
         }
 
-        var customProperty = parameters.CustomXmlMarkup.Properties[StringTable.asf(1286927129)];
+        var customProperty = customXmlMarkup.Properties[StringTable.asf(1286927129)];
         if (customProperty == null)
         {
-            return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
+            return base.VisitCustomXmlMarkupStart(customXmlMarkup);
         }
 
         // If ids repeat in the changes array, the first match wins.
         var changeInfo = _changes.FirstOrDefault(it => it.Id == customProperty.Value.AsTo<int>());
         if (changeInfo == null)
         {
-            return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
+            return base.VisitCustomXmlMarkupStart(customXmlMarkup);
         }
 
         // fill the collection
         if (_changeMarkup.ContainsKey(changeInfo.Id))
-            _changeMarkup[changeInfo.Id].Add(parameters.CustomXmlMarkup);
+            _changeMarkup[changeInfo.Id].Add(customXmlMarkup);
         else
             _changeMarkup.Add(changeInfo.Id, new List<CustomXmlMarkup>
             {
-                parameters.CustomXmlMarkup
+                customXmlMarkup
             });
 
-        return base.VisitCustomXmlMarkupStart(parameters.CustomXmlMarkup);
+        return base.VisitCustomXmlMarkupStart(customXmlMarkup);
     }
 
 
@@ -190,12 +185,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
     /// </summary>
     private IList<StyleChangeInfo> GetStyleChangeInfos(CustomXmlMarkup customXmlMarkup)
     {
-        var parameters = new
-        {
-            CustomXmlMarkup = customXmlMarkup
-        };
-
-        var customXmlProperties = parameters.CustomXmlMarkup.Properties.Cast<CustomXmlProperty>();
+        var customXmlProperties = customXmlMarkup.Properties.Cast<CustomXmlProperty>();
         return customXmlProperties
             .Where(t => t.Uri == StringTable.asf(1286927202)
                         && t.Name.StartsWith(StringTable.asf(1286927191)))
@@ -208,7 +198,7 @@ internal sealed class RevisionResolver:DocumentOperationBase
             {
                 Id = t.id,
                 NewValue = t.model.Value,
-                OldValue = parameters.CustomXmlMarkup.Properties[StringTable.asf(1286927220) + t.id].Value
+                OldValue = customXmlMarkup.Properties[StringTable.asf(1286927220) + t.id].Value
             }).ToList();
     }
 
@@ -221,16 +211,16 @@ internal sealed class RevisionResolver:DocumentOperationBase
     {
         var fontType = typeof(Aspose.Words.Font);
         var fontProperties = fontType.GetProperties();
-        foreach (var currentPropertie in fontProperties)
+        foreach (var property in fontProperties)
         {
             StyleChangeInfo changeItem = null;
 
-            if (!currentPropertie.CanWrite || currentPropertie.Name.Contains("Bidi") || (changeItem = styleChangeInfos.FirstOrDefault(t => t.Id == currentPropertie.Name)) == null)
+            if (!property.CanWrite || property.Name.Contains("Bidi") || (changeItem = styleChangeInfos.FirstOrDefault(t => t.Id == property.Name)) == null)
             {
                 continue;
             }
 
-            currentPropertie.SetValue(font, TypeDescriptor.GetConverter(currentPropertie.PropertyType).ConvertFromInvariantString(changeItem.NewValue), null);
+            property.SetValue(font, TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(changeItem.NewValue), null);
         }
     }
 
@@ -241,16 +231,16 @@ internal sealed class RevisionResolver:DocumentOperationBase
     {
         var fontType = typeof(Aspose.Words.Font);
         var fontProperties = fontType.GetProperties();
-        foreach (var currentPropertie in fontProperties)
+        foreach (var property in fontProperties)
         {
             StyleChangeInfo changeItem = null;
 
-            if (!currentPropertie.CanWrite || currentPropertie.Name.Contains("Bidi") || (changeItem = styleChangeInfos.FirstOrDefault(t => t.Id == currentPropertie.Name)) == null)
+            if (!property.CanWrite || property.Name.Contains("Bidi") || (changeItem = styleChangeInfos.FirstOrDefault(t => t.Id == property.Name)) == null)
             {
                 continue;
             }
 
-            currentPropertie.SetValue(font, TypeDescriptor.GetConverter(currentPropertie.PropertyType).ConvertFromInvariantString(changeItem.OldValue), null);
+            property.SetValue(font, TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(changeItem.OldValue), null);
         }
     }
 
