@@ -14,8 +14,8 @@ sealed class DrawingRevisionHandler : RevisionHandler<DrawingML>
     /// <summary>
     /// Initializes a new instance of the <see cref="DrawingRevisionHandler"/> class.
     /// </summary>
-    /// <param name="nodeHandler">The node handler.</param>
-    public DrawingRevisionHandler(ComparisonContext nodeHandler) : base(nodeHandler)
+    /// <param name="context">The comparison context.</param>
+    public DrawingRevisionHandler(ComparisonContext context) : base(context)
     {
 
     }

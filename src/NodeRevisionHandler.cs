@@ -10,8 +10,8 @@ sealed class NodeRevisionHandler : RevisionHandler<Node>
     /// <summary>
     /// Initializes a new instance of the <see cref="NodeRevisionHandler" /> class.
     /// </summary>
-    /// <param name="nodeHandler">The node handler.</param>
-    public NodeRevisionHandler(ComparisonContext nodeHandler) : base(nodeHandler)
+    /// <param name="context">The comparison context.</param>
+    public NodeRevisionHandler(ComparisonContext context) : base(context)
     {
     }
 

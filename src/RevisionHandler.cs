@@ -28,17 +28,17 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
     /// </summary>
     private T targetNode;
     /// <summary>
-    /// The node handler
+    /// The comparison context
     /// </summary>
-    private ComparisonContext nodeHandler;
+    private ComparisonContext context;
 
     /// <summary>
     /// Creates an instance of abstract node
     /// </summary>
-    /// <param name="nodeHandler">The node handler</param>
-    protected RevisionHandler(ComparisonContext nodeHandler)
+    /// <param name="context">The comparison context</param>
+    protected RevisionHandler(ComparisonContext context)
     {
-        this.SetContext(nodeHandler);
+        this.SetContext(context);
     }
 
     /// <summary>
@@ -90,28 +90,28 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
     }
 
     /// <summary>
-    /// Gets the node handler
+    /// Gets the comparison context
     /// </summary>
     protected ComparisonContext GetContext()
     {
-        return this.nodeHandler;
+        return this.context;
     }
 
     /// <summary>
-    /// Sets the node handler
+    /// Sets the comparison context
     /// </summary>
     private void SetContext(ComparisonContext value)
     {
-        this.nodeHandler = value;
+        this.context = value;
     }
 
     /// <summary>
-    /// The double cast throws InvalidCastException when node is not a T; a null node is stored as
+    /// The cast throws InvalidCastException when node is not a T; a null node is stored as
     /// null.
     /// </summary>
     internal virtual void AssignDeletedNode(Node node)
     {
-        SetDeletedNode((T)((object)node));
+        SetDeletedNode((T)node);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
     /// </summary>
     internal virtual void AssignInsertedNode(Node node)
     {
-        SetInsertedNode((T)((object)node));
+        SetInsertedNode((T)node);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
     {
         // A shallow import (children not included) gives a copy owned by the comparison document,
         // which can then be appended there.
-        var importedCopy = (T)((object)GetContext().Document.ImportNode(node, false, ImportFormatMode.KeepSourceFormatting));
+        var importedCopy = (T)GetContext().Document.ImportNode(node, false, ImportFormatMode.KeepSourceFormatting);
 
         // Subclasses may return a different node, such as the wrapper built by
         // CreateRevisionMarkup, rather than the imported copy.
@@ -227,11 +227,11 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
     /// </summary>
     /// <param name="node">The node to append.</param>
     /// <param name="diffType">Type of the diff.</param>
-    /// <param name="modifieldBy">The modifield by.</param>
+    /// <param name="modifiedBy">The modified by.</param>
     /// <param name="modifiedAt">The modified at.</param>
     /// <param name="changeProps">Additional change properties.</param>
     /// <returns></returns>
-    protected virtual Node CreateRevisionMarkup(Node node, ChangeType diffType, string modifieldBy, DateTime? modifiedAt, IList<CustomXmlProperty> changeProps)
+    protected virtual Node CreateRevisionMarkup(Node node, ChangeType diffType, string modifiedBy, DateTime? modifiedAt, IList<CustomXmlProperty> changeProps)
     {
         // No markup for Copy or None. The type is still recorded, so the next real change counts
         // as a new change.
@@ -242,7 +242,7 @@ abstract class RevisionHandler<T> : NodeRenderer where T : Node
         }
         // A missing time falls back to the current UTC time.
         var modifiedAtOrCurrentTime = modifiedAt ?? DateTime.UtcNow;
-        var modifiedByOrDefaultName = modifieldBy ?? StringTable.asf(1286927896);
+        var modifiedByOrDefaultName = modifiedBy ?? StringTable.asf(1286927896);
         // Consecutive markups of the same type share one index. Example: from index 4 after a
         // Copy, Insert, Insert, Delete get 5, 5, 6.
         if (GetContext().PreviousDiffType != diffType)
