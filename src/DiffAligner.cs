@@ -60,43 +60,40 @@ internal static class DiffAligner
         original = new dynamic[oldList.Count];
         revised = new dynamic[newList.Count];
         {
-            var withBlock = new
-            {
-                LeftOccurrences = new Dictionary<T, PositionBucket>(),
-                RightOccurrences = new Dictionary<T, PositionBucket>()
-            };
+            var leftOccurrences = new Dictionary<T, PositionBucket>();
+            var rightOccurrences = new Dictionary<T, PositionBucket>();
 
             // this is all creating the sequences.
             for (i = 0; i < newList.Count; i++)
             {
                 T item = newList[i];
                 // Dictionary rejects null keys, so a null item throws here.
-                if (!withBlock.RightOccurrences.ContainsKey(item))
+                if (!rightOccurrences.ContainsKey(item))
                 {
-                    withBlock.RightOccurrences.Add(item, new PositionBucket());
+                    rightOccurrences.Add(item, new PositionBucket());
                 }
-                withBlock.RightOccurrences[item].Row.Add(i);
+                rightOccurrences[item].Row.Add(i);
                 revised[i] = item;
             }
 
             for (row = 0; row < oldList.Count; row++)
             {
                 T item = oldList[row];
-                if (!withBlock.LeftOccurrences.ContainsKey(item))
+                if (!leftOccurrences.ContainsKey(item))
                 {
-                    withBlock.LeftOccurrences.Add(item, new PositionBucket());
+                    leftOccurrences.Add(item, new PositionBucket());
                 }
-                withBlock.LeftOccurrences[item].Row.Add(row);
+                leftOccurrences[item].Row.Add(row);
                 original[row] = item;
             }
 
             // Only items occurring exactly once on each side are paired. Repeated items stay
             // unaligned until a neighbour extends into them.
-            foreach (KeyValuePair<T, PositionBucket> match in withBlock.RightOccurrences.Where(p => p.Value.Row.Count == 1 && withBlock.LeftOccurrences.ContainsKey(p.Key) && withBlock.LeftOccurrences[p.Key].Row.Count == 1))
+            foreach (KeyValuePair<T, PositionBucket> match in rightOccurrences.Where(p => p.Value.Row.Count == 1 && leftOccurrences.ContainsKey(p.Key) && leftOccurrences[p.Key].Row.Count == 1))
             {
                 // Row holds the partner's index in the other array.
-                revised[withBlock.RightOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = revised[withBlock.RightOccurrences[match.Key].Row[0]], Row = withBlock.LeftOccurrences[match.Key].Row[0] };
-                original[withBlock.LeftOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = original[withBlock.LeftOccurrences[match.Key].Row[0]], Row = withBlock.RightOccurrences[match.Key].Row[0] };
+                revised[rightOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = revised[rightOccurrences[match.Key].Row[0]], Row = leftOccurrences[match.Key].Row[0] };
+                original[leftOccurrences[match.Key].Row[0]] = new AlignedCell<T> { Value = original[leftOccurrences[match.Key].Row[0]], Row = rightOccurrences[match.Key].Row[0] };
             }
 
             for (i = 0; i < revised.Length - 1; i++)
