@@ -29,7 +29,7 @@ internal static class ComparisonFactory
         Logger.Info("Compare 2 pages");
 
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         // Undefined is not rejected here; it reaches Compare, where every branch throws
         // NotSupported for it.
         Logger.Debug("Compare - call {0}", comparisonType);
@@ -42,16 +42,16 @@ internal static class ComparisonFactory
     /// Performs specified comparison by document guid.
     /// </summary>
     /// <param name="userId">The user unique identifier.</param>
-    /// <param name="ressultFileName">
-    /// The ressult file name.
+    /// <param name="resultFileName">
+    /// The result file name.
     /// </param>
     /// <returns>
     /// Compare result.
     /// </returns>
-    public static IComparison CreateComparisonFromStorage(long userId, string ressultFileName)
+    public static IComparison CreateComparisonFromStorage(long userId, string resultFileName)
     {
         // log all
-        Logger.Info("Compare document by unique identifier - guid:{0}", ressultFileName);
+        Logger.Info("Compare document by unique identifier - guid:{0}", resultFileName);
 
         // document storage
         var fileStorage = TempFileStorage.Instance;
@@ -60,15 +60,15 @@ internal static class ComparisonFactory
         string guid = string.Format("#result{0}", DateTime.Now.Ticks);
 
         // load result
-        var comparisonHandler = new ComparisonResultSaver();
+        var resultSaver = new ComparisonResultSaver();
         // The saved result supplies the source and target document ids, the output document and
         // the similarity percentage used to rebuild the context.
-        IComparisonResult resultPair = comparisonHandler.Load(ressultFileName);
+        IComparisonResult resultPair = resultSaver.Load(resultFileName);
         var sourceDocGuid = resultPair.SourceDocumentId;
         var targetDocGuid = resultPair.TargetDocumentId;
 
         // create context
-        Context comparisonContext = ComparisonContextFactory.Create((LocalFileStorage)fileStorage, guid, userId, sourceDocGuid, targetDocGuid);
+        Context comparisonContext = ComparisonContextFactory.Create(fileStorage, guid, userId, sourceDocGuid, targetDocGuid);
 
         // selected output name
         comparisonContext.OutputFile = DocumentFileLocator.GetStoredFilePath(resultPair.OutputDocument);
@@ -92,7 +92,7 @@ internal static class ComparisonFactory
         }
             
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         Logger.Debug("Compare - call {0}", comparisonType);
 
         // run abstract method
@@ -127,7 +127,7 @@ internal static class ComparisonFactory
             fs.Dispose();
         }
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         Logger.Debug("Compare - call {0}", comparisonType);
 
         return Compare(comparisonContext, comparisonType);
@@ -295,7 +295,7 @@ internal static class ComparisonFactory
     /// <returns>
     /// Finded comparison type.
     /// </returns>
-    private static ComparisonType GetUidType(Context comparisonContext)
+    private static ComparisonType GetComparisonType(Context comparisonContext)
     {
         // check null
         if (comparisonContext == null)

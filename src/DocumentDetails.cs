@@ -98,7 +98,7 @@ internal sealed class DocumentDetails : Groupdocs.Comparison.IComparisonDocument
         // comparison by file type
         switch (FileTypeResolver.ResolveDocumentType(documentName))
         {
-            // These are the types GetUidType maps to a comparison; an Image resolves to a type but
+            // These are the types GetComparisonType maps to a comparison; an Image resolves to a type but
             // is not supported.
             case Groupdocs.Common.DocumentType.Cell:
             case Groupdocs.Common.DocumentType.Word:
