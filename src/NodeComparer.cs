@@ -47,15 +47,15 @@ internal static class NodeComparer
     {
         // Scores: 1 means the nodes align, -1 a weak mismatch, -20 a strong penalty that keeps
         // them apart. Two missing nodes count as a match.
-        if (((object)a) == null && ((object)b) == null)
+        if (a == null && b == null)
         {
             return 1;
         }
-        if (((object)a) == null)
+        if (a == null)
         {
             return -1;
         }
-        if (((object)b) == null)
+        if (b == null)
         {
             return -1;
         }
@@ -69,15 +69,15 @@ internal static class NodeComparer
         Node parentB = b.ParentNode;
         
         // When neither node has a parent the score is 1 without any text comparison.
-        if (((object)parentA) == null && ((object)parentB) == null)
+        if (parentA == null && parentB == null)
         {
             return 1;
         }
-        if (((object)parentA) == null)
+        if (parentA == null)
         {
             return -1;
         }
-        if (((object)parentB) == null)
+        if (parentB == null)
         {
             return -1;
         }
@@ -272,12 +272,12 @@ internal static class NodeComparer
         int diffCount = eq + del + ins;
         // The value is the share of inserted and deleted words. Example: 2 copies, 1 delete and 1
         // insert give 0.5, score -1; under 0.3 scores 1, over 0.9 scores -20.
-        float percentOfEq = ((float)ins + (float)del) / (float)diffCount;
-        if (percentOfEq > 0.9)
+        float changedShare = ((float)ins + (float)del) / (float)diffCount;
+        if (changedShare > 0.9)
         {
             return -20;
         }
-        if (percentOfEq >= 0.3)
+        if (changedShare >= 0.3)
         {
             return -1;
         }
