@@ -256,8 +256,8 @@ namespace Groupdocs.Comparison
                                       ErrorReason.InvalidParameters);
             }
 
-            var uservice = ObjectFactory.GetInstance<IUserService>();
-            var user = uservice.GetUserByGuid(userId);
+            var userService = ObjectFactory.GetInstance<IUserService>();
+            var user = userService.GetUserByGuid(userId);
             if (user == null)
             {
                 throw new ComparisonException(string.Format("User with guid '{0}' doesn't exist", userId),
@@ -274,8 +274,8 @@ namespace Groupdocs.Comparison
                                       ErrorReason.InvalidParameters);
             }
 
-            var dservice = ObjectFactory.GetInstance<IDocumentService>();
-            var document = dservice.GetDocument(guid);
+            var documentService = ObjectFactory.GetInstance<IDocumentService>();
+            var document = documentService.GetDocument(guid);
             if (document == null)
             {
                 throw new ComparisonException(string.Format("Document with guid '{0}' doesn't exist", guid),
