@@ -41,7 +41,7 @@ internal static class ChunkAligner<T> where T : class
         T item = a.GetItem();
         // Only the items are compared, through the item's own Equals; the change types of the
         // entries are ignored.
-        if (!item.Equals((object)b.GetItem()))
+        if (!item.Equals(b.GetItem()))
         {
             return -1;
         }

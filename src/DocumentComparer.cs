@@ -102,16 +102,15 @@ internal sealed partial class DocumentComparer
                     element.SetKind(ComparedDocument.ChangeKind.Unchanged);
                     listToRemove[i].SetKind(ComparedDocument.ChangeKind.Unchanged);
 
-                    var key = element;
                     // Only the first token per hash is stored. Later pairs with the same hash
                     // raise that token's match count instead.
-                    if (!matches.ContainsKey(key.Hash))
+                    if (!matches.ContainsKey(element.Hash))
                     {
                         matches.Add(element.Hash, element);
                     }
                     else
                     {
-                        var existing = matches[key.Hash];
+                        var existing = matches[element.Hash];
                         existing.SetMatchCount(existing.GetMatchCount() + 1);
                     }
 
@@ -149,12 +148,11 @@ internal sealed partial class DocumentComparer
     {
         foreach (var d in sourceDocument.Tokens.Where(a => a.GetKind() != ComparedDocument.ChangeKind.Inserted))
         {
-            var d1 = d;
             // Tokens with the same text share a Key, so they all resolve to the first element that
             // has that text.
-            var node = sourceDocument.ElementsById[d1.Key];
+            var node = sourceDocument.ElementsById[d.Key];
             if (node == null) continue;
-            if (d1.GetKind() == ComparedDocument.ChangeKind.Deleted)
+            if (d.GetKind() == ComparedDocument.ChangeKind.Deleted)
             {
                 node.SetAttributeValue(StringTable.asf(1286930370), StringTable.asf(1286930381));
                 MarkElement(node, StringTable.asf(1286928443));
@@ -176,8 +174,7 @@ internal sealed partial class DocumentComparer
 
         foreach (var d in targetDocument.Tokens.Where(a => a.GetKind() == ComparedDocument.ChangeKind.Inserted))
         {
-            var d1 = d;
-            var node = targetDocument.ElementsById[d1.Key];
+            var node = targetDocument.ElementsById[d.Key];
             if (node == null) continue;
             node.SetAttributeValue(StringTable.asf(1286930370), StringTable.asf(1286928401));
             MarkElement(node, StringTable.asf(1286928414));

@@ -33,7 +33,7 @@ internal sealed class DocumentDetails : Groupdocs.Comparison.IComparisonDocument
     public DocumentDetails(Groupdocs.Data.Document document)
     {
         // check document is not null
-        if ((object)document != null)
+        if (document != null)
         {
             // A null document leaves the defaults: Supported false, Name and Guid null.
             this.SetName(document.Name);

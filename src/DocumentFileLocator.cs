@@ -29,8 +29,7 @@ internal static class DocumentFileLocator
     {
         try
         {
-            long userId = user.Id;
-            return CreateLocalStorage(userId);
+            return CreateLocalStorage(user.Id);
         }
         catch (Exception ex)
         {

@@ -28,8 +28,7 @@ sealed class DrawingRevisionHandler : RevisionHandler<DrawingML>
     {
         // This runs from ResolveNode before the image is appended, so the label run lands in the
         // container ahead of the image.
-        var changeType = GetChangeType();
-        switch (changeType)
+        switch (GetChangeType())
         {
             case ChangeType.Delete:
                 {

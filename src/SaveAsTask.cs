@@ -73,8 +73,7 @@ internal sealed class SaveAsTask : OperationBase
                 throw new Exception(StringTable.asf(1286915479));
             }
 
-            IDocument notifier = document;
-            notifier.Progress += OnProgress;
+            document.Progress += OnProgress;
             // The output is saved to a buffer first, so the content is truncated only after SaveAs
             // succeeds. The content stream must be writable and seekable, and it ends up
             // positioned at its end.
@@ -88,7 +87,7 @@ internal sealed class SaveAsTask : OperationBase
             }
             finally
             {
-                ((IDisposable) memoryStream).Dispose();
+                memoryStream.Dispose();
             }
         }
         ReportProgress(100M);
