@@ -7,6 +7,6 @@ internal static class DiffColors
     /// Fully opaque (alpha 255) ARGB values.
     /// </summary>
     public static Color DeletedColor = Color.FromArgb(255, 252, 3, 5);
-    public static Color MovedColor = Color.FromArgb(255, 3, 2, 254);
-    public static Color InsertedColor = Color.FromArgb(255, 4, 128, 2);
+    public static Color InsertionColor = Color.FromArgb(255, 3, 2, 254);
+    public static Color StyleChangeColor = Color.FromArgb(255, 4, 128, 2);
 }

@@ -97,9 +97,9 @@ internal sealed class PdfChangeExtractor:OperationBase
         }
 
         _lastColor = lowerCaseColor;
-        return lowerCaseColor.Equals(DiffColors.MovedColor.Name, StringComparison.InvariantCultureIgnoreCase)
+        return lowerCaseColor.Equals(DiffColors.InsertionColor.Name, StringComparison.InvariantCultureIgnoreCase)
             || lowerCaseColor.Equals(DiffColors.DeletedColor.Name, StringComparison.InvariantCultureIgnoreCase)
-            || lowerCaseColor.Equals(DiffColors.InsertedColor.Name, StringComparison.InvariantCultureIgnoreCase);
+            || lowerCaseColor.Equals(DiffColors.StyleChangeColor.Name, StringComparison.InvariantCultureIgnoreCase);
     }
 
     private static ChangeType GetChangeType(TextFragment textFragment)
@@ -112,12 +112,12 @@ internal sealed class PdfChangeExtractor:OperationBase
             return ChangeType.Delete;
         }
 
-        if (lowerCaseColor.Equals(DiffColors.MovedColor.Name, StringComparison.InvariantCultureIgnoreCase))
+        if (lowerCaseColor.Equals(DiffColors.InsertionColor.Name, StringComparison.InvariantCultureIgnoreCase))
         {
             return ChangeType.Insert;
         }
 
-        if (lowerCaseColor.Equals(DiffColors.InsertedColor.Name, StringComparison.InvariantCultureIgnoreCase))
+        if (lowerCaseColor.Equals(DiffColors.StyleChangeColor.Name, StringComparison.InvariantCultureIgnoreCase))
         {
             return ChangeType.StyleChange;
         }

@@ -202,7 +202,7 @@ internal sealed class SpreadsheetMerger
 							val24.AppendChild<Underline>(new Underline());
 							RunProperties val25 = val24;
 							Color val33 = new Color();
-							val33.Rgb = new HexBinaryValue(DiffColors.MovedColor.Name);
+							val33.Rgb = new HexBinaryValue(DiffColors.InsertionColor.Name);
 							val25.AppendChild<Color>(val33);
 							val23.AppendChild<RunProperties>(val24);
 							break;

@@ -410,7 +410,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 // form, so the first show-text in the block with identical text is the one
                 // wrapped.
                 block.GetOperators().Insert(indexSource, new Aspose.Pdf.Operator.GSave());
-                block.GetOperators().Insert(indexSource + 1, new Aspose.Pdf.Operator.SetRGBColor(DiffColors.MovedColor));
+                block.GetOperators().Insert(indexSource + 1, new Aspose.Pdf.Operator.SetRGBColor(DiffColors.InsertionColor));
                 block.GetOperators().Insert(indexSource + 3, new Aspose.Pdf.Operator.GRestore());
 
                 //merge highlights

@@ -767,11 +767,11 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
 
             SetInsertStyleRun(document.Styles.Add(StyleType.Character, StyleNames.InsertedRunName));
-            InsertStyleRun.Font.Color = DiffColors.MovedColor;
+            InsertStyleRun.Font.Color = DiffColors.InsertionColor;
             InsertStyleRun.Font.Underline = Underline.Single;
 
             SetInsertStyleParagraph(document.Styles.Add(StyleType.Paragraph, StyleNames.InsertedParaName));
-            InsertStyleParagraph.Font.Color = DiffColors.MovedColor;
+            InsertStyleParagraph.Font.Color = DiffColors.InsertionColor;
             InsertStyleParagraph.Font.Underline = Underline.Single;
 
             SetDeleteStyleRun(document.Styles.Add(StyleType.Character, StyleNames.DeletedRunName));
@@ -784,12 +784,12 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             DeleteStyleParagraph.Font.StrikeThrough = true;
 
             SetStyleChangedStyleRun(document.Styles.Add(StyleType.Character, StyleNames.StyleChangedRunName));
-            StyleChangedStyleRun.Font.Color = DiffColors.InsertedColor;
+            StyleChangedStyleRun.Font.Color = DiffColors.StyleChangeColor;
             StyleChangedStyleRun.Font.Underline = Underline.Double;
 
 
             SetStyleChangedStyleParagraph(document.Styles.Add(StyleType.Paragraph, StyleNames.StyleChangedParaName));
-            StyleChangedStyleParagraph.Font.Color = DiffColors.InsertedColor;
+            StyleChangedStyleParagraph.Font.Color = DiffColors.StyleChangeColor;
             StyleChangedStyleParagraph.Font.Underline = Underline.Double;
         }
 
