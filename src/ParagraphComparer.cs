@@ -79,7 +79,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // The first run's font is the default for emitted runs. If there are no runs, the
         // paragraph style's font is used instead.
         var r = p.Runs.Cast<Run>().FirstOrDefault();
-        var tempFont = r != null ? r.Font : currentParagraph.ParagraphFormat.Style.Font;
+        var runFont = r != null ? r.Font : currentParagraph.ParagraphFormat.Style.Font;
 
         var localStyleName = r != null ? r.Font.StyleName : string.Empty;
         // The run's character style is copied ahead of time, so copying that font later finds the
@@ -213,9 +213,9 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
 
                 // Without a matched run, the font from the previous piece carries over.
                 if (operationBlockInfo.GetRun() != null)
-                    tempFont = operationBlockInfo.GetRun().Font;
+                    runFont = operationBlockInfo.GetRun().Font;
 
-                _runWriter.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
+                _runWriter.AppendRunWithRevision(operationBlockInfo.GetContent(), runFont, blockType, blockDiffNumber, currentParagraph, templates);
 
                 buffer = operationBlockInfo.GetRemainder();
             } while (!String.IsNullOrEmpty(buffer));
@@ -392,34 +392,34 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// <summary>
     /// Get't a a fresh edition of documents to compare
     /// </summary>
-    /// <param name="lines">1 String</param>
-    /// <param name="secondLines">2 String</param>
+    /// <param name="targetResultItems">1 String</param>
+    /// <param name="differences">2 String</param>
     /// <param name="index"></param>
-    /// <param name="currentFormat">1 or 2 edition for comparing</param>
+    /// <param name="diffNumber">1 or 2 edition for comparing</param>
     /// <returns>Returns the next Token</returns>
-    private static ChangeEntry<String> Detect(Paragraph[] lines, List<ChangeEntry<String>>[] secondLines, int index, out int currentFormat)
+    private static ChangeEntry<String> Detect(Paragraph[] targetResultItems, List<ChangeEntry<String>>[] differences, int index, out int diffNumber)
     {
         // Returns the token at index and whether it comes from list 1 or list 2. That value later
         // selects the Authors/Times entry. List 2 wins over a non-null list 1 token only when its
         // token is not a copy and its type differs.
-        currentFormat = 1;
-        if (lines.Length > 1)
+        diffNumber = 1;
+        if (targetResultItems.Length > 1)
         {
-            currentFormat = secondLines[0][index] != null ? 1 : 2;
+            diffNumber = differences[0][index] != null ? 1 : 2;
         }
         ChangeEntry<String> change;
-        if (secondLines[0][index] != null)
+        if (differences[0][index] != null)
         {
-            change = secondLines[0][index];
-            if (lines.Length > 1 && secondLines[1][index] != null && secondLines[1][index].GetChangeType() != ChangeType.Copy && secondLines[0][index].GetChangeType() != secondLines[1][index].GetChangeType())
+            change = differences[0][index];
+            if (targetResultItems.Length > 1 && differences[1][index] != null && differences[1][index].GetChangeType() != ChangeType.Copy && differences[0][index].GetChangeType() != differences[1][index].GetChangeType())
             {
-                change = secondLines[1][index];
-                currentFormat = 2;
+                change = differences[1][index];
+                diffNumber = 2;
             }
         }
         else
         {
-            change = secondLines[1][index];
+            change = differences[1][index];
         }
 
         return change;
@@ -468,7 +468,7 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
     /// <summary>
     /// diffNumber selects the Authors and Times entries, and is 1 or 2.
     /// </summary>
-    internal Run AppendRunWithRevision(string text, Font tempFont, ChangeType operation, int diffNumber,
+    internal Run AppendRunWithRevision(string text, Font runFont, ChangeType operation, int diffNumber,
                          CompositeNode target, IList<CustomXmlProperty> templates)
     {
         //Создадим новый ран содержащий измененный текст
@@ -481,7 +481,7 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
             case ChangeType.StyleChange:
                 if (null == templates)
                     templates = new List<CustomXmlProperty>();
-                // Records the style name of the new run before tempFont and the revision style
+                // Records the style name of the new run before runFont and the revision style
                 // below are applied.
                 templates.Add(new CustomXmlProperty(ProductSpecificModule.StyleChangeProperty, string.Empty, newRun.Font.StyleName));
                 break;
@@ -494,9 +494,9 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
         target.AppendChild(n);
 
 
-        if (tempFont != null)
+        if (runFont != null)
         {
-            WordFormattingHelpers.CopyFontFormatting(tempFont, newRun.Font);
+            WordFormattingHelpers.CopyFontFormatting(runFont, newRun.Font);
         }
 
 
