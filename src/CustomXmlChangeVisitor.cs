@@ -60,8 +60,8 @@ internal sealed class CustomXmlChangeVisitor : DocumentOperationBase
     private void ProcessVisit(CustomXmlMarkup customXml, Node node)
     {
         // Markups missing either the type or the id property are not changes and are ignored.
-        var t = customXml.Properties[StringTable.asf(1286927056)];
-        if (t == null)
+        var typeProperty = customXml.Properties[StringTable.asf(1286927056)];
+        if (typeProperty == null)
         {
             return;
         }
@@ -94,7 +94,7 @@ internal sealed class CustomXmlChangeVisitor : DocumentOperationBase
             {
                 Id = Convert.ToInt32(id.Value),
                 Text = node.GetText(),
-                Type = (ChangeType) Enum.Parse(typeof (ChangeType), t.Value.ToLower(), true),
+                Type = (ChangeType) Enum.Parse(typeof (ChangeType), typeProperty.Value.ToLower(), true),
                 StyleChanges =
                     customXml.Properties.Cast<CustomXmlProperty>()
                         .Where(a => a.Uri == StringTable.asf(1286927202) && a.Name.StartsWith(StringTable.asf(1286927191)))

@@ -167,7 +167,7 @@ internal sealed partial class DocumentComparer
         // the source document.
         resultXml = XDocument.Load(new StringReader(sourceDocument.SourceXml.ToString()));
         var nodes = resultXml.Descendants();
-        var senderNode =
+        var insertionParent =
             nodes.FirstOrDefault(
                 a =>
                 a.Name.LocalName.Equals(StringTable.asf(1286928763))) ?? resultXml.Root;
@@ -178,14 +178,14 @@ internal sealed partial class DocumentComparer
             if (node == null) continue;
             node.SetAttributeValue(StringTable.asf(1286930370), StringTable.asf(1286928401));
             MarkElement(node, StringTable.asf(1286928414));
-            if (senderNode == null)
+            if (insertionParent == null)
             {
                 throw new Exception(StringTable.asf(1286928394));
             }
 
             // The node still belongs to the target tree, so LINQ to XML adds a copy and the target
             // tree stays as it was.
-            senderNode.Add(node);
+            insertionParent.Add(node);
         }
     }
 

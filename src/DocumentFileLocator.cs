@@ -251,17 +251,17 @@ internal static class DocumentFileLocator
         string folderPath =
             instance.MapFilePath(instance.CreateFolder(folderKey));
 
-        string path2 = Path.Combine(folderPath, document.Name);
+        string copyPath = Path.Combine(folderPath, document.Name);
         // Rejects names that escape the folder, such as ones containing ".." or rooted names,
         // which Path.Combine returns as they are.
-        if (!IsInsideFolder(folderPath, path2))
+        if (!IsInsideFolder(folderPath, copyPath))
         {
             throw new ArgumentException("Document name does not resolve to a file inside the temporary folder.");
         }
 
         // Returns null if locating or copying the stored file fails.
         string storedPath = GetStoredFilePath(document);
-        return CopyFileSafely(storedPath, path2);
+        return CopyFileSafely(storedPath, copyPath);
     }
 
     private static bool IsInsideFolder(string folderPath, string path)

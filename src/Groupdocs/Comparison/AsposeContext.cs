@@ -77,10 +77,10 @@ namespace Groupdocs.Comparison
             var targetDoc = DocumentFileLocator.FindDocument(targetGuid);
             var sourceAbsFilePath = DocumentFileLocator.GetStoredFilePath(sourceDoc);
             var targetAbsFilePath = DocumentFileLocator.GetStoredFilePath(targetDoc);
-            ComparingDocument sourceCD = new ComparingDocument(sourceGuid, sourceAbsFilePath);
-            ComparingDocument targetCD = new ComparingDocument(targetGuid, targetAbsFilePath);
+            ComparingDocument source = new ComparingDocument(sourceGuid, sourceAbsFilePath);
+            ComparingDocument target = new ComparingDocument(targetGuid, targetAbsFilePath);
             //Initialize context
-            Initialize(storageRootPath, contextName, sourceCD, targetCD);
+            Initialize(storageRootPath, contextName, source, target);
             
         }
 
