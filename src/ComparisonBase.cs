@@ -215,7 +215,7 @@ abstract partial class ComparisonBase : IComparison, IProgressNotifier
         this.GetContext().ResultPrepared.CopyTo(stream);
     }
 
-    protected virtual void ExecuteOperations(IOperation[] operations, int value)
+    protected virtual void ExecuteOperations(IOperation[] operations, int weight)
     {
         if (operations == null)
         {
@@ -249,7 +249,7 @@ abstract partial class ComparisonBase : IComparison, IProgressNotifier
             {
                 // Example: two operations, base 20, weight 70, second operation reporting 50 gives
                 // 20 + 0.7 × ((1 × 100 + 50) / 2) = 72.5.
-                this.ReportProgress(this.progress + value / 100M * (((i - 1) * 100M + progress) / length));
+                this.ReportProgress(this.progress + weight / 100M * (((i - 1) * 100M + progress) / length));
             };
 
             OperationExtensions.RunOperation<IOperation>(operation);
