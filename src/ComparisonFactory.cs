@@ -305,22 +305,22 @@ internal static class ComparisonFactory
         }
 
         // check same extension
-        DocumentType sourceDocumentExtension = FileTypeResolver.ResolveDocumentType(comparisonContext.SourceDocumentName);
-        DocumentType targetDocumentExtension = FileTypeResolver.ResolveDocumentType(comparisonContext.TargetDocumentName);
+        DocumentType sourceDocumentType = FileTypeResolver.ResolveDocumentType(comparisonContext.SourceDocumentName);
+        DocumentType targetDocumentType = FileTypeResolver.ResolveDocumentType(comparisonContext.TargetDocumentName);
 
         // check bad extensions
-        bool documentsInvalid = (sourceDocumentExtension == DocumentType.Invalid || targetDocumentExtension == DocumentType.Invalid);
+        bool documentsInvalid = (sourceDocumentType == DocumentType.Invalid || targetDocumentType == DocumentType.Invalid);
         // Types come from the document names only, so both must resolve to the same valid type; a
         // Word source with a PDF target gives Undefined.
-        bool documentsNotSame = !(sourceDocumentExtension == targetDocumentExtension);
+        bool documentsNotSame = !(sourceDocumentType == targetDocumentType);
         if (documentsInvalid || documentsNotSame)
         {
-            Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentExtension, targetDocumentExtension);
+            Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentType, targetDocumentType);
             return ComparisonType.Undefined;
         }
 
         // detect type by extension
-        switch (sourceDocumentExtension)
+        switch (sourceDocumentType)
         {
             case DocumentType.Word:
                 return ComparisonType.WordsWords;
@@ -334,7 +334,7 @@ internal static class ComparisonFactory
                 return ComparisonType.HtmlHtml;
             // Image and any other resolved type fall here and give Undefined.
             default:
-                Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentExtension, targetDocumentExtension);
+                Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentType, targetDocumentType);
                 return ComparisonType.Undefined;
         }
     }
