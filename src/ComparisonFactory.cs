@@ -29,7 +29,7 @@ internal static class ComparisonFactory
         Logger.Info("Compare 2 pages");
 
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         // Undefined is not rejected here; it reaches Compare, where every branch throws
         // NotSupported for it.
         Logger.Debug("Compare - call {0}", comparisonType);
@@ -42,16 +42,16 @@ internal static class ComparisonFactory
     /// Performs specified comparison by document guid.
     /// </summary>
     /// <param name="userId">The user unique identifier.</param>
-    /// <param name="ressultFileName">
-    /// The ressult file name.
+    /// <param name="resultFileName">
+    /// The result file name.
     /// </param>
     /// <returns>
     /// Compare result.
     /// </returns>
-    public static IComparison CreateComparisonFromStorage(long userId, string ressultFileName)
+    public static IComparison CreateComparisonFromStorage(long userId, string resultFileName)
     {
         // log all
-        Logger.Info("Compare document by unique identifier - guid:{0}", ressultFileName);
+        Logger.Info("Compare document by unique identifier - guid:{0}", resultFileName);
 
         // document storage
         var fileStorage = TempFileStorage.Instance;
@@ -60,15 +60,15 @@ internal static class ComparisonFactory
         string guid = string.Format("#result{0}", DateTime.Now.Ticks);
 
         // load result
-        var comparisonHandler = new ComparisonResultSaver();
+        var resultSaver = new ComparisonResultSaver();
         // The saved result supplies the source and target document ids, the output document and
         // the similarity percentage used to rebuild the context.
-        IComparisonResult resultPair = comparisonHandler.Load(ressultFileName);
+        IComparisonResult resultPair = resultSaver.Load(resultFileName);
         var sourceDocGuid = resultPair.SourceDocumentId;
         var targetDocGuid = resultPair.TargetDocumentId;
 
         // create context
-        Context comparisonContext = ComparisonContextFactory.Create((LocalFileStorage)fileStorage, guid, userId, sourceDocGuid, targetDocGuid);
+        Context comparisonContext = ComparisonContextFactory.Create(fileStorage, guid, userId, sourceDocGuid, targetDocGuid);
 
         // selected output name
         comparisonContext.OutputFile = DocumentFileLocator.GetStoredFilePath(resultPair.OutputDocument);
@@ -92,7 +92,7 @@ internal static class ComparisonFactory
         }
             
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         Logger.Debug("Compare - call {0}", comparisonType);
 
         // run abstract method
@@ -127,7 +127,7 @@ internal static class ComparisonFactory
             fs.Dispose();
         }
         // get type of comparison
-        ComparisonType comparisonType = GetUidType(comparisonContext);
+        ComparisonType comparisonType = GetComparisonType(comparisonContext);
         Logger.Debug("Compare - call {0}", comparisonType);
 
         return Compare(comparisonContext, comparisonType);
@@ -295,7 +295,7 @@ internal static class ComparisonFactory
     /// <returns>
     /// Finded comparison type.
     /// </returns>
-    private static ComparisonType GetUidType(Context comparisonContext)
+    private static ComparisonType GetComparisonType(Context comparisonContext)
     {
         // check null
         if (comparisonContext == null)
@@ -305,22 +305,22 @@ internal static class ComparisonFactory
         }
 
         // check same extension
-        DocumentType sourceDocumentExtension = FileTypeResolver.ResolveDocumentType(comparisonContext.SourceDocumentName);
-        DocumentType targetDocumentExtension = FileTypeResolver.ResolveDocumentType(comparisonContext.TargetDocumentName);
+        DocumentType sourceDocumentType = FileTypeResolver.ResolveDocumentType(comparisonContext.SourceDocumentName);
+        DocumentType targetDocumentType = FileTypeResolver.ResolveDocumentType(comparisonContext.TargetDocumentName);
 
         // check bad extensions
-        bool documentsInvalid = (sourceDocumentExtension == DocumentType.Invalid || targetDocumentExtension == DocumentType.Invalid);
+        bool documentsInvalid = (sourceDocumentType == DocumentType.Invalid || targetDocumentType == DocumentType.Invalid);
         // Types come from the document names only, so both must resolve to the same valid type; a
         // Word source with a PDF target gives Undefined.
-        bool documentsNotSame = !(sourceDocumentExtension == targetDocumentExtension);
+        bool documentsNotSame = !(sourceDocumentType == targetDocumentType);
         if (documentsInvalid || documentsNotSame)
         {
-            Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentExtension, targetDocumentExtension);
+            Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentType, targetDocumentType);
             return ComparisonType.Undefined;
         }
 
         // detect type by extension
-        switch (sourceDocumentExtension)
+        switch (sourceDocumentType)
         {
             case DocumentType.Word:
                 return ComparisonType.WordsWords;
@@ -334,7 +334,7 @@ internal static class ComparisonFactory
                 return ComparisonType.HtmlHtml;
             // Image and any other resolved type fall here and give Undefined.
             default:
-                Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentExtension, targetDocumentExtension);
+                Logger.Warn("Cannot to create comparison from different types {0} and {1}", sourceDocumentType, targetDocumentType);
                 return ComparisonType.Undefined;
         }
     }

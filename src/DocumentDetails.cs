@@ -33,7 +33,7 @@ internal sealed class DocumentDetails : Groupdocs.Comparison.IComparisonDocument
     public DocumentDetails(Groupdocs.Data.Document document)
     {
         // check document is not null
-        if ((object)document != null)
+        if (document != null)
         {
             // A null document leaves the defaults: Supported false, Name and Guid null.
             this.SetName(document.Name);
@@ -98,7 +98,7 @@ internal sealed class DocumentDetails : Groupdocs.Comparison.IComparisonDocument
         // comparison by file type
         switch (FileTypeResolver.ResolveDocumentType(documentName))
         {
-            // These are the types GetUidType maps to a comparison; an Image resolves to a type but
+            // These are the types GetComparisonType maps to a comparison; an Image resolves to a type but
             // is not supported.
             case Groupdocs.Common.DocumentType.Cell:
             case Groupdocs.Common.DocumentType.Word:

@@ -192,7 +192,7 @@ internal sealed class SpreadsheetMerger
 							RunProperties runProperties = new RunProperties();
 							runProperties.AppendChild<Underline>(new Underline());
 							Color color = new Color();
-							color.Rgb = new HexBinaryValue(DiffColors.MovedColor.Name);
+							color.Rgb = new HexBinaryValue(DiffColors.InsertionColor.Name);
 							runProperties.AppendChild<Color>(color);
 							run.AppendChild<RunProperties>(runProperties);
 							break;

@@ -20,13 +20,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// Holds hash codes of run texts that BuildTheOperation has already matched. A later run with
     /// the same text is then skipped. The list lives as long as this instance.
     /// </summary>
-    private readonly List<int> _allreadyScannedRuns = new List<int>();
-    private readonly RunChangeWriter _xRun;
+    private readonly List<int> _alreadyScannedRuns = new List<int>();
+    private readonly RunChangeWriter _runWriter;
 
     public ParagraphComparer(ComparisonContext context)
         : base(context)
     {
-        _xRun = new RunChangeWriter(context);
+        _runWriter = new RunChangeWriter(context);
     }
 
     internal List ResolveParagraphList(Paragraph sourceItem)
@@ -38,13 +38,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     }
 
     /// <summary>
-    /// currentlyBuildedNode must be a Paragraph. secondSource is the old version, and
+    /// currentlyBuiltNode must be a Paragraph. secondSource is the old version, and
     /// targetResultItems[0] the new one. An optional targetResultItems[1] adds a second diff. The
     /// ref node is replaced only when the whole paragraph forms one non-copy block.
     /// </summary>
-    public void CompareParagraph(Paragraph sourceItem, Paragraph secondSource, Paragraph[] targetResultItems, ref Node currentlyBuildedNode)
+    public void CompareParagraph(Paragraph sourceItem, Paragraph secondSource, Paragraph[] targetResultItems, ref Node currentlyBuiltNode)
     {
-        var currentParagraph = (Paragraph)currentlyBuildedNode;
+        var currentParagraph = (Paragraph)currentlyBuiltNode;
 
         var p = sourceItem;
         if (!string.IsNullOrEmpty(p.ParagraphFormat.StyleName))
@@ -52,9 +52,9 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             var styleName = p.ParagraphFormat.StyleName; // Source paragraph style name
             // Reuses a style with the same name in the result document, and copies it from the
             // source only when it is absent, so StyleName below resolves.
-            var cs = GetContext().Document.Styles.Cast<Style>().FirstOrDefault(s => s.Name == styleName) ??
+            var resultStyle = GetContext().Document.Styles.Cast<Style>().FirstOrDefault(s => s.Name == styleName) ??
                      GetContext().Document.Styles.AddCopy(p.Document.Styles[p.ParagraphFormat.StyleName]);
-            currentParagraph.ParagraphFormat.StyleName = cs.Name;
+            currentParagraph.ParagraphFormat.StyleName = resultStyle.Name;
         }
 
         WordFormattingHelpers.CopyFontFormatting(p.ParagraphFormat.Style.Font, currentParagraph.ParagraphFormat.Style.Font);
@@ -79,7 +79,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // The first run's font is the default for emitted runs. If there are no runs, the
         // paragraph style's font is used instead.
         var r = p.Runs.Cast<Run>().FirstOrDefault();
-        var tempFont = r != null ? r.Font : currentParagraph.ParagraphFormat.Style.Font;
+        var runFont = r != null ? r.Font : currentParagraph.ParagraphFormat.Style.Font;
 
         var localStyleName = r != null ? r.Font.StyleName : string.Empty;
         // The run's character style is copied ahead of time, so copying that font later finds the
@@ -94,22 +94,22 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // source text
         string sourceText = NodeComparer.RemoveIgnoredText(oldRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
 
-        var tx = targetResultItems[0] != null ? targetResultItems[0].Runs.Cast<Run>().ToList() : new List<Run>();
-        string resultText = NodeComparer.RemoveIgnoredText(tx.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
+        var newRuns = targetResultItems[0] != null ? targetResultItems[0].Runs.Cast<Run>().ToList() : new List<Run>();
+        string resultText = NodeComparer.RemoveIgnoredText(newRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
 
         // Both slots of the aligned pair are read with the same index later, in runsList[0][i] and
         // runsList[1][i].
-        List<Run>[] runsList = NodeComparer.AlignNodes<Run>(oldRuns, tx);
+        List<Run>[] runsList = NodeComparer.AlignNodes<Run>(oldRuns, newRuns);
 
         string resultInsertText = string.Empty;
-        var tempArr = new List<Run>();
+        var secondTargetRuns = new List<Run>();
         if (targetResultItems.Length > 1 && targetResultItems[1] != null && targetResultItems[1].Runs.Count > 0)
         {
-            tempArr = targetResultItems[1].Runs.Cast<Run>().ToList();
-            resultInsertText = NodeComparer.RemoveIgnoredText(tempArr.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
+            secondTargetRuns = targetResultItems[1].Runs.Cast<Run>().ToList();
+            resultInsertText = NodeComparer.RemoveIgnoredText(secondTargetRuns.Select(o => o.Text).Aggregate(string.Empty, (a, b) => a + b));
         }
-        // With no second target, tempArr stays empty and the second-target runs add no candidates.
-        List<Run>[] remnantRuns = NodeComparer.AlignNodes<Run>(oldRuns, tempArr);
+        // With no second target, secondTargetRuns stays empty and the second-target runs add no candidates.
+        List<Run>[] remnantRuns = NodeComparer.AlignNodes<Run>(oldRuns, secondTargetRuns);
 
         var deleteTextEl =
             TextTokenizer.ComputeDiff(sourceText, resultText, TextTokenizer.DiffAlgorithm.FruitLooper)
@@ -132,7 +132,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
 
         // The loop length comes from differences[0]. Detect reads differences[1] at the same
         // index.
-        var x = differences[0].Count;
+        var tokenCount = differences[0].Count;
 
         var buffer = string.Empty;
         ChangeType operationFirst = ChangeType.None;
@@ -142,7 +142,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // Consecutive tokens of the same type are joined into one block. A token of another type
         // flushes the block, and i-- replays that token as the start of the next block. Example:
         // Copy "a", Copy "b", Insert "c" writes "ab", then "c".
-        for (var i = 0; i < x; i++)
+        for (var i = 0; i < tokenCount; i++)
         {
             var operation = Detect(targetResultItems, differences, i, out diffNumber);
             var operationType = operation.GetChangeType();
@@ -165,12 +165,12 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 // ends it.
                 blockDiffNumber = diffNumber;
                 // The last token never waits, so the final block is always flushed.
-                if (i < x - 1) continue;
+                if (i < tokenCount - 1) continue;
             }
             // Counts flushed blocks. A count of 1 is checked after the loop.
             sectionPairCount++;
             // BuildTheOperation may cut the buffer down to the part that matches one run and
-            // return the rest through GetAuthor. This loop writes one run per piece until nothing
+            // return the rest through GetRemainder. This loop writes one run per piece until nothing
             // is left. Example: "Hello world" against run "Hello " writes "Hello ", then handles
             // "world".
             do
@@ -213,16 +213,16 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
 
                 // Without a matched run, the font from the previous piece carries over.
                 if (operationBlockInfo.GetRun() != null)
-                    tempFont = operationBlockInfo.GetRun().Font;
+                    runFont = operationBlockInfo.GetRun().Font;
 
-                _xRun.AppendRunWithRevision(operationBlockInfo.GetContent(), tempFont, blockType, blockDiffNumber, currentParagraph, templates);
+                _runWriter.AppendRunWithRevision(operationBlockInfo.GetContent(), runFont, blockType, blockDiffNumber, currentParagraph, templates);
 
-                buffer = operationBlockInfo.GetAuthor();
+                buffer = operationBlockInfo.GetRemainder();
             } while (!String.IsNullOrEmpty(buffer));
 
             // On the last token, a type that equals the flushed block was already part of it, so
             // the loop ends. Otherwise the token is replayed as its own block.
-            if (i == (x - 1))
+            if (i == (tokenCount - 1))
             {
                 var type2 = operation.GetChangeType();
                 if (diffNumber == 2)
@@ -244,7 +244,7 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
         // wrapped in revision markup. diffNumber comes from the last token.
         if (sectionPairCount == 1 && operationFirst != ChangeType.Copy)
         {
-            currentlyBuildedNode = CreateRevisionMarkup(currentParagraph, operationFirst,
+            currentlyBuiltNode = CreateRevisionMarkup(currentParagraph, operationFirst,
                 GetContext().Authors[diffNumber],
                 GetContext().Times[diffNumber], null);
         }
@@ -256,13 +256,13 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     private bool IsTransformationBlocker(string text)
     {
         int hashCode = text.GetHashCode();
-        return this._allreadyScannedRuns.Contains(hashCode);
+        return this._alreadyScannedRuns.Contains(hashCode);
     }
 
     private void AddHashInBlocker(string text)
     {
         int hashCode = text.GetHashCode();
-        this._allreadyScannedRuns.Add(hashCode);
+        this._alreadyScannedRuns.Add(hashCode);
     }
 
     #region differences handlers
@@ -272,30 +272,30 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// </summary>
     /// <param name="text">Transformation text</param>
     /// <param name="sourceRuns"></param>
-    /// <param name="rx1"></param>
+    /// <param name="remnantRuns"></param>
     /// <param name="originalRun"></param>
     /// <returns>Information about transformation</returns>
-    private RevisionRecord BuildTheOperation(string text, List<Run>[] sourceRuns, List<Run>[] rx1, Run originalRun)
+    private RevisionRecord BuildTheOperation(string text, List<Run>[] sourceRuns, List<Run>[] remnantRuns, Run originalRun)
     {
         // Scans the aligned slots in order: the old run, then the new run, then the second-target
         // run. Exact equality takes the whole text. A run text at the start of the text shortens
         // the content to that run. A run text found later leaves only the prefix. The rest goes
-        // back through SetAuthor. With no match, the result is inactive with index -1.
+        // back through SetRemainder. With no match, the result is inactive with index -1.
         var opInfo = new RevisionRecord();
         opInfo.SetIsActive(false);
         opInfo.SetRun(originalRun);
         opInfo.SetContent(text);
-        opInfo.SetAuthor(string.Empty);
+        opInfo.SetRemainder(string.Empty);
         opInfo.SetIndex(-1);
 
 
-        bool sourceIndexIsSaved;
-        Run matchBox = null;
+        bool isExactMatch;
+        Run matchedRun = null;
         for (var i = 0; i < sourceRuns[0].Count; i++)
         {
             var currentRunText = string.Empty;
-            sourceIndexIsSaved = false;
-            var indexLetterSubjectEntry = -1;
+            isExactMatch = false;
+            var matchIndex = -1;
             ////subject
             if (sourceRuns[0][i] != null)
             {
@@ -306,50 +306,50 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 // An empty run text gives IndexOf 0. The content then becomes empty and the
                 // remainder is the whole text. That empty text is then blocked, so the next pass
                 // moves on.
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
+                if (matchIndex == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
                 {
-                    matchBox = sourceRuns[0][i];
+                    matchedRun = sourceRuns[0][i];
                 }
             }
 
             // The next candidate in the same slot is tried only when the previous one neither
             // equals the text nor occurs in it. Hitting a blocked text skips the whole slot.
-            if (sourceRuns[1][i] != null && !sourceIndexIsSaved && indexLetterSubjectEntry == -1)
+            if (sourceRuns[1][i] != null && !isExactMatch && matchIndex == -1)
             {
                 currentRunText = sourceRuns[1][i].Text;
                 if (IsTransformationBlocker(currentRunText)) continue;
 
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 ||
+                if (matchIndex == 0 ||
                     currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
                 {
-                    matchBox = sourceRuns[1][i];
+                    matchedRun = sourceRuns[1][i];
                 }
             }
 
             //destination
-            if ((rx1[1].Count > i) && (null != rx1[1][i]) && (!sourceIndexIsSaved) && indexLetterSubjectEntry == -1)
+            if ((remnantRuns[1].Count > i) && (null != remnantRuns[1][i]) && (!isExactMatch) && matchIndex == -1)
             {
-                currentRunText = rx1[1][i].Text;
+                currentRunText = remnantRuns[1][i].Text;
                 if (IsTransformationBlocker(currentRunText)) continue;
 
-                sourceIndexIsSaved = currentRunText == opInfo.GetContent();
-                indexLetterSubjectEntry = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
+                isExactMatch = currentRunText == opInfo.GetContent();
+                matchIndex = opInfo.GetContent().IndexOf(currentRunText, StringComparison.InvariantCulture);
 
-                if (indexLetterSubjectEntry == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
-                    matchBox = rx1[1][i];
+                if (matchIndex == 0 || currentRunText.IndexOf(opInfo.GetContent(), StringComparison.InvariantCulture) >= 0)
+                    matchedRun = remnantRuns[1][i];
             }
 
             // This is overwritten on every pass, so originalRun survives only when sourceRuns[0]
             // is empty.
-            opInfo.SetRun(matchBox);
+            opInfo.SetRun(matchedRun);
 
-            if (sourceIndexIsSaved)
+            if (isExactMatch)
             {
                 opInfo.SetIndex(i);
                 opInfo.SetIsActive(true);
@@ -357,10 +357,10 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
                 break;
             }
 
-            if (indexLetterSubjectEntry == 0)
+            if (matchIndex == 0)
             {
                 if (text.Length > currentRunText.Length)
-                    opInfo.SetAuthor(opInfo.GetContent().Substring(currentRunText.Length));
+                    opInfo.SetRemainder(opInfo.GetContent().Substring(currentRunText.Length));
 
                 opInfo.SetIndex(i);
                 AddHashInBlocker(currentRunText);
@@ -372,11 +372,11 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
             // Example: for text "abcdef" and run text "cd", the content becomes "ab" and the
             // remainder "cdef". The run stays unblocked, so the next call can match it at the
             // start.
-            if (indexLetterSubjectEntry > 0)
+            if (matchIndex > 0)
             {
                 opInfo.SetIndex(i);
-                opInfo.SetAuthor(opInfo.GetContent().Substring(indexLetterSubjectEntry));
-                opInfo.SetContent(opInfo.GetContent().Substring(0, indexLetterSubjectEntry));
+                opInfo.SetRemainder(opInfo.GetContent().Substring(matchIndex));
+                opInfo.SetContent(opInfo.GetContent().Substring(0, matchIndex));
                 opInfo.SetIsActive(true);
                 break;
             }
@@ -392,34 +392,34 @@ internal sealed class ParagraphComparer : RevisionHandler<Paragraph>
     /// <summary>
     /// Get't a a fresh edition of documents to compare
     /// </summary>
-    /// <param name="lines">1 String</param>
-    /// <param name="secondLines">2 String</param>
+    /// <param name="targetResultItems">1 String</param>
+    /// <param name="differences">2 String</param>
     /// <param name="index"></param>
-    /// <param name="currentFormat">1 or 2 edition for comparing</param>
+    /// <param name="diffNumber">1 or 2 edition for comparing</param>
     /// <returns>Returns the next Token</returns>
-    private static ChangeEntry<String> Detect(Paragraph[] lines, List<ChangeEntry<String>>[] secondLines, int index, out int currentFormat)
+    private static ChangeEntry<String> Detect(Paragraph[] targetResultItems, List<ChangeEntry<String>>[] differences, int index, out int diffNumber)
     {
         // Returns the token at index and whether it comes from list 1 or list 2. That value later
         // selects the Authors/Times entry. List 2 wins over a non-null list 1 token only when its
         // token is not a copy and its type differs.
-        currentFormat = 1;
-        if (lines.Length > 1)
+        diffNumber = 1;
+        if (targetResultItems.Length > 1)
         {
-            currentFormat = secondLines[0][index] != null ? 1 : 2;
+            diffNumber = differences[0][index] != null ? 1 : 2;
         }
         ChangeEntry<String> change;
-        if (secondLines[0][index] != null)
+        if (differences[0][index] != null)
         {
-            change = secondLines[0][index];
-            if (lines.Length > 1 && secondLines[1][index] != null && secondLines[1][index].GetChangeType() != ChangeType.Copy && secondLines[0][index].GetChangeType() != secondLines[1][index].GetChangeType())
+            change = differences[0][index];
+            if (targetResultItems.Length > 1 && differences[1][index] != null && differences[1][index].GetChangeType() != ChangeType.Copy && differences[0][index].GetChangeType() != differences[1][index].GetChangeType())
             {
-                change = secondLines[1][index];
-                currentFormat = 2;
+                change = differences[1][index];
+                diffNumber = 2;
             }
         }
         else
         {
-            change = secondLines[1][index];
+            change = differences[1][index];
         }
 
         return change;
@@ -466,9 +466,9 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
     }
 
     /// <summary>
-    /// nResult selects the Authors and Times entries, and is 1 or 2.
+    /// diffNumber selects the Authors and Times entries, and is 1 or 2.
     /// </summary>
-    internal Run AppendRunWithRevision(string text, Font tempFont, ChangeType operation, int nResult,
+    internal Run AppendRunWithRevision(string text, Font runFont, ChangeType operation, int diffNumber,
                          CompositeNode target, IList<CustomXmlProperty> templates)
     {
         //Создадим новый ран содержащий измененный текст
@@ -481,22 +481,22 @@ internal sealed class RunChangeWriter : RevisionHandler<Run>
             case ChangeType.StyleChange:
                 if (null == templates)
                     templates = new List<CustomXmlProperty>();
-                // Records the style name of the new run before tempFont and the revision style
+                // Records the style name of the new run before runFont and the revision style
                 // below are applied.
                 templates.Add(new CustomXmlProperty(ProductSpecificModule.StyleChangeProperty, string.Empty, newRun.Font.StyleName));
                 break;
         }
 
 
-        Node n = CreateRevisionMarkup(newRun, operation, GetContext().Authors[nResult], GetContext().Times[nResult], templates);
+        Node n = CreateRevisionMarkup(newRun, operation, GetContext().Authors[diffNumber], GetContext().Times[diffNumber], templates);
 
         // Must come before the bookmarks, because they are inserted through n.ParentNode.
         target.AppendChild(n);
 
 
-        if (tempFont != null)
+        if (runFont != null)
         {
-            WordFormattingHelpers.CopyFontFormatting(tempFont, newRun.Font);
+            WordFormattingHelpers.CopyFontFormatting(runFont, newRun.Font);
         }
 
 
