@@ -160,8 +160,7 @@ internal static class DocumentFileLocator
             IDocumentUserService instance =
                 ObjectFactory.GetInstance<IDocumentUserService>();
 
-            var documentOwner = instance.GetDocumentOwner(documentId);
-            return documentOwner;
+            return instance.GetDocumentOwner(documentId);
         }
         catch (Exception ex)
         {

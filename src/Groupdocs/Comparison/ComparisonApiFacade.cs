@@ -30,8 +30,7 @@ namespace Groupdocs.Comparison
             var document = GetDocumentAndCheckIfExists(guid);
 
             // Create document details instance
-            var result = new DocumentDetails(document);
-            return result;
+            return new DocumentDetails(document);
         }
 
         public static decimal ScheduleComparison(string userGuid, string sourceFileGuid, string targetFileGuid,
@@ -142,14 +141,12 @@ namespace Groupdocs.Comparison
         public static ChangeInfo[] GetChanges(string resultFileGuid)
         {
             var comparison = Restore(resultFileGuid);
-            var changes = GetChanges(comparison);
-            return changes;
+            return GetChanges(comparison);
         }
 
         public static ChangeInfo[] GetChanges(IComparison comparison)
         {
-            var changes = comparison.GetChanges();
-            return changes;
+            return comparison.GetChanges();
         }
 
         public static void UpdateChanges(IComparison comparison, ChangeInfo[] changes)
