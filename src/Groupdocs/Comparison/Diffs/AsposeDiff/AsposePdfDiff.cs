@@ -120,13 +120,13 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         /// <param name="targetStream"></param>
         public void CompareDocuments(Stream sourceStream, Stream targetStream)
         {
-            Aspose.Pdf.Document dSource = new Aspose.Pdf.Document(sourceStream);
-            Aspose.Pdf.Document dTarget = new Aspose.Pdf.Document(targetStream);
+            Aspose.Pdf.Document sourceDocument = new Aspose.Pdf.Document(sourceStream);
+            Aspose.Pdf.Document targetDocument = new Aspose.Pdf.Document(targetStream);
             int inserted = 0;
             int deleted = 0;
 
             // targetStream must be seekable. It is parsed twice so that the output document is a
-            // separate object from dTarget, whose form contents are cleared below. Both streams
+            // separate object from targetDocument, whose form contents are cleared below. Both streams
             // are first read from their current position.
             targetStream.Position = 0;
             this.SetDocument(new Aspose.Pdf.Document(targetStream));
@@ -137,13 +137,13 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 PageState pageState = new PageState();
                 pageState.OutputPage = Document.Pages[i];
                 // A target page with no matching source page keeps its content and gets no notes.
-                if (i <= dSource.Pages.Count)
+                if (i <= sourceDocument.Pages.Count)
                 {
                     // The output page is emptied here and refilled further down from the target
                     // blocks, which by then carry the inserted color operators.
                     pageState.OutputPage.Contents.Clear();
-                    Aspose.Pdf.Page pageSource = dSource.Pages[i];
-                    Aspose.Pdf.Page pageTarget = dTarget.Pages[i];
+                    Aspose.Pdf.Page pageSource = sourceDocument.Pages[i];
+                    Aspose.Pdf.Page pageTarget = targetDocument.Pages[i];
                     List<Aspose.Pdf.Operator> operatorsSource = pageSource.Contents.Cast<Aspose.Pdf.Operator>().ToList();
                     List<Aspose.Pdf.Operator> operatorsTarget = pageTarget.Contents.Cast<Aspose.Pdf.Operator>().ToList();
                     List<ContentBlock> sourceBlocks = this.ExtractContents(operatorsSource);
@@ -237,45 +237,45 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             this.ApplyTotalNumbers(deleted, inserted);
         }
 
-        private List<ElementSettings> GetIntersectedOperators(List<ElementSettings> SourceDeleted, List<ElementSettings> TargetInserted)
+        private List<ElementSettings> GetIntersectedOperators(List<ElementSettings> sourceDeleted, List<ElementSettings> targetInserted)
         {
-            // Both lists are read at the same index, so SourceDeleted must hold at least as many
-            // entries as TargetInserted. A null on one side marks a deletion or an insertion. Two
+            // Both lists are read at the same index, so sourceDeleted must hold at least as many
+            // entries as targetInserted. A null on one side marks a deletion or an insertion. Two
             // non-null entries are an intersection. Two nulls are counted as matched and add
             // nothing.
-            int countOperators = TargetInserted.Count;
+            int countOperators = targetInserted.Count;
             var intersectedOperators = new List<ElementSettings>();
             for (int i = 0; i < countOperators; i++)
             {
-                var SourceDeletedOperator = SourceDeleted[i];
-                var TargetInsertedOperator = TargetInserted[i];
+                var sourceDeletedOperator = sourceDeleted[i];
+                var targetInsertedOperator = targetInserted[i];
                 this.Stat.TotalCompositeNodes++;
-                if (SourceDeletedOperator != null && TargetInsertedOperator == null || SourceDeletedOperator == null && TargetInsertedOperator != null)
+                if (sourceDeletedOperator != null && targetInsertedOperator == null || sourceDeletedOperator == null && targetInsertedOperator != null)
                     this.Stat.NotMatchedCompositeNodes++;
                 else
                     this.Stat.MatchedCompositeNodes++;
                 // Deletions are dropped when the label starts with Constants.NoTextName or is
                 // whitespace. Insertions are dropped only for the prefix. An id already in the
                 // result is never added again, so the first kind seen for an id wins.
-                if (SourceDeletedOperator != null && TargetInsertedOperator == null)
+                if (sourceDeletedOperator != null && targetInsertedOperator == null)
                 {
                     //deletion
-                    if (!SourceDeletedOperator.GetLabel().StartsWith(Constants.NoTextName) && !string.IsNullOrWhiteSpace(SourceDeletedOperator.GetLabel()))
-                        if (!intersectedOperators.Any(c => c.GetId() == SourceDeletedOperator.GetId()))
-                            intersectedOperators.Add(CopyElement(SourceDeletedOperator, Constants.OperationDeleted));
+                    if (!sourceDeletedOperator.GetLabel().StartsWith(Constants.NoTextName) && !string.IsNullOrWhiteSpace(sourceDeletedOperator.GetLabel()))
+                        if (!intersectedOperators.Any(c => c.GetId() == sourceDeletedOperator.GetId()))
+                            intersectedOperators.Add(CopyElement(sourceDeletedOperator, Constants.OperationDeleted));
                 }
-                else if (SourceDeletedOperator == null && TargetInsertedOperator != null)
+                else if (sourceDeletedOperator == null && targetInsertedOperator != null)
                 {
                     //inserted
-                    if (!TargetInsertedOperator.GetLabel().StartsWith(Constants.NoTextName))
-                        if (!intersectedOperators.Any(c => c.GetId() == TargetInsertedOperator.GetId()))
-                            intersectedOperators.Add(CopyElement(TargetInsertedOperator, Constants.OperationInserted));
+                    if (!targetInsertedOperator.GetLabel().StartsWith(Constants.NoTextName))
+                        if (!intersectedOperators.Any(c => c.GetId() == targetInsertedOperator.GetId()))
+                            intersectedOperators.Add(CopyElement(targetInsertedOperator, Constants.OperationInserted));
                 }
-                else if (TargetInsertedOperator != null)
+                else if (targetInsertedOperator != null)
                 {
                     //intersection
-                    if (!intersectedOperators.Any(c => c.GetId() == TargetInsertedOperator.GetId()))
-                        intersectedOperators.Add(CopyElement(TargetInsertedOperator, Constants.OperationIntersected));
+                    if (!intersectedOperators.Any(c => c.GetId() == targetInsertedOperator.GetId()))
+                        intersectedOperators.Add(CopyElement(targetInsertedOperator, Constants.OperationIntersected));
                 }
             }
             return intersectedOperators;
@@ -296,7 +296,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
             var onlyDeletedOperators = intersectedOperators.Where(c => IsDeleted(c)).ToList();
             int lastIndexOperator = -1;
-            List<HighlightAnnotation> list4highlights = new List<HighlightAnnotation>();
+            List<HighlightAnnotation> highlights = new List<HighlightAnnotation>();
             foreach (var element in onlyDeletedOperators)
             {
                 int indexOperatorsSource = sourceLines.FindIndex(c => c.GetId() == element.GetId());
@@ -313,7 +313,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 {
                     // Takes the latest note whose text ends with the previous changed line's name.
                     // If no note ends with it, a separate note is created below.
-                    var prevTextHighlightAnnotation = list4highlights.LastOrDefault(c => c.Contents.EndsWith(sourceLines[lastIndexOperator].GetName()));
+                    var prevTextHighlightAnnotation = highlights.LastOrDefault(c => c.Contents.EndsWith(sourceLines[lastIndexOperator].GetName()));
                     if (null != prevTextHighlightAnnotation)
                     {
                         prevTextHighlightAnnotation.Contents = prevTextHighlightAnnotation.Contents + Constants.ChangingString + sourceDeletedOperator.GetName();
@@ -371,15 +371,15 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 highlight.Title = StringTable.GetString(1286926512);
                 highlight.Subject = StringTable.GetString(1286926512);
                 highlight.Contents = sourceDeletedOperator.GetName();
-                list4highlights.Add(highlight);
+                highlights.Add(highlight);
                 lastIndexOperator = indexOperatorsSource;
             }
-            foreach (var it in list4highlights)
+            foreach (var it in highlights)
             {
                 page.Annotations.Add(it);
             }
             // Deletions merged into one note count once.
-            return list4highlights.Count;
+            return highlights.Count;
         }
 
         private static int ApplyInsertToOperators(Aspose.Pdf.Page page, List<ContentBlock> targetBlocks, List<OperatorBlock> targetLines,
@@ -387,7 +387,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
         {
             var onlyInsertedOperators = intersectedOperators.Where(c => IsInserted(c)).ToList();
             int lastIndexOperator = -1;
-            List<HighlightAnnotation> list4highlights = new List<HighlightAnnotation>();
+            List<HighlightAnnotation> highlights = new List<HighlightAnnotation>();
             foreach (var element in onlyInsertedOperators)
             {
                 int indexOperatorsTarget = targetLines.FindIndex(c => c.GetId() == element.GetId());
@@ -419,7 +419,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 }
                 if (contentBetweenEmpty)
                 {
-                    var prevTextHighlightAnnotation = list4highlights.LastOrDefault(c => c.Contents.EndsWith(targetLines[lastIndexOperator].GetName()));
+                    var prevTextHighlightAnnotation = highlights.LastOrDefault(c => c.Contents.EndsWith(targetLines[lastIndexOperator].GetName()));
                     if (null != prevTextHighlightAnnotation)
                     {
                         prevTextHighlightAnnotation.Contents = prevTextHighlightAnnotation.Contents + Constants.ChangingString + targetInsertedOperator.GetName();
@@ -460,10 +460,10 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 highlight.Subject = AttributeText.GroupDocs;
                 highlight.Flags = AnnotationFlags.NoView;
                 highlight.Contents = highlight.Contents + Constants.ChangingString + targetInsertedOperator.GetName();
-                list4highlights.Add(highlight);
+                highlights.Add(highlight);
                 lastIndexOperator = indexOperatorsTarget;
             }
-            foreach (var item in list4highlights)
+            foreach (var item in highlights)
             {
                 page.Annotations.Add(item);
             }
@@ -684,13 +684,13 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
             // goes into plain ContentBlock entries. The stack only tracks nesting depth, and its
             // entries are placeholders.
             List<ContentBlock> contents = new List<ContentBlock>();
-            Stack queueEntries = new Stack();
+            Stack openTextObjects = new Stack();
             ContentBlock prev = null;
             int n = operators.Count;
             for (int j = 0; j < n; j++)
             {
                 Aspose.Pdf.Operator op = operators[j];
-                if (queueEntries.Count == 0 && op is Aspose.Pdf.Operator.BT)
+                if (openTextObjects.Count == 0 && op is Aspose.Pdf.Operator.BT)
                 {
                     // Even when the first operator opens text, an empty plain block is added ahead
                     // of the container, so the list never starts with a container.
@@ -702,14 +702,14 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     prev = new OperatorContainer();
                     contents.Add(prev);
                     prev.GetOperators().Add(operators[j]);
-                    queueEntries.Push(new object());
+                    openTextObjects.Push(new object());
                 }
                 else
                 {
                     // A cm or Tm directly before a top-level BT opens the container early. The BT
                     // that follows then lands in it through the nested branch below, because the
                     // depth is already 1.
-                    if ((op is Aspose.Pdf.Operator.ConcatenateMatrix || op is Aspose.Pdf.Operator.SetTextMatrix) && j + 1 < operators.Count && operators[j + 1] is Aspose.Pdf.Operator.BT && queueEntries.Count == 0)
+                    if ((op is Aspose.Pdf.Operator.ConcatenateMatrix || op is Aspose.Pdf.Operator.SetTextMatrix) && j + 1 < operators.Count && operators[j + 1] is Aspose.Pdf.Operator.BT && openTextObjects.Count == 0)
                     {
                         if (prev == null)
                         {
@@ -719,7 +719,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         prev = new OperatorContainer();
                         contents.Add(prev);
                         prev.GetOperators().Add(operators[j]);
-                        queueEntries.Push(new object());
+                        openTextObjects.Push(new object());
                         continue;
                     }
                     // ET must close a text object opened above; otherwise Pop or the write to prev
@@ -729,11 +729,11 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         prev.GetOperators().Add(operators[j]);
                         prev = new ContentBlock();
                         contents.Add(prev);
-                        queueEntries.Pop();
+                        openTextObjects.Pop();
                     }
                     else
                     {
-                        if (queueEntries.Count == 0)
+                        if (openTextObjects.Count == 0)
                         {
                             if (prev == null)
                             {

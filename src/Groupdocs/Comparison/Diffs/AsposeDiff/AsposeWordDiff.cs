@@ -353,7 +353,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 }
                 //deserialize list if any
                 Aspose.Words.Lists.List list = null;
-                int ListLevelNumber = 0;
+                int listLevelNumber = 0;
                 //if node is paragraph and belongs to list
                 if (node.NodeType == NodeType.Paragraph)
                 {
@@ -361,7 +361,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                     if (par.IsListItem)
                     {
                         list = par.ListFormat.List;
-                        ListLevelNumber = par.ListFormat.ListLevelNumber;
+                        listLevelNumber = par.ListFormat.ListLevelNumber;
                         // The list is detached before the import and restored right after, so the
                         // copy is made without list membership. The original paragraph gets back
                         // its list and its ListLevelNumber.
@@ -381,7 +381,7 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 {
                     Paragraph par = (Paragraph)node;
                     par.ListFormat.List = list;
-                    par.ListFormat.ListLevelNumber = ListLevelNumber;
+                    par.ListFormat.ListLevelNumber = listLevelNumber;
                 }
                 //
                 PreviousDiffType = ChangeType.None;
@@ -403,8 +403,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         // together with all its children.
                         if (node.ParentNode.NodeType == NodeType.StructuredDocumentTag) continue;
                         ParagraphComparer paragraphComparer = new ParagraphComparer(this);
-                        Paragraph[] pgs = s2.Select(x => x[i]).Cast<Paragraph>().ToArray();
-                        paragraphComparer.CompareParagraph((Paragraph)node, (Paragraph)s1[i], pgs, ref targetNode);
+                        Paragraph[] revisionParagraphs = s2.Select(x => x[i]).Cast<Paragraph>().ToArray();
+                        paragraphComparer.CompareParagraph((Paragraph)node, (Paragraph)s1[i], revisionParagraphs, ref targetNode);
                         break;
 
                     case NodeType.Shape:
@@ -416,13 +416,13 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                             // 2. If currentParent has only 2 children, it is appended instead.
                             int beforePos = -1;
                             NodeRevisionHandler handler = new NodeRevisionHandler(this);
-                            Node[] anodes = s2.Select(x => x[i]).ToArray();
-                            if (anodes[0] != null)
-                                beforePos = anodes[0].ParentNode.IndexOf(anodes[0]);
+                            Node[] revisionNodes = s2.Select(x => x[i]).ToArray();
+                            if (revisionNodes[0] != null)
+                                beforePos = revisionNodes[0].ParentNode.IndexOf(revisionNodes[0]);
                             else if (s1[i] != null)
                                 beforePos = s1[i].ParentNode.IndexOf(s1[i]);
 
-                            handler.CompareNodes(s1[i], anodes, ref targetNode);
+                            handler.CompareNodes(s1[i], revisionNodes, ref targetNode);
                             //add to a proper place
                             if (beforePos == -1) break;
                             int count = currentParent.ChildNodes.Count;
@@ -591,9 +591,9 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                 // The Document node itself is never imported or appended.
                 if (node.NodeType != NodeType.Document)
                 {
-                    int iHashCode = node.ParentNode.GetHashCode();
+                    int parentHash = node.ParentNode.GetHashCode();
                     Node targetNode = Document.ImportNode(node, false, ImportFormatMode.UseDestinationStyles);
-                    CompositeNode parent = nodesMap.ContainsKey(iHashCode) ? nodesMap[iHashCode] : Document.Document;
+                    CompositeNode parent = nodesMap.ContainsKey(parentHash) ? nodesMap[parentHash] : Document.Document;
                     if (node is CompositeNode)
                     {
                         Stat.TotalCompositeNodes++;
@@ -635,8 +635,8 @@ namespace Groupdocs.Comparison.Diffs.AsposeDiff
                         case NodeType.Paragraph:
                             if (node.ParentNode.NodeType == NodeType.StructuredDocumentTag) continue;
                             ParagraphComparer paragraphComparer = new ParagraphComparer(this);
-                            Paragraph[] pgs = other.Select(x => x[i]).Cast<Paragraph>().ToArray();
-                            paragraphComparer.CompareParagraph((Paragraph)node, source[i] as Paragraph, pgs, ref targetNode);
+                            Paragraph[] revisionParagraphs = other.Select(x => x[i]).Cast<Paragraph>().ToArray();
+                            paragraphComparer.CompareParagraph((Paragraph)node, source[i] as Paragraph, revisionParagraphs, ref targetNode);
                             break;
 
                         case NodeType.Shape:
