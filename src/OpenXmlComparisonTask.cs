@@ -32,8 +32,7 @@ internal sealed class OpenXmlComparisonTask : OperationBase
         {
             // Maps the comparison's 0–100 progress into the 10–90 band: 50 reports 50, 100 reports
             // 90.
-            var taskProcess = 10 + (80*progress/100);
-            ReportProgress(taskProcess);
+            ReportProgress(10 + (80*progress/100));
         };
 
         diff.Compare(GetContext().SourcePrepared, GetContext().TargetPrepared);

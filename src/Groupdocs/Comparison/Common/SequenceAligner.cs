@@ -22,7 +22,7 @@ namespace Groupdocs.Comparison.Common
 
         #region Helpers
 
-        private List<T>[] calculateLCS(IList<T> s, IList<T> t)
+        private List<T>[] CalculateLcs(IList<T> s, IList<T> t)
         {
             long[,] weight = new long[s.Count + 1, t.Count + 1];
             var backtrack = new char[s.Count + 1, t.Count + 1];
@@ -107,7 +107,7 @@ namespace Groupdocs.Comparison.Common
 
         public List<T>[] Align(IList<T> source, IList<T> target)
         {
-            return calculateLCS(source, target);
+            return CalculateLcs(source, target);
         }
 
         public delegate int ScoreDelegate(T a, T b);
